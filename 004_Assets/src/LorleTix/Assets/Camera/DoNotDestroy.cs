@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DoNotDestroy : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+		DontDestroyOnLoad(gameObject);
+	}
+
+}
