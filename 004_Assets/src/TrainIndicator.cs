@@ -32,7 +32,7 @@ public class TrainIndicator : MonoBehaviour
 	{
 	}
 
-	public void StartIndicator(int trainIndex, bool pause, int ballCount)
+	public void StartIndicator(int trainIndex, bool pause = false, int ballCount = 0)
     {
         string indicatorText = string.Empty;
 		ResetIndicator(false);

@@ -360,7 +360,7 @@ public class WardrobeMenu : MonoBehaviour
 
         message = TranslateManager.Instance.TranslateSelectedTextOnly(message, 1);
         message = message.Replace("000", clothCost.ToString());
-        messageFont01.text = DataManager.Instance.SetStringIntoSeveralLine(message, stringLimit: 20);
+        messageFont01.text = DataManager.Instance.SetStringIntoSeveralLine(message, 20);
         messageFont01.Commit();
         TranslateManager.Instance.ChangeBitMapFont(messageFont01);
     }

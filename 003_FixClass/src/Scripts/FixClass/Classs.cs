@@ -213,6 +213,24 @@ namespace Galretix.Framework.Network
         SUCCESS = 1,
         NO_RECORD = 2,
         HAS_RECORD = 3,
+        // Names the game's callers use; synonyms share a value (no switch lists two of them)
+        OK = SUCCESS,
+        Success = SUCCESS,
+        FAILURE = FAILED,
+        ERROR = FAILED,
+        UnknownError = FAILED,
+        FAILED_INVALID = FAILED,
+        FAILED_NETWORK = 4,
+        NETWORK_ERROR = FAILED_NETWORK,
+        NetworkError = FAILED_NETWORK,
+        LOST_CONNECTION = FAILED_NETWORK,
+        FAILED_FIELD_NOT_CORRECT = 5,
+        EMAIL_REGISTERED = HAS_RECORD,
+        ExistedUsername = HAS_RECORD,
+        ErrorCode01 = NO_RECORD,
+        UPDATE_NEWER_VERSION_REQUIRED = 6,
+        UPDATE_OLDER_VERSION_REQUIRED = 7,
+        UPDATE_SAME_VERSION_MISSING = 8,
     }
 
     [Flags]

@@ -1343,7 +1343,8 @@ public class DataManager : MonoBehaviour {
 	{
 		EXHIBITION,
 		TOURNAMENT,
-		TRAINING
+		TRAINING,
+		SCORE
 	}
 	
 	public enum GameSettingSpeedType

@@ -89,7 +89,7 @@ public class TextDatabase : MonoBehaviour
 
         for (int i = 0; i < sceneTextList.Count; i++)
         {
-            if (sceneTextList[i].Scene == SceneController.GameMode.None)
+            if (sceneTextList[i].Scene == SceneController.GameMode.NONE)
             {
                 switch (language)
                 {
@@ -135,7 +135,7 @@ public class TextDatabase : MonoBehaviour
     public bool CheckTextInGeneralList(string text)
     {
 
-            if (sceneTextList[17].Scene == SceneController.GameMode.None)
+            if (sceneTextList[17].Scene == SceneController.GameMode.NONE)
             {
                 for (int n = 0; n < sceneTextList[17].textList.Count; n++)
                 {

@@ -110,11 +110,11 @@ public class TrainManager : GameManager
             {              
                 if (ballStarter == playerCharacter)
                 {
-                    serverTurn.transform.position = FocusAxis(serverTurn, playerNameText.gameObject, "y");
+                    serverTurn.transform.position = FocusAxis(serverTurn.gameObject, playerNameText.gameObject, "y");
                 }
                 else if (ballStarter == opponentCharacter)
                 {
-                    serverTurn.transform.position = FocusAxis(serverTurn, opponentNameText.gameObject, "y");
+                    serverTurn.transform.position = FocusAxis(serverTurn.gameObject, opponentNameText.gameObject, "y");
                 }
 
                 character = ballStarter;

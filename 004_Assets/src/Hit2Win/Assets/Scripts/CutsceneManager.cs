@@ -331,7 +331,7 @@ public class CutsceneManager : MonoBehaviour {
 	private IEnumerator PlayInjuryTriggerCutscene() {
 		AnimationController playerAnimationController = gameManager.playerCharacter.AnimationControllerComponent;
 
-		while ( playerAnimationController.CurrentAnimationState != AnimationController.State.None
+		while ( playerAnimationController.CurrentAnimationState != AnimationController.State.Idle
 		       && playerAnimationController.CurrentAnimationState != AnimationController.State.Move_Cycle ) {
 			yield return null;
 		}

@@ -69,7 +69,7 @@ public class InGame : MonoBehaviour {
             FinishMatchUI_Tournament.SetActive(false);
         }
 
-        playerNameFontRef[0].text = TranslateManager.Instance.TranslateSelectedTextOnly(playerCharacterData.characterShortName, NGUIManager.FontType.TIME_DATE);
+        playerNameFontRef[0].text = TranslateManager.Instance.TranslateSelectedTextOnly(playerCharacterData.characterShortName, 2);
         TranslateManager.Instance.ChangeBitMapFont(playerNameFontRef[0]);
 
         string playerCountryTexturePath = playerCharacterData.GetCountryTexturePath();
@@ -80,7 +80,7 @@ public class InGame : MonoBehaviour {
         }
 
 
-        computerNameFontRef[0].text = TranslateManager.Instance.TranslateSelectedTextOnly(computerCharacterData.characterShortName, NGUIManager.FontType.TIME_DATE);
+        computerNameFontRef[0].text = TranslateManager.Instance.TranslateSelectedTextOnly(computerCharacterData.characterShortName, 2);
         TranslateManager.Instance.ChangeBitMapFont(computerNameFontRef[0]);
 
         string computerCountryTexturePath = computerCharacterData.GetCountryTexturePath();
@@ -240,10 +240,10 @@ public class InGame : MonoBehaviour {
         scoreBoardInResultPage.SetActive(true);
         ScoreHighLigth();
 
-        playerNameFontRef[1].text = TranslateManager.Instance.TranslateSelectedTextOnly(playerCharacterData.characterShortName, NGUIManager.FontType.TIME_DATE);
+        playerNameFontRef[1].text = TranslateManager.Instance.TranslateSelectedTextOnly(playerCharacterData.characterShortName, 2);
         TranslateManager.Instance.ChangeBitMapFont(playerNameFontRef[1]);
 
-        computerNameFontRef[1].text = TranslateManager.Instance.TranslateSelectedTextOnly(computerCharacterData.characterShortName, NGUIManager.FontType.TIME_DATE);
+        computerNameFontRef[1].text = TranslateManager.Instance.TranslateSelectedTextOnly(computerCharacterData.characterShortName, 2);
         TranslateManager.Instance.ChangeBitMapFont(computerNameFontRef[1]);
 
         TranslateManager.Instance.TranslateTextInObject(scoreBoardInResultPage);

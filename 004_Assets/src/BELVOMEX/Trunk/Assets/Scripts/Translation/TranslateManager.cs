@@ -8,6 +8,8 @@ public class TranslateManager : MonoBehaviour
 		English,
 		Chinese
 	}
+
+	public enum TextType { NORMAL = 1, STADIUM_NAME = 3, COURT_NAME = 5 }
 		
 	public Language translate;		
 	public string bitmapPath;
@@ -87,7 +89,9 @@ public class TranslateManager : MonoBehaviour
 		}
 	}
 	
-	public string TranslateSelectedTextOnly (string name, int Searchtype)
+	public string TranslateSelectedTextOnly (string name, Language Searchtype) { return TranslateSelectedTextOnly (name, (int)Searchtype); }
+
+	public string TranslateSelectedTextOnly (string name, int Searchtype = 1)
 	{
 		switch (Searchtype) {
 		case 0:

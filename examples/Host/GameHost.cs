@@ -1,0 +1,175 @@
+// The start: what Unity does when the game starts, on the engine stand-in. It creates the boot objects of the
+// first scene, applies the game's data (Resources/Data/*.json) as Unity applies inspector values, and registers the
+// builders that stand for the game's scenes and prefabs. Engine scenes are not rebuilt: a builder creates only the
+// root object with the screen's component and the few children the code looks up, its inspector references
+// filled with blank objects.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static partial class GameHost
+{
+	public static string DataFolder { get { return Path.Combine(RepositoryRoot, "004_Assets/src/Assets/Resources/Data"); } }
+
+	static string RepositoryRoot
+	{
+		get
+		{
+			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+				if (File.Exists(Path.Combine(d.FullName, "Game.csproj"))) return d.FullName;
+			return Directory.GetCurrentDirectory();
+		}
+	}
+
+	/// <summary>Starts the game as Unity would with its first scene; PlayerPrefs are read from prefsFile when given.</summary>
+	public static void Boot(string prefsFile = null)
+	{
+		EngineHost.Reset();
+		Debug.HostLog.Clear();
+		ResetPlugins();
+		PlayerPrefs.HostFilePath = prefsFile;
+		PlayerPrefs.HostLoad();
+		RegisterScenes();
+		RegisterPrefabs();
+
+		GameObject boot = new GameObject("_Boot");
+		boot.SetActive(false);
+		boot.AddComponent<DoNotDestroy>();
+		Manager<SetupManager>(boot);
+		Manager<DataManager>(boot);
+		Manager<TranslateManager>(boot);
+		Manager<TextDatabase>(boot);
+		Manager<ImageTranslateDatabase>(boot);
+		Manager<CharacterDatabase>(boot);
+		Manager<ItemDatabase>(boot);
+		Manager<AchievementDataList>(boot);
+		Manager<AchievementManager>(boot);
+		Manager<AchievementEventManager>(boot);
+		GameObject purchases = Manager<InAppPurchaseManager>(boot).gameObject;
+		Data(purchases.AddComponent<InAppItemDatabase>());
+		Manager<JumpSmashServerManager>(boot);
+		Manager<FlurryLogManager>(boot);
+		Manager<MSFacebookManager>(boot);
+		Manager<GameCenterManager>(boot);
+		Manager<MyAdBuddizManager>(boot);
+		Manager<JumpSmashChartboostManager>(boot);
+		Manager<HeyzapManager>(boot);
+		Manager<AdManager>(boot);
+		Manager<PropsManager>(boot);
+		SplashScreen splash = Screen<SplashScreen>("SplashScreen");
+		splash.targetRenderer.gameObject.AddComponent<exSprite>();
+		splash.LanguageSelection = Prefab<LanguageMenu>("LanguageSelection");
+		Manager<SceneController>(boot, c => c.splashScreenReference = splash);
+		boot.SetActive(true);
+	}
+
+	static T Manager<T>(GameObject boot, Action<T> references = null) where T : Component
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		go.transform.parent = boot.transform;
+		T c = go.AddComponent<T>();
+		Data(c);
+		if (references != null) references(c);
+		Fill(c);
+		return c;
+	}
+
+	/// <summary>A screen's root object, named as the game finds it, with its component, data and blank references.</summary>
+	public static T Screen<T>(string rootName) where T : Component
+	{
+		GameObject go = new GameObject(rootName);
+		bool active = go.activeSelf;
+		go.SetActive(false);
+		T c = go.AddComponent<T>();
+		Data(c);
+		Fill(c);
+		go.SetActive(active);
+		return c;
+	}
+
+	/// <summary>Applies Resources/Data/&lt;Type&gt;.json to the component, as Unity applies its inspector values.</summary>
+	public static void Data(Component c)
+	{
+		string path = Path.Combine(DataFolder, c.GetType().Name + ".json");
+		if (File.Exists(path)) JsonUtility.FromJsonOverwrite(File.ReadAllText(path), c);
+	}
+
+	const int BlankArrayLength = 6;
+
+	/// <summary>Fills the component's empty inspector references with blank objects (children named after the field).
+	/// Singletons (types with a static Instance) are left empty: the scene holds one already.</summary>
+	public static void Fill(Component c, int depth = 2)
+	{
+		for (Type t = c.GetType(); t != null && t.Assembly == typeof(SceneController).Assembly; t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsInitOnly || f.IsDefined(typeof(HideInInspector)) || f.GetValue(c) != null) continue;
+				if (f.FieldType.IsArray && Blankable(f.FieldType.GetElementType()))
+				{
+					Array array = Array.CreateInstance(f.FieldType.GetElementType(), BlankArrayLength);
+					for (int i = 0; i < array.Length; i++) array.SetValue(Blank(f.FieldType.GetElementType(), f.Name + i, c.transform, depth), i);
+					f.SetValue(c, array);
+				}
+				else if (Blankable(f.FieldType)) f.SetValue(c, Blank(f.FieldType, f.Name, c.transform, depth));
+			}
+	}
+
+	static bool Blankable(Type type)
+	{
+		if (!typeof(Object).IsAssignableFrom(type) || typeof(AudioClip).IsAssignableFrom(type) || typeof(AnimationClip).IsAssignableFrom(type)) return false;
+		return type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public) == null && type.GetMethod("GetInstance", BindingFlags.Static | BindingFlags.Public, Type.EmptyTypes) == null;
+	}
+
+	static Object Blank(Type type, string name, Transform parent, int depth)
+	{
+		if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+		{
+			GameObject go = new GameObject(name);
+			go.transform.parent = parent;
+			if (type == typeof(GameObject)) return go;
+			if (type == typeof(Transform)) return go.transform;
+			Type concrete = type == typeof(Renderer) ? typeof(MeshRenderer) : type == typeof(Collider) ? typeof(BoxCollider) : type;
+			Component c = go.AddComponent(concrete);
+			if (depth > 0 && c is MonoBehaviour) Fill(c, depth - 1);
+			return c;
+		}
+		if (type == typeof(Material)) return new Material(Shader.Find("Diffuse")) { name = name };
+		if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D(2, 2) { name = name };
+		if (type.IsAbstract) return null;
+		Object asset = (Object)Activator.CreateInstance(type, true);
+		asset.name = name;
+		return asset;
+	}
+
+	/// <summary>The plugin stand-ins keep static state; a new start clears it.</summary>
+	static void ResetPlugins()
+	{
+		GoogleIAB.TestReset();
+		SamsungIAP.TestReset();
+		HeyzapAds.TestReset();
+		FacebookAndroid.TestReset();
+	}
+
+	/// <summary>Runs frames until the condition holds (or the frame budget runs out).</summary>
+	public static bool RunUntil(Func<bool> condition, int maxFrames = 3000) { return EngineHost.RunUntil(condition, maxFrames); }
+
+	public static SceneController.GameMode CurrentMode { get { return SceneController.Instance.getCurrentSceneMode(); } }
+
+	/// <summary>Presses a button as ButtonEvent does: its method sent to its target.</summary>
+	public static void Press(GameObject target, string method, object parameter = null)
+	{
+		if (parameter == null) target.SendMessage(method);
+		else target.SendMessage(method, parameter);
+	}
+
+	/// <summary>The first-launch language menu while it waits for a choice, else null.</summary>
+	public static LanguageMenu WaitingLanguageMenu()
+	{
+		LanguageMenu menu = Object.FindObjectOfType<LanguageMenu>();
+		return menu != null && menu.OnSelectCallback != null ? menu : null;
+	}
+}

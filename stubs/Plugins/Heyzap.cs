@@ -1,0 +1,75 @@
+// Stand-in for the Heyzap ads SDK (not the maker's code): calls are recorded; a fetched rewarded video is available, and showing it reports show, complete and hide to the display listener.
+using System.Collections.Generic;
+
+public class HeyzapAds
+{
+	public const int FLAG_DISABLE_AUTOMATIC_FETCHING = 1;
+
+	public delegate void AdDisplayListener(string adState, string adTag);
+
+	public static List<int> Starts = new List<int>();
+	static AdDisplayListener listener;
+
+	public static void start(int flags)
+	{
+		Starts.Add(flags);
+	}
+
+	public static void setDisplayListener(AdDisplayListener displayListener)
+	{
+		listener = displayListener;
+	}
+
+	internal static void Report(string adState)
+	{
+		if (listener != null) listener(adState, "default");
+	}
+
+	// Test hook of the stand-in (not the SDK's API): forgets the listener, the records and the video.
+	public static void TestReset()
+	{
+		listener = null;
+		Starts.Clear();
+		HZIncentivizedAd.Fetches = 0;
+		HZIncentivizedAd.Shows = 0;
+		HZIncentivizedAd.TestNoFill = false;
+		HZIncentivizedAd.TestWatchIncomplete = false;
+		HZIncentivizedAd.available = false;
+	}
+}
+
+public class HZIncentivizedAd
+{
+	public static int Fetches;
+	public static int Shows;
+	// Test hooks of the stand-in (not the SDK's API): no video to fetch; the user closes the video before its end.
+	public static bool TestNoFill;
+	public static bool TestWatchIncomplete;
+	internal static bool available;
+
+	public static bool isAvailable()
+	{
+		return available;
+	}
+
+	public static void fetch()
+	{
+		Fetches++;
+		available = !TestNoFill;
+		HeyzapAds.Report(available ? "available" : "fetch_failed");
+	}
+
+	public static void show()
+	{
+		Shows++;
+		if (!available)
+		{
+			HeyzapAds.Report("failed");
+			return;
+		}
+		available = false;
+		HeyzapAds.Report("show");
+		HeyzapAds.Report(TestWatchIncomplete ? "incentivized_result_incomplete" : "incentivized_result_complete");
+		HeyzapAds.Report("hide");
+	}
+}
