@@ -46,8 +46,8 @@ public static partial class GameHost
 		Manager<ImageTranslateDatabase>(boot);
 		Manager<CharacterDatabase>(boot);
 		Manager<ItemDatabase>(boot);
-		Manager<AchievementDataList>(boot);
 		Manager<AchievementManager>(boot);
+		Manager<AchievementDataList>(boot);
 		Manager<AchievementEventManager>(boot);
 		GameObject purchases = Manager<InAppPurchaseManager>(boot).gameObject;
 		Data(purchases.AddComponent<InAppItemDatabase>());
@@ -108,7 +108,9 @@ public static partial class GameHost
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
 				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsInitOnly || f.IsDefined(typeof(HideInInspector)) || f.GetValue(c) != null) continue;
-				if (f.FieldType.IsArray && Blankable(f.FieldType.GetElementType()))
+				object empty = SerializedDefault(f.FieldType, 3);
+				if (empty != null) f.SetValue(c, empty);
+				else if (f.FieldType.IsArray && Blankable(f.FieldType.GetElementType()))
 				{
 					Array array = Array.CreateInstance(f.FieldType.GetElementType(), BlankArrayLength);
 					for (int i = 0; i < array.Length; i++) array.SetValue(Blank(f.FieldType.GetElementType(), f.Name + i, c.transform, depth), i);
@@ -116,6 +118,20 @@ public static partial class GameHost
 				}
 				else if (Blankable(f.FieldType)) f.SetValue(c, Blank(f.FieldType, f.Name, c.transform, depth));
 			}
+	}
+
+	/// <summary>What Unity's serializer gives an empty serialized field that is not an object reference: "", an empty
+	/// list or array, a [Serializable] class with its own fields so filled.</summary>
+	static object SerializedDefault(Type type, int depth)
+	{
+		if (type == typeof(string)) return "";
+		if (type.IsArray && !typeof(Object).IsAssignableFrom(type.GetElementType())) return Array.CreateInstance(type.GetElementType(), 0);
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+		if (depth == 0 || !type.IsClass || type.IsArray || type.IsAbstract || !type.IsSerializable || type.Assembly != typeof(SceneController).Assembly || typeof(Object).IsAssignableFrom(type) || typeof(Delegate).IsAssignableFrom(type)) return null;
+		object o = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+		foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+			if (f.GetValue(o) == null && !f.IsInitOnly) f.SetValue(o, SerializedDefault(f.FieldType, depth - 1));
+		return o;
 	}
 
 	static bool Blankable(Type type)
@@ -130,9 +146,10 @@ public static partial class GameHost
 		{
 			GameObject go = new GameObject(name);
 			go.transform.parent = parent;
-			if (type == typeof(GameObject)) return go;
+			if (type == typeof(GameObject)) { go.AddComponent<MeshRenderer>(); return go; }
 			if (type == typeof(Transform)) return go.transform;
 			Type concrete = type == typeof(Renderer) ? typeof(MeshRenderer) : type == typeof(Collider) ? typeof(BoxCollider) : type;
+			if (typeof(GameUI).IsAssignableFrom(concrete)) go.AddComponent<exSprite>();
 			Component c = go.AddComponent(concrete);
 			if (depth > 0 && c is MonoBehaviour) Fill(c, depth - 1);
 			return c;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // Common base of the ex2D components (lets exSoftClip collect what it clips).
+[RequireComponent(typeof(MeshRenderer))]
 public class exPlane : MonoBehaviour
 {
 }
@@ -68,6 +69,7 @@ public class exSoftClip : exPlane
 	}
 }
 
+[RequireComponent(typeof(exSprite))]
 public class exSpriteAnimation : MonoBehaviour
 {
 	// Name of the clip being played, null when stopped (read by tests; not part of the plugin's API).

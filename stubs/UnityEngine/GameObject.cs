@@ -60,10 +60,17 @@ namespace UnityEngine
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type t in req.types)
 					if (GetComponent(t) == null) AddComponent(t);
-			Component c = (Component)Activator.CreateInstance(type, true);
+			Component c = (Component)Create(type);
 			AttachInternal(c);
 			if (activeInHierarchy) EngineHost.Awaken(c);
 			return c;
+		}
+		// A script without a parameterless constructor is built through its constructor with default arguments.
+		static object Create(Type type)
+		{
+			System.Reflection.ConstructorInfo ctor = type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null)
+				?? type.GetConstructors(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)[0];
+			return ctor.Invoke(ctor.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(string className) { return AddComponent(EngineHost.FindType(className)); }

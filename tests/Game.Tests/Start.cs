@@ -1,0 +1,20 @@
+// What every test starts from: the game booted on the engine stand-in as the host does it.
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Start
+{
+	/// <summary>Boots the game and runs it to the main menu, the language chosen as on a first launch.</summary>
+	public static void ToMainMenu(string language = "english")
+	{
+		Debug.HostEcho = false;
+		GameHost.Boot();
+		Assert.True(GameHost.RunUntil(() => GameHost.WaitingLanguageMenu() != null || GameHost.CurrentMode == SceneController.GameMode.MAINMENU));
+		GameHost.WaitingLanguageMenu()?.SendMessage("SetSelectLanguage", language);
+		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.MAINMENU));
+		EngineHost.Frames(30);
+	}
+}
