@@ -15,15 +15,9 @@ public static partial class GameHost
 {
 	public static string DataFolder { get { return Path.Combine(RepositoryRoot, "004_Assets/src/Assets/Resources/Data"); } }
 
-	static string RepositoryRoot
-	{
-		get
-		{
-			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-				if (File.Exists(Path.Combine(d.FullName, "Game.csproj"))) return d.FullName;
-			return Directory.GetCurrentDirectory();
-		}
-	}
+	// The checkout this host was built from (its data ships beside the scripts).
+	static string RepositoryRoot { get { return Path.GetFullPath(Path.Combine(SourceFolder(), "..", "..")); } }
+	static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string file = "") { return Path.GetDirectoryName(file); }
 
 	/// <summary>Starts the game as Unity would with its first scene; PlayerPrefs are read from prefsFile when given.</summary>
 	public static void Boot(string prefsFile = null)
