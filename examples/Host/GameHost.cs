@@ -19,8 +19,9 @@ public static partial class GameHost
 	static string RepositoryRoot { get { return Path.GetFullPath(Path.Combine(SourceFolder(), "..", "..")); } }
 	static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string file = "") { return Path.GetDirectoryName(file); }
 
-	/// <summary>Starts the game as Unity would with its first scene; PlayerPrefs are read from prefsFile when given.</summary>
-	public static void Boot(string prefsFile = null)
+	/// <summary>Starts the game as Unity would with its first scene; PlayerPrefs are read from prefsFile when given; the build
+	/// flavour is SetupManager's inspector value (DEFAULT unless given).</summary>
+	public static void Boot(string prefsFile = null, SetupManager.PlatformType platform = SetupManager.PlatformType.DEFAULT)
 	{
 		EngineHost.Reset();
 		Debug.HostLog.Clear();
@@ -33,14 +34,14 @@ public static partial class GameHost
 		GameObject boot = new GameObject("_Boot");
 		boot.SetActive(false);
 		boot.AddComponent<DoNotDestroy>();
-		Manager<SetupManager>(boot);
+		Manager<SetupManager>(boot, setup => setup.selectedPlatformType = platform);
 		Manager<DataManager>(boot);
 		Manager<TranslateManager>(boot);
 		Manager<TextDatabase>(boot);
 		Manager<ImageTranslateDatabase>(boot);
 		Manager<CharacterDatabase>(boot);
 		Manager<ItemDatabase>(boot);
-		Manager<AchievementManager>(boot);
+		Manager<AchievementManager>(boot, AchievementPopUp);
 		Manager<AchievementDataList>(boot);
 		Manager<AchievementEventManager>(boot);
 		GameObject purchases = Manager<InAppPurchaseManager>(boot).gameObject;
@@ -51,7 +52,7 @@ public static partial class GameHost
 		Manager<GameCenterManager>(boot);
 		Manager<MyAdBuddizManager>(boot);
 		Manager<JumpSmashChartboostManager>(boot);
-		Manager<HeyzapManager>(boot);
+		Manager<HeyzapManager>(boot, HeyzapMessageWindow);
 		Manager<AdManager>(boot);
 		Manager<PropsManager>(boot);
 		SplashScreen splash = Screen<SplashScreen>("SplashScreen");

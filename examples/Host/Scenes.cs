@@ -10,31 +10,26 @@ public static partial class GameHost
 
 	static void RegisterScenes()
 	{
-		EngineHost.RegisterScene("LoadingScreen", () => Screen<LoadingScreen>(Names.loadingScreenSceneName));
+		EngineHost.RegisterScene("LoadingScreen", () => Screen<LoadingScreen>(Names.loadingScreenSceneName).gameObject.AddComponent<DoNotDestroy>());
 		EngineHost.RegisterScene("SetupScene", () => { });
-		EngineHost.RegisterScene("MainMenu", () => Screen<MainMenu>(Names.mainMenuSceneName));
+		EngineHost.RegisterScene("MainMenu", MainMenuScreen);
 		EngineHost.RegisterScene("SubFromMainMenu", () =>
 		{
-			Screen<Exhibition>(Names.exhibitionSceneName);
-			Screen<Setting>(Names.settingSceneName);
-			Screen<Tournament>(Names.tournamentSceneName);
-			Screen<Achievement>(Names.achievementSceneName);
-			Screen<ShopMenu>(Names.shopSceneName);
+			ExhibitionCharacterScreen();
+			SettingScreen();
+			TournamentScreen(Names.tournamentSceneName);
+			AchievementScreen(Names.achievementSceneName);
+			Screen<Shop>(Names.shopSceneName);
+			ShopMenuScreen(Names.shopListSceneName);
 			Screen<Training>(Names.trainingMenuSceneName);
 		});
 		EngineHost.RegisterScene("SubFromShop", () => Screen<ShopList>(Names.shopListSceneName));
 		EngineHost.RegisterScene("SubFromShopList", () => Screen<ItemShop>(Names.itemShopSceneName));
-		EngineHost.RegisterScene("SubFromCharacterSelection", () => Screen<StadiumSelection>(Names.courtSelectionSceneName));
-		EngineHost.RegisterScene("SubFromCourtSelection", () => Screen<ExhibitionStartMatch>(Names.startMatchSceneName));
-		EngineHost.RegisterScene("SubFromSetting", () =>
-		{
-			Screen<GameSetting>(Names.gameSettingSceneName);
-			Screen<AudioSetting>(Names.audioSettingSceneName);
-			Screen<LanguageMenu>(Names.languageSettingSceneName);
-			Screen<CountrySelection>(Names.countrySelectionSceneName);
-		});
-		EngineHost.RegisterScene("SubFromTournament", () => Screen<TournamentSelection>(Names.tournamentSelectionSceneName));
-		EngineHost.RegisterScene("SubFromTournamentSelection", () => Screen<TournamentChart>(Names.tournamentChartSceneName));
+		EngineHost.RegisterScene("SubFromCharacterSelection", ExhibitionCourtScreen);
+		EngineHost.RegisterScene("SubFromCourtSelection", ExhibitionStartMatchScreen);
+		EngineHost.RegisterScene("SubFromSetting", SubFromSettingScreens);
+		EngineHost.RegisterScene("SubFromTournament", () => TournamentSelectionScreen(Names.tournamentSelectionSceneName));
+		EngineHost.RegisterScene("SubFromTournamentSelection", () => TournamentChartScreen(Names.tournamentChartSceneName));
 	}
 
 	/// <summary>A prefab (outside the scene until instantiated) with the component, its data and blank references.</summary>
@@ -66,16 +61,6 @@ public static partial class GameHost
 	/// <summary>Registers the prefabs the game loads by path, then each area's own (every method named RegisterPrefabs*).</summary>
 	static void RegisterPrefabs()
 	{
-		EngineHost.RegisterResource("Prefabs/PlayerTags/PlayerTagsContainer", () => Prefab<PlayerTagsController>("PlayerTagsContainer", tags =>
-		{
-			tags.loginMenu = Child<LoginMenu>(tags, "LoginMenu", login =>
-			{
-				login.controllerRef = tags;
-				login.registerMenuRef = Child<RegisterMenu>(login, "RegisterMenu", register => register.controllerRef = tags).gameObject;
-			}).gameObject;
-			tags.logoutMenu = Child<LogoutMenu>(tags, "LogoutMenu", logout => logout.controllerRef = tags).gameObject;
-			tags.syncMenuRef = Child<SyncMenu>(tags, "SyncMenu", sync => sync.controllerRef = tags);
-		}));
 		EngineHost.RegisterResource("Prefabs/TutorialMenu", () => Prefab<TutorialManager>("TutorialMenu"));
 		EngineHost.RegisterResource("Prefabs/Effects/TransitionPage", () => Prefab<BlackScreen>("TransitionPage"));
 		EngineHost.RegisterResource("Prefabs/InAppPurchase/SamsungIAPAgent", () => Prefab<SamsungIAPListener>("SamsungIAPAgent"));

@@ -46,7 +46,13 @@ public class GoogleIAB
 		GoogleIABManager.RaiseQueryInventorySucceeded(new List<GooglePurchase>(owned), found);
 	}
 
+	// The store answers a purchase after its own screen, on a later frame.
 	public static void purchaseProduct(string productId)
+	{
+		GoogleIABManager.Later(() => Purchase(productId));
+	}
+
+	static void Purchase(string productId)
 	{
 		if (owned.Any(p => p.productId == productId))
 			GoogleIABManager.RaisePurchaseFailed("Item Already Owned");
@@ -113,11 +119,21 @@ public class GoogleIABManager : MonoBehaviour
 	public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
 	public static event Action<string> queryInventoryFailedEvent;
 #pragma warning restore 0067, 0414
+	static readonly List<Action> answers = new List<Action>();
 
 	void Start()
 	{
 		if (billingSupportedEvent != null) billingSupportedEvent();
 	}
+
+	void Update()
+	{
+		List<Action> due = new List<Action>(answers);
+		answers.Clear();
+		foreach (Action answer in due) answer();
+	}
+
+	internal static void Later(Action answer) { answers.Add(answer); }
 
 	internal static void RaisePurchaseSucceeded(GooglePurchase purchase) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); }
 	internal static void RaisePurchaseFailed(string error) { if (purchaseFailedEvent != null) purchaseFailedEvent(error); }
@@ -127,6 +143,7 @@ public class GoogleIABManager : MonoBehaviour
 
 	internal static void ClearEvents()
 	{
+		answers.Clear();
 		billingSupportedEvent = null;
 		billingNotSupportedEvent = null;
 		purchaseSucceededEvent = null;

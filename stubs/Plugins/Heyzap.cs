@@ -1,5 +1,7 @@
 // Stand-in for the Heyzap ads SDK (not the maker's code): calls are recorded; a fetched rewarded video is available, and showing it reports show, complete and hide to the display listener.
+using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 public class HeyzapAds
 {
@@ -13,6 +15,12 @@ public class HeyzapAds
 	public static void start(int flags)
 	{
 		Starts.Add(flags);
+		if (UnityEngine.Object.FindObjectOfType<HeyzapUnityManager>() == null)
+		{
+			GameObject manager = new GameObject("HeyzapUnityManager");
+			UnityEngine.Object.DontDestroyOnLoad(manager);
+			manager.AddComponent<HeyzapUnityManager>();
+		}
 	}
 
 	public static void setDisplayListener(AdDisplayListener displayListener)
@@ -35,6 +43,22 @@ public class HeyzapAds
 		HZIncentivizedAd.TestNoFill = false;
 		HZIncentivizedAd.TestWatchIncomplete = false;
 		HZIncentivizedAd.available = false;
+		HeyzapUnityManager.answers.Clear();
+	}
+}
+
+// The SDK's object that receives the ad server's answers, on the frames after the calls.
+public class HeyzapUnityManager : MonoBehaviour
+{
+	internal static readonly List<Action> answers = new List<Action>();
+
+	internal static void Later(Action answer) { answers.Add(answer); }
+
+	void Update()
+	{
+		List<Action> due = new List<Action>(answers);
+		answers.Clear();
+		foreach (Action answer in due) answer();
 	}
 }
 
@@ -52,11 +76,15 @@ public class HZIncentivizedAd
 		return available;
 	}
 
+	// The ad server answers a fetch on a later frame.
 	public static void fetch()
 	{
 		Fetches++;
-		available = !TestNoFill;
-		HeyzapAds.Report(available ? "available" : "fetch_failed");
+		HeyzapUnityManager.Later(() =>
+		{
+			available = !TestNoFill;
+			HeyzapAds.Report(available ? "available" : "fetch_failed");
+		});
 	}
 
 	public static void show()

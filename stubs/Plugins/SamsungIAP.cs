@@ -54,7 +54,13 @@ public class SamsungIAP
 		return catalogue.FirstOrDefault(i => i.sku == sku);
 	}
 
+	// The store answers a purchase after its own screen, on a later frame.
 	public void Purchase(string sku)
+	{
+		SamsungIAPAgent.Later(() => Answer(sku));
+	}
+
+	static void Answer(string sku)
 	{
 		if (!paid.Contains(sku))
 		{
@@ -113,6 +119,7 @@ public class SamsungIAPAgent : MonoBehaviour
 	public static event Action<string> OnReceiptPosted;
 	public static event Action<string> OnFailedToPostReceipt;
 #pragma warning restore 0067, 0414
+	static readonly List<Action> answers = new List<Action>();
 
 	void Start()
 	{
@@ -120,11 +127,21 @@ public class SamsungIAPAgent : MonoBehaviour
 		if (OnItemDataReady != null) OnItemDataReady();
 	}
 
+	void Update()
+	{
+		List<Action> due = new List<Action>(answers);
+		answers.Clear();
+		foreach (Action answer in due) answer();
+	}
+
+	internal static void Later(Action answer) { answers.Add(answer); }
+
 	internal static void RaisePurchaseCompleted(SamsungIAPReceipt receipt) { if (OnPurchaseCompleted != null) OnPurchaseCompleted(receipt); }
 	internal static void RaisePurchaseCancelled(string sku) { if (OnPurchaseCancelled != null) OnPurchaseCancelled(sku); }
 
 	internal static void ClearEvents()
 	{
+		answers.Clear();
 		OnBillingSupported = null;
 		OnSubscriptionSupported = null;
 		OnItemDataReady = null;

@@ -315,23 +315,24 @@ namespace UnityEngine
 				tMin = Mathf.Max(tMin, Mathf.Min(t1, t2));
 				tMax = Mathf.Min(tMax, Mathf.Max(t1, t2));
 			}
-			if (tMax < 0f || tMin > tMax) return -1f;
-			return Mathf.Max(tMin, 0f);
+			if (tMin < 0f || tMin > tMax) return -1f;
+			return tMin;
 		}
 	}
 	public class SphereCollider : Collider
 	{
 		public Vector3 center { get; set; }
 		public float radius { get; set; } = 0.5f;
+		float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); } }
+		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.one * 2f * WorldRadius); } }
 		internal override float Intersect(Vector3 origin, Vector3 dir)
 		{
-			Vector3 s = transform.lossyScale;
-			float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+			float r = WorldRadius;
 			Vector3 oc = origin - transform.TransformPoint(center);
 			float b = Vector3.Dot(oc, dir), c = Vector3.Dot(oc, oc) - r * r, disc = b * b - c;
-			if (disc < 0f) return -1f;
+			if (disc < 0f || c <= 0f) return -1f;
 			float t = -b - Mathf.Sqrt(disc);
-			return t >= 0f ? t : (c <= 0f ? 0f : -1f);
+			return t >= 0f ? t : -1f;
 		}
 	}
 	public class MeshCollider : Collider { }

@@ -46,6 +46,12 @@ namespace UnityEngine
 		/// <summary>Empties the engine: objects, builders, PlayerPrefs in memory, time, input, application state.</summary>
 		public static void Reset()
 		{
+			// The old world ends as a new process would end it: its objects (and the singletons they hold) are gone.
+			foreach (GameObject go in sceneObjects)
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
 			sceneObjects.Clear();
 			pendingDestroy.Clear();
 			delayedDestroy.Clear();
@@ -59,6 +65,7 @@ namespace UnityEngine
 			Time.HostReset();
 			Input.HostReset();
 			Application.HostReset();
+			Physics.HostReset();
 		}
 
 		public static void Frame()
@@ -71,6 +78,7 @@ namespace UnityEngine
 					mb.started = true;
 					CallMessage(mb, "Start", null);
 				}
+			Physics.HostStep();
 			foreach (MonoBehaviour mb in live) if (mb.started && IsLive(mb)) CallMessage(mb, "Update", null);
 			foreach (GameObject go in sceneObjects.ToList())
 				if (!go.destroyed && go.activeInHierarchy)
@@ -231,7 +239,8 @@ namespace UnityEngine
 			op.isDone = true;
 		}
 
-		internal static Object LoadResource(string path, Type type)
+		// An untyped load (Resources.Load(path)) returns the registered asset whatever its type, as Unity does.
+		internal static Object LoadResource(string path, Type type, bool untyped = false)
 		{
 			string key = type.Name + ":" + path;
 			if (loadedResources.TryGetValue(key, out Object cached) && cached) return cached;
@@ -240,12 +249,27 @@ namespace UnityEngine
 			{
 				result = BuildAsset(build);
 				if (result is GameObject g && type != typeof(GameObject) && typeof(Component).IsAssignableFrom(type)) result = g.GetComponent(type);
-				if (result != null && !type.IsInstanceOfType(result)) return null;
+				if (result != null && !untyped && !type.IsInstanceOfType(result)) return null;
 			}
 			else result = BuildAsset(() => Placeholder(path, type));
 			loadedResources[key] = result;
 			return result;
 		}
+
+		// Everything in the folder: the assets registered under it (each once) and the placeholders loaded from it.
+		internal static Object[] LoadAllResources(string folder)
+		{
+			string prefix = folder.TrimEnd('/') + "/";
+			var found = new List<Object>();
+			foreach (string path in resourceBuilders.Keys.Where(k => k.StartsWith(prefix)).ToList()) found.Add(LoadResource(path, typeof(Object)));
+			foreach (var p in loadedResources.ToList())
+			{
+				string path = p.Key.Substring(p.Key.IndexOf(':') + 1);
+				if (path.StartsWith(prefix) && !resourceBuilders.ContainsKey(path) && p.Value) found.Add(p.Value);
+			}
+			return found.Where(o => o != null).ToArray();
+		}
+
 		static Object Placeholder(string path, Type type)
 		{
 			string name = path.Substring(path.LastIndexOf('/') + 1);

@@ -230,7 +230,7 @@ public class PauseScript : MonoBehaviour
     {
         currentPauseMenuMode = PauseMenuMode.Tutorial;
 
-        SceneController.Instance.CallTutorial();
+        tutorialGameObject = SceneController.Instance.CallTutorial();
     }
 
     void OnApplicationPause(bool pauseStatus)

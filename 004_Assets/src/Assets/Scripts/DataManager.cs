@@ -504,6 +504,7 @@ public class DataManager : MonoBehaviour {
 		switch (gameSpeedInt) {
 		case 0: selectedGameSettingSpeedType = GameSettingSpeedType.SLOW; break;
 		case 1: selectedGameSettingSpeedType = GameSettingSpeedType.FAST; break;
+		case 2: selectedGameSettingSpeedType = GameSettingSpeedType.MEDIUM; break;
 		}
 		
 		//initialize TournamentData
@@ -1838,6 +1839,11 @@ public class DataManager : MonoBehaviour {
 				item.Reset();
 			}
 			return;
+		}
+		
+		foreach(TournamentInfo item in listOfTournaments)
+		{
+			item.Reset();
 		}
 		
 		string[] savedTournamentData = PlayerPrefsX.GetStringArray("TournamentSaveData", '|');

@@ -655,7 +655,7 @@ public class ScrollerScript : MonoBehaviour, IObjectList<ItemDatabase.IItemData>
 			}
 			else if (scrollerIndex > (listOfObject.Count - itemAmountPerPage))
 			{
-				scrollerIndex = listOfObject.Count - itemAmountPerPage;
+				scrollerIndex = Mathf.Max(0, listOfObject.Count - itemAmountPerPage);
 				ResetScrollingData();
 			}
 

@@ -114,7 +114,7 @@ public class JsPlusMenu : MonoBehaviour {
 		
 		string itemDescription = string.Empty;
 		
-		switch(itemList[0].GetItemID())
+		switch(itemList.Count > 0 ? itemList[0].GetItemID() : string.Empty)
 		{
 		case "uni_1" : 
 			itemDescription = "Replenish stamina.";

@@ -83,6 +83,7 @@ public class JsPlusPopUpMenu : MonoBehaviour {
 			Debug.Log( itemID );
 			currentSelectedID = string.Empty;
 			currentSelectItem = -1;
+			DataManager.Instance.ItemCarryed[currentSelectedSlot] = ItemDatabase.JsPlusItemType.NONE;
 		}
 	}
 	
@@ -114,6 +115,11 @@ public class JsPlusPopUpMenu : MonoBehaviour {
 		if(holdItem && previousSelectItem != -1)
 		{
 			jsPlusItemDataList[previousSelectItem].amount--;
+			DataManager.Instance.ItemCarryed[currentSelectedSlot] = ItemDatabase.Instance.GetJsPlusItemType(jsPlusItemDataList[previousSelectItem].itemID);
+		}
+		else
+		{
+			DataManager.Instance.ItemCarryed[currentSelectedSlot] = ItemDatabase.JsPlusItemType.NONE;
 		}
 		
 		Reset();

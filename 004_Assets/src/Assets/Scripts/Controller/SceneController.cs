@@ -1407,7 +1407,7 @@ public class SceneController : MonoBehaviour
     #endregion
 
     #region Tutorial methods
-    public void CallTutorial()
+    public GameObject CallTutorial()
     {
         if (tutorialMenuObject == null)
         {
@@ -1416,7 +1416,7 @@ public class SceneController : MonoBehaviour
             TranslateManager.Instance.TranslateImageInObject(tutorialMenuObject, "Tutorial Menu");
         }
         
-        tutorialMenuObject.GetComponent<TutorialManager>().CallTutorial();
+        return tutorialMenuObject.GetComponent<TutorialManager>().CallTutorial();
     }
 
     public void ShowTutorialPage(string renderingLayerName, Transform parentTransform, int tutorialIndex)

@@ -378,6 +378,7 @@ public class TournamentSetUp : MonoBehaviour
     public void HidePayBackMenu()
     {
         cashMenu.SetAmount(DataManager.Instance.GetPlayerCash(),DataManager.Instance.GetPlayerCash() + Mathf.FloorToInt(entranceFees * 0.7f),base.gameObject, string.Empty);
+        DataManager.Instance.AddPlayerCash(Mathf.FloorToInt(entranceFees * 0.7f));
         DataManager.Instance.insuranceToggle = false;
         cashbackTournamentMenu.SetActive(false);
 

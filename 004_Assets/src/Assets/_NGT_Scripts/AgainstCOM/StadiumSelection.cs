@@ -151,6 +151,7 @@ public class StadiumSelection : MonoBehaviour
 	{
 		if (visibleStadiumIDList == null) return;
 		if (visibleStadiumIDList.Count == 0) return;
+		selectedStadiumIndex = StadiumMenuRef.GetSelectedStadiumIndex();
 		int visibleStadiumListIndex = visibleStadiumIDList[selectedStadiumIndex];
 		
 		DataManager.StadiumInfo selectedInfo = (DataManager.Instance.GetStadiumInfo(visibleStadiumListIndex));

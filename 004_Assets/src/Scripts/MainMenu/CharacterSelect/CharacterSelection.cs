@@ -590,6 +590,7 @@ public class CharacterSelection : MonoBehaviour
 		
 		if(unlockedCharacter != 0)
 		{
+			SetUnlockCharacterData(unlockedCharacter);
 			unlockCharacterPopup.SetActive(true);
 		}
 		else

@@ -28,7 +28,6 @@ public class GameSetting : MonoBehaviour {
             case DataManager.GameSettingSpeedType.SLOW:
                 buttonSpeedSlow.SelectButton();
                 break;
-
             case DataManager.GameSettingSpeedType.MEDIUM:
                 buttonSpeedMedium.SelectButton();
                 break;
@@ -92,6 +91,9 @@ public class GameSetting : MonoBehaviour {
             case DataManager.GameSettingSpeedType.FAST:
                 PlayerPrefs.SetInt("GameSpeed", 1);
 
+                break;
+            case DataManager.GameSettingSpeedType.MEDIUM:
+                PlayerPrefs.SetInt("GameSpeed", 2);
                 break;
         }
     }

@@ -1,0 +1,146 @@
+// The shop screens (J22-J24): the tabbed shop the main menu opens, the selections it loads by path, the rows of the
+// wardrobe and JS+ lists and the action packs (the character model is the match's, Scenes.Match.cs). Only what the code looks up is built.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine;
+
+public static partial class GameHost
+{
+	/// <summary>The shop root: ShopMenu and the PurchasingScript its selections buy through (their parent), one J$ counter.</summary>
+	static void ShopMenuScreen(string rootName)
+	{
+		GameObject go = new GameObject(rootName);
+		go.SetActive(false);
+		PurchasingScript purchasing = go.AddComponent<PurchasingScript>();
+		purchasing.cashMenu = JcashDisplayWithBuy(purchasing);
+		Fill(purchasing);
+		ShopMenu shop = BackKey(go.AddComponent<ShopMenu>(), "BackButtonPressed");
+		Data(shop);
+		shop.cashDisplayTextRef = purchasing.cashMenu.jAmount;
+		shop.characterTab = ShopButton(shop, "characterTab", go, "SelectShopMenu", "0");
+		shop.wardrobeTab = ShopButton(shop, "wardrobeTab", go, "SelectShopMenu", "1");
+		new GameObject("lock").transform.parent = shop.wardrobeTab.transform;
+		shop.stadiumTab = ShopButton(shop, "stadiumTab", go, "SelectShopMenu", "2");
+		shop.jsPlusTab = ShopButton(shop, "jsPlusTab", go, "SelectShopMenu", "3");
+		shop.ShopOption = new[] { shop.characterTab, shop.wardrobeTab, shop.stadiumTab, shop.jsPlusTab };
+		Fill(shop);
+		go.SetActive(true);
+	}
+
+	/// <summary>A ButtonEvent (on its sprite) that sends method(parameter) to target.</summary>
+	static ButtonEvent ShopButton(Component parent, string name, GameObject target, string method, string parameter = "")
+	{
+		ButtonEvent button = Child<exSprite>(parent, name).gameObject.AddComponent<ButtonEvent>();
+		button.methodTarget = target;
+		button.methodName = method;
+		button.methodParameter = parameter;
+		Fill(button);
+		return button;
+	}
+
+	/// <summary>A list of rows (ScrollerScript): the row template with its image, text and buy/equip buttons sent to the menu.</summary>
+	static ScrollerScript ShopScroller(Component menu, string name)
+	{
+		return Child<ScrollerScript>(menu, name, scroller =>
+		{
+			scroller.scrollBarMenu = Child<exSprite>(scroller, "ScrollBar", row =>
+			{
+				row.atlas = ScriptableObject.CreateInstance<exAtlas>();
+				Child<exSprite>(row, "ScrollBarImage");
+				Child<exSpriteFont>(row, "ScrollBarFont");
+				ShopButton(row, "PurchaseBtn", menu.gameObject, "SelectToPurchase");
+				ShopButton(row, "EquipBarBtn", menu.gameObject, "EquipItem");
+			});
+			scroller.masking = Child<exSoftClip>(scroller, "masking");
+		});
+	}
+
+	/// <summary>A category tab template: a button with the tabs' atlas.</summary>
+	static GameObject ShopCategoryTab(Component menu)
+	{
+		ButtonEvent tab = ShopButton(menu, "categoryObject", menu.gameObject, "SelectCategory");
+		tab.GetComponent<exSprite>().atlas = ScriptableObject.CreateInstance<exAtlas>();
+		return tab.gameObject;
+	}
+
+	static void RegisterPrefabsShops()
+	{
+		RegisterShopActionPacks();
+		EngineHost.RegisterResource("Prefabs/Shop/CharacterSelection", () =>
+		{
+			CharacterSelection selection = Prefab<CharacterSelection>("CharacterSelection", c =>
+			{
+				SelectCharacter select = c.gameObject.AddComponent<SelectCharacter>();
+				select.charObject = ShopButton(select, "charObject", c.gameObject, "SelectedCharacter").gameObject;
+				Child<exSprite>(select.charObject.transform, "IndicatorImage");
+				Child<exSprite>(select.charObject.transform, "CharacterImage");
+				select.characterListAtlas = ScriptableObject.CreateInstance<exAtlas>();
+				Fill(select);
+				c.selectCharacterScript = select;
+				c.playerScrollSystemRef = Child<ScrollSystem>(c, "PlayerScrollSystem", scroll =>
+				{
+					scroll.scrollObj = Child<exSprite>(scroll, "scrollObj").gameObject;
+					scroll.atlas = new[] { ScriptableObject.CreateInstance<exAtlas>() };
+					scroll.centerPointObj = Child<BoxCollider>(scroll, "centerPoint").gameObject;
+				});
+			}).GetComponent<CharacterSelection>();
+			// The shop's selection has no opponent list and buys through the shop root's PurchasingScript (its parent).
+			Object.DestroyImmediate(selection.computerScrollSystemRef.gameObject);
+			Object.DestroyImmediate(selection.purchaseCharacterScript.gameObject);
+			selection.computerScrollSystemRef = null;
+			selection.purchaseCharacterScript = null;
+			selection.playerFlagSpriteRef.atlas = selection.unlockCharacterFlag.atlas = ExhibitionFlags();
+			return selection.gameObject;
+		});
+		EngineHost.RegisterResource("Prefabs/Shop/WardrobeSelection", () => Prefab<WardrobeMenu>("WardrobeSelection", menu =>
+		{
+			menu.scrollerScript = ShopScroller(menu, "scrollerScript");
+			menu.categoryObject = ShopCategoryTab(menu);
+		}));
+		EngineHost.RegisterResource("Prefabs/Shop/StadiumSelection", () => Prefab<StadiumMenu>("StadiumSelection", menu =>
+		{
+			menu.scrollerScript = ShopScroller(menu, "scrollerScript");
+			menu.catergoryList = new List<ButtonEvent> { ShopButton(menu, "StadiumTab", menu.gameObject, "SelectCategory", "0"), ShopButton(menu, "CourtTab", menu.gameObject, "SelectCategory", "1") };
+		}));
+		EngineHost.RegisterResource("Prefabs/Shop/JsPlusSelection", () => Prefab<JsPlusMenu>("JsPlusSelection", menu =>
+		{
+			menu.scrollerScriptDisplay = ShopScroller(menu, "scrollerScriptDisplay");
+			menu.scrollerScriptStorage = ShopScroller(menu, "scrollerScriptStorage");
+			menu.categoryObject = ShopCategoryTab(menu);
+		}));
+	}
+
+	/// <summary>An action pack (ItemDatabase's ActionPack items, loaded by itemPrefabPath): for each character the five trick
+	/// clips and the character's own game-winning move, the clips the match's characters do not have without it.</summary>
+	static void RegisterShopActionPacks()
+	{
+		JsonElement items = JsonDocument.Parse(File.ReadAllText(Path.Combine(DataFolder, "ItemDatabase.json"))).RootElement;
+		foreach (JsonElement category in items.GetProperty("categoryList").EnumerateArray().Where(c => c.GetProperty("categoryItemType").GetString() == "ActionPack"))
+			foreach (JsonElement item in category.GetProperty("itemList").EnumerateArray())
+			{
+				string path = item.GetProperty("itemPrefabPath").GetString();
+				EngineHost.RegisterResource(path, () =>
+				{
+					ActionPack pack = ScriptableObject.CreateInstance<ActionPack>();
+					pack.name = Path.GetFileName(path);
+					pack.listOfActionPackData = CharacterDatabase.Instance.characterDataList.Select(c =>
+					{
+						ActionPackData data = ScriptableObject.CreateInstance<ActionPackData>();
+						data.characterID = c.characterID;
+						data.listOfAnimations = new[] { AnimationController.Clips.Bendsave_Backhand_Trick, AnimationController.Clips.Bendsave_Forehand_Trick,
+							AnimationController.Clips.Defend_I_Trick, AnimationController.Clips.Defend_II_Trick, AnimationController.Clips.Dropshot_Trick }.Select(ShopActionClips).ToList();
+						data.uniqueWinAnimation = ShopActionClips(c.characterType.ToString().Replace("_", "").ToLower() + "_game_winning_moves");
+						return data;
+					}).ToList();
+					return pack;
+				});
+			}
+	}
+
+	static AnimationSet ShopActionClips(string name)
+	{
+		return new AnimationSet { headAnimation = new AnimationClip { name = name }, bodyAnimation = new AnimationClip { name = name } };
+	}
+}

@@ -1,0 +1,165 @@
+// J12-J13: the match, driven only by the input stand-in and frames. A swipe is the mouse (as Unity gives the first touch
+// on Android, which InputManager reads); the double swipe is two touches (DoubleSwipeDetector reads touches).
+using System;
+using UnityEngine;
+using Xunit;
+
+public class MatchTests
+{
+	static GameManager Game { get { return GameManager.Instance; } }
+	static CharacterStatus Player { get { return Game.playerCharacter; } }
+
+	// An exhibition as the menus pick it (Venn against Mast, 21 points, 2 games), started as SceneController starts it;
+	// then the GameManager's winning score (its inspector value) is lowered to 3 to keep the match short.
+	public static int Seed = 7;
+	static void StartExhibition()
+	{
+		Start.ToMainMenu();
+		UnityEngine.Random.seed = Seed;
+		DataManager data = DataManager.Instance;
+		data.SetCurrentGameMode(DataManager.GameMode.EXHIBITION);
+		data.playerCharacterID = 1;
+		data.computerCharacterID = 2;
+		data.SelectedStadiumID = 1;
+		data.winningScore = 21;
+		data.winningGames = 2;
+		SceneController.Instance.SelectGameMode(SceneController.GameMode.IN_GAME);
+		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.IN_GAME && Game != null));
+		Game.SetWinningScore(3);
+	}
+
+	static void Swipe(Vector3 from, Vector3 to, int frames = 6)
+	{
+		for (int i = 0; i <= frames; i++)
+		{
+			Input.HostMouse(Vector3.Lerp(from, to, (float)i / frames), i < frames);
+			EngineHost.Frame();
+		}
+	}
+
+	static void Tap(Vector3 at)
+	{
+		Input.HostMouse(at, true);
+		EngineHost.Frame();
+		Input.HostMouse(at, false);
+		EngineHost.Frame();
+	}
+
+	// Two fingers dragged the same way
+	static void DoubleSwipe(Vector2 direction)
+	{
+		Vector2[] start = { new Vector2(400f, 200f), new Vector2(600f, 200f) };
+		for (int i = 0; i <= 5; i++)
+		{
+			TouchPhase phase = i == 0 ? TouchPhase.Began : i == 5 ? TouchPhase.Ended : TouchPhase.Moved;
+			Input.HostSetTouches(new Touch { fingerId = 0, position = start[0] + direction * 40f * i, phase = phase },
+				new Touch { fingerId = 1, position = start[1] + direction * 40f * i, phase = phase });
+			EngineHost.Frame();
+		}
+	}
+
+	static string Message { get { return Game.gameMessageBar.GetComponentInChildren<exSpriteFont>().text; } }
+	static int Score(exSpriteFont[] board, int game) { return int.Parse(board[game].text); }
+
+	// The shuttle the opponent has just sent is coming down inside the player's court (its landing marker shows where)
+	static bool Incoming
+	{
+		get
+		{
+			Bounds court = Game.playerCourtArea.collider.bounds;
+			Vector3 marker = Game.ballTouchingGroundMarker.transform.position;
+			return Game.CurrentHitter == Game.opponentCharacter && InputManager.Instance.EnableSwipe && !Player.GetHasBallData()
+				&& marker.x > court.min.x && marker.x < court.max.x && marker.z > court.min.z && marker.z < court.max.z;
+		}
+	}
+
+	static bool MyServe { get { return Game.CurrentStarter == Player && InputManager.Instance.EnableSwipe && InputManager.Instance.GetIsPlayerInputEnabled() && !Player.GetHasBallData(); } }
+
+	// What a player does until the condition holds: serves with a swipe towards the open service box, returns a shuttle
+	// coming into the court with a swipe, leaves one going out, taps to go on after a game.
+	static bool PlayUntil(Func<bool> condition, int maxFrames)
+	{
+		for (int start = Time.frameCount; Time.frameCount - start < maxFrames; )
+		{
+			if (condition()) return true;
+			if (MyServe) Swipe(new Vector3(512f, 150f, 0f), new Vector3(512f - Mathf.Sign(Player.transform.position.x) * 200f, 550f, 0f));
+			else if (Incoming) Swipe(new Vector3(512f, 150f, 0f), new Vector3(512f, 600f, 0f));
+			else if (Message.EndsWith(" wins in this Game!")) { Tap(new Vector3(512f, 700f, 0f)); EngineHost.Frames(15); }
+			else EngineHost.Frame();
+		}
+		return condition();
+	}
+
+	[Fact]
+	public void SwipesPlayAMatchToTheResultWithItsCashAndTheNextCharacterUnlocked()
+	{
+		StartExhibition();
+		int cash = DataManager.Instance.GetPlayerCash(), returns = 0;
+		CharacterStatus lastHitter = null;
+		Assert.True(PlayUntil(() =>
+		{
+			if (Game.CurrentHitter == Player && lastHitter == Game.opponentCharacter) returns++;
+			lastHitter = Game.CurrentHitter;
+			return Game.inGameReference.FinishMatchUI.activeSelf;
+		}, 9000));
+
+		Assert.True(returns > 0);
+		Assert.Same(Player, Game.finalWinner);
+		for (int game = 0; game < 2; game++)
+		{
+			Assert.True(Score(Game.playerScoreTextList, game) >= 3);
+			Assert.True(Score(Game.playerScoreTextList, game) >= Score(Game.opponentScoreTextList, game) + 2);
+		}
+		Assert.Equal("", Game.playerScoreTextList[2].text);
+		Assert.Equal(cash + 1000, PlayerPrefs.GetInt("PlayerCash"));
+		Assert.Contains("3", PlayerPrefs.GetString("UnlockedCharacterIDs").Split('|'));
+		Assert.Equal(3, DataManager.Instance.computerCharacterID);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void ADoubleTapCancelsASwingAndADoubleSwipePlaysTheSupershotOnlyWithAFullGauge()
+	{
+		StartExhibition();
+		Supershot gauge = Player.GetComponent<Supershot>();
+		Assert.True(PlayUntil(() => Incoming, 3000));
+		DoubleSwipe(new Vector2(1f, 1f));
+		Assert.False(Player.GetIsSupershotActivated());
+
+		Swipe(new Vector3(512f, 150f, 0f), new Vector3(512f, 600f, 0f));
+		Assert.True(Player.GetHasBallData());
+		Tap(new Vector3(800f, 400f, 0f));
+		Tap(new Vector3(800f, 400f, 0f));
+		Assert.False(Player.GetHasBallData());
+		int lost = Score(Game.opponentScoreTextList, 0);
+		Assert.True(GameHost.RunUntil(() => Score(Game.opponentScoreTextList, 0) == lost + 1, 300));
+
+		Assert.True(PlayUntil(() => MyServe, 3000));
+		Assert.True(GameHost.RunUntil(gauge.IsGaugeFull, 2000));
+		Assert.True(PlayUntil(() => Incoming, 1000));
+		DoubleSwipe(new Vector2(1f, 1f));
+		Assert.True(Player.GetIsSupershotActivated());
+		Vector3 corner = Player.GetSupershotTargetPosition();
+		bool slowMotion = false;
+		Assert.True(GameHost.RunUntil(() => (slowMotion |= Time.timeScale == 0.15f && Player.GetComponent<CharacterDetectionArea>().supershotCamera.enabled) && Game.CurrentHitter == Player, 300));
+		Assert.True(GameHost.RunUntil(Game.GetHasTouchedGround, 300));
+		Assert.True(Vector3.Distance(corner, Game.ballObject.transform.position) < 0.5f);
+		Assert.True(gauge.CurrentPower < 1f);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void ZExploreSeeds()
+	{
+		for (int seed = 1; seed <= 12; seed++)
+		{
+			Seed = seed;
+			StartExhibition();
+			int cash = DataManager.Instance.GetPlayerCash(); int hits = 0, maxHits = 0;
+			Game.OnHitBeforeDrop += n => { hits++; maxHits = Math.Max(maxHits, n); };
+			bool done = PlayUntil(() => Game.inGameReference.FinishMatchUI.activeSelf, 20000);
+			Console.WriteLine("SEED " + seed + " done " + done + " frames " + Time.frameCount + " winner " + Game.finalWinner + " score " + string.Join(",", System.Linq.Enumerable.Select(Game.playerScoreTextList, t => t.text)) + "/" + string.Join(",", System.Linq.Enumerable.Select(Game.opponentScoreTextList, t => t.text)) + " cash+" + (PlayerPrefs.GetInt("PlayerCash") - cash) + " hits " + hits + " longest " + maxHits + " exc " + EngineHost.Exceptions.Count + " smash " + Debug.HostLog.FindAll(l => l.Contains("defend?")).Count + " fail " + Debug.HostLog.FindAll(l => l.Contains("Fail to Hit")).Count);
+			foreach (var e in EngineHost.Exceptions) Console.WriteLine("EXC " + e.Message + e.StackTrace);
+		}
+	}
+}
