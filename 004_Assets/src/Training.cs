@@ -59,10 +59,12 @@ public class Training : MonoBehaviour
     {
         if (listOfTraining != null)
         {
+            string[] trainingProgress = PlayerPrefs.GetString("TrainingProgress").Split('|');
             for (int i = 0; i < listOfTraining.Count; i++)
             {
                 string imageName = listOfTraining[i].name;
-                imageName = imageName.Replace("undone", "done");
+                if (i < trainingProgress.Length && trainingProgress[i] == "False")
+                    imageName = imageName.Replace("undone", "done");
                 exSprite sprite = listOfTraining[i].GetComponent<exSprite>();
                 sprite.SetSprite(sprite.atlas, sprite.atlas.GetIndexByName(imageName), false);
             }

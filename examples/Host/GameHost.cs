@@ -140,7 +140,7 @@ public static partial class GameHost
 		if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 		{
 			GameObject go = new GameObject(name);
-			go.transform.parent = parent;
+			go.transform.SetParent(parent, false);
 			if (type == typeof(GameObject)) { go.AddComponent<MeshRenderer>(); return go; }
 			if (type == typeof(Transform)) return go.transform;
 			Type concrete = type == typeof(Renderer) ? typeof(MeshRenderer) : type == typeof(Collider) ? typeof(BoxCollider) : type;

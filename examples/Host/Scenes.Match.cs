@@ -1,11 +1,11 @@
 // The match (J12-J13): the in-game scene ("GameScene" -> Scene_InGame: GameManager, InputManager, CameraManager,
-// CutsceneManager, JsPlusManager, CharacterManager, the six AreaCheckers GameManager holds, the boundary, the ball,
-// the two characters, the cameras and the in-game UI), the cinematic scene, and the prefabs the match loads: the
-// stadiums (net, floor, the inner court and the ground around it, linesmen), the characters' shared body, heads, bag,
-// bottle and towel, the moppers and the touch trail.
+// CutsceneManager, JsPlusManager, CharacterManager, the court's AreaCheckers, the boundary, the ball, the two
+// characters, the cameras and the in-game UI), the cinematic scene, and the prefabs the match loads: the stadiums
+// (net, floor, linesmen), the characters' shared body, heads, bag, bottle and towel, the moppers and the touch trail.
 // A badminton court: 13.4 m long (z -6.7..6.7, the net at z = 0, the player on -z), 6.1 m wide, short service lines
-// 1.98 m from the net, the net 1.524 m high (at the centre). "Left" and "Right" (areas and start points) are as the camera behind the player sees them (-x, +x).
-// Court areas are on layer 14 and service areas on layer 15 (the layers Ball and GameManager cast rays on), the floor on 8.
+// 1.98 m from the net, the net 1.524 m high (at the centre). "Left" and "Right" (areas and start points) are as the
+// camera behind the player sees them (-x, +x). Court areas are on layer 14 and service areas on layer 15 (the layers
+// Ball and GameManager cast rays on), the floor on 8.
 using System;
 using System.IO;
 using System.Linq;
@@ -15,7 +15,7 @@ using UnityEngine;
 
 public static partial class GameHost
 {
-	const int CourtLayer = 14, ServiceLayer = 15, FloorLayer = 8;
+	const int CourtLayer = 14, ServiceLayer = 15, FloorLayer = 8, IgnoreRaycastLayer = 2;
 	const float HalfWidth = 3.05f, HalfLength = 6.7f, ShortService = 1.98f, NetHeight = 1.524f;
 
 	static void RegisterPrefabsMatch()
@@ -152,7 +152,8 @@ public static partial class GameHost
 		cutscene.gameObject.AddComponent<Animation>();
 		cutscene.gameObject.SetActive(false);
 
-		// Court: the six areas GameManager holds, the boundary the ball must stay in
+		// Court: the six areas GameManager holds, the inner court and the ground around it (all reset to "outside" each
+		// round; AreaChecker needs the GameManager, so they are the scene's, not the stadium's), the boundary
 		Transform court = Node(r, "Court", Vector3.zero).transform;
 		game.playerCourtArea = Area(court, "Area_PlayerCourt", CharacterStatus.CharacterType.PLAYER, CourtLayer, -HalfWidth, HalfWidth, -HalfLength, 0f);
 		game.opponentCourtArea = Area(court, "Area_OpponentCourt", CharacterStatus.CharacterType.AI, CourtLayer, -HalfWidth, HalfWidth, 0f, HalfLength);
@@ -160,11 +161,18 @@ public static partial class GameHost
 		game.playerServiceRightArea = Area(court, "Area_PlayerServiceRight", CharacterStatus.CharacterType.PLAYER, ServiceLayer, 0f, HalfWidth, -HalfLength, -ShortService);
 		game.opponentServiceLeftArea = Area(court, "Area_OpponentServiceLeft", CharacterStatus.CharacterType.AI, ServiceLayer, -HalfWidth, 0f, ShortService, HalfLength);
 		game.opponentServiceRightArea = Area(court, "Area_OpponentServiceRight", CharacterStatus.CharacterType.AI, ServiceLayer, 0f, HalfWidth, ShortService, HalfLength);
+		const float Inner = 0.5f, Far = 12f;
+		Area(court, "Area_InsideCourt", CharacterStatus.CharacterType.NONE, CourtLayer, -HalfWidth + Inner, HalfWidth - Inner, -HalfLength + Inner, HalfLength - Inner);
+		Area(court, "Area_OutsideEast", CharacterStatus.CharacterType.NONE, CourtLayer, HalfWidth, Far, -Far, Far);
+		Area(court, "Area_OutsideWest", CharacterStatus.CharacterType.NONE, CourtLayer, -Far, -HalfWidth, -Far, Far);
+		Area(court, "Area_OutsideNorth", CharacterStatus.CharacterType.NONE, CourtLayer, -HalfWidth, HalfWidth, HalfLength, Far);
+		Area(court, "Area_OutsideSouth", CharacterStatus.CharacterType.NONE, CourtLayer, -HalfWidth, HalfWidth, -Far, -HalfLength);
 		game.playerStartLeftPoint = Node(court, "PlayerStartLeft", new Vector3(-1.3f, 0f, -3.2f)).transform;
 		game.playerStartRightPoint = Node(court, "PlayerStartRight", new Vector3(1.3f, 0f, -3.2f)).transform;
 		game.opponentStartLeftPoint = Node(court, "OpponentStartLeft", new Vector3(-1.3f, 0f, 3.2f)).transform;
 		game.opponentStartRightPoint = Node(court, "OpponentStartRight", new Vector3(1.3f, 0f, 3.2f)).transform;
 		BoundaryController boundary = Node(court, "Boundary", new Vector3(0f, 9f, 0f)).AddComponent<BoundaryController>();
+		boundary.gameObject.layer = IgnoreRaycastLayer;	// a trigger around the ball that the ball's own rays (to find the net) must not hit
 		BoxCollider boundaryBox = boundary.gameObject.AddComponent<BoxCollider>();
 		boundaryBox.size = new Vector3(20f, 20f, 28f);
 		boundaryBox.isTrigger = true;
@@ -283,8 +291,8 @@ public static partial class GameHost
 		return status;
 	}
 
-	// A stadium: the court's surface (StadiumController), the net, the floor, the inner court and the ground around the
-	// court (AreaCheckers reset to "outside" each round), the character light of the cinematic and the linesmen.
+	// A stadium (also shown in the cinematic): the court's surface (StadiumController), the net, the floor, the character
+	// light of the cinematic and the linesmen.
 	static GameObject Stadium(string name)
 	{
 		return EngineHost.BuildAsset(() =>
@@ -301,12 +309,6 @@ public static partial class GameHost
 			GameObject floor = Node(s, "Floor", new Vector3(0f, -0.5f, 0f));
 			floor.layer = FloorLayer;
 			floor.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
-			const float Inner = 0.5f, Far = 12f;
-			Area(s, "Area_InsideCourt", CharacterStatus.CharacterType.NONE, CourtLayer, -HalfWidth + Inner, HalfWidth - Inner, -HalfLength + Inner, HalfLength - Inner);
-			Area(s, "Area_OutsideEast", CharacterStatus.CharacterType.NONE, CourtLayer, HalfWidth, Far, -Far, Far);
-			Area(s, "Area_OutsideWest", CharacterStatus.CharacterType.NONE, CourtLayer, -Far, -HalfWidth, -Far, Far);
-			Area(s, "Area_OutsideNorth", CharacterStatus.CharacterType.NONE, CourtLayer, -HalfWidth, HalfWidth, HalfLength, Far);
-			Area(s, "Area_OutsideSouth", CharacterStatus.CharacterType.NONE, CourtLayer, -HalfWidth, HalfWidth, -Far, -HalfLength);
 			Node(s, "Light_Character", new Vector3(0f, 6f, 0f)).AddComponent<Light>();
 			Transform linesmen = Node(Node(s, "Stadium", Vector3.zero).transform, "Stadium_NPC", Vector3.zero).transform;
 			foreach (string seat in new[] { "FC_O_01", "ML_O_01", "MR_O_03", "FL_O_03", "FR_O_03" })

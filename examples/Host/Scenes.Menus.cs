@@ -81,7 +81,7 @@ public static partial class GameHost
 		s.atlas = new[] { atlas };
 		s.scrollObj = EngineHost.BuildAsset(() => new GameObject("ScrollObject", typeof(exSprite)));
 		s.centerPointObj = new GameObject("CenterPoint");
-		s.centerPointObj.transform.parent = s.transform;
+		s.centerPointObj.transform.SetParent(s.transform, false);
 		s.centerPointObj.AddComponent<BoxCollider>().size = new Vector3(1024f, 400f, 10f);
 		s.display = Child<exSpriteFont>(s, "Name");
 	}

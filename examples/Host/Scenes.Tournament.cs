@@ -1,6 +1,7 @@
-// The tournament screens (J18-J20): the lobby (Tournament with its TournamentSetUp), the chart (TournamentChart,
-// TournamentManager, TournamentPlayers, QuitTournament). Only what the code looks up is built: sprites with the atlas
-// elements the code picks by name, the group plates and the finalist boards with their children by index.
+// The tournament screens (J18-J20): the lobby (Tournament with its TournamentSetUp), the character selection
+// (Exhibition, CharacterSelection, TournamentSelection, QuitTournament; its carousel is the exhibition's prefab), the chart
+// (TournamentChart, TournamentManager, TournamentPlayers, QuitTournament). Only what the code looks up is built: sprites
+// with the atlas elements the code picks by name, the group plates and the finalist boards with their children by index.
 using System.Linq;
 using UnityEngine;
 

@@ -21,7 +21,7 @@ public static partial class GameHost
 			AchievementScreen(Names.achievementSceneName);
 			Screen<Shop>(Names.shopSceneName);
 			ShopMenuScreen(Names.shopListSceneName);
-			Screen<Training>(Names.trainingMenuSceneName);
+			TrainingMenuScreen();
 		});
 		EngineHost.RegisterScene("SubFromShop", () => Screen<ShopList>(Names.shopListSceneName));
 		EngineHost.RegisterScene("SubFromShopList", () => Screen<ItemShop>(Names.itemShopSceneName));
@@ -50,7 +50,7 @@ public static partial class GameHost
 	public static T Child<T>(Component parent, string name, Action<T> references = null) where T : Component
 	{
 		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
+		go.transform.SetParent(parent.transform, false);
 		T c = go.AddComponent<T>();
 		Data(c);
 		if (references != null) references(c);

@@ -315,8 +315,8 @@ namespace UnityEngine
 				tMin = Mathf.Max(tMin, Mathf.Min(t1, t2));
 				tMax = Mathf.Min(tMax, Mathf.Max(t1, t2));
 			}
-			if (tMin < 0f || tMin > tMax) return -1f;
-			return tMin;
+			if (tMax < 0f || tMin > tMax) return -1f;
+			return Mathf.Max(tMin, 0f);
 		}
 	}
 	public class SphereCollider : Collider
@@ -330,9 +330,9 @@ namespace UnityEngine
 			float r = WorldRadius;
 			Vector3 oc = origin - transform.TransformPoint(center);
 			float b = Vector3.Dot(oc, dir), c = Vector3.Dot(oc, oc) - r * r, disc = b * b - c;
-			if (disc < 0f || c <= 0f) return -1f;
+			if (disc < 0f) return -1f;
 			float t = -b - Mathf.Sqrt(disc);
-			return t >= 0f ? t : -1f;
+			return t >= 0f ? t : (c <= 0f ? 0f : -1f);
 		}
 	}
 	public class MeshCollider : Collider { }

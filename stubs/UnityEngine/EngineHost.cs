@@ -71,7 +71,7 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.HostAdvance(FrameTime);
-			List<MonoBehaviour> live = LiveBehaviours();
+			List<MonoBehaviour> live = LiveBehaviours(), running = LiveBehaviours(true);
 			foreach (MonoBehaviour mb in live)
 				if (!mb.started && IsLive(mb))
 				{
@@ -84,7 +84,8 @@ namespace UnityEngine
 				if (!go.destroyed && go.activeInHierarchy)
 					foreach (Component c in go.components.ToList())
 						if (!(c is MonoBehaviour) && (!(c is Behaviour b) || b.enabledFlag)) c.HostTick(Time.deltaTime);
-			foreach (MonoBehaviour mb in live)
+			// Coroutines go on while a behaviour is disabled (only its object's deactivation stops them), as in Unity.
+			foreach (MonoBehaviour mb in running)
 			{
 				foreach (InvokeEntry inv in mb.invokes.ToList())
 				{
@@ -130,13 +131,13 @@ namespace UnityEngine
 		}
 
 		static bool IsLive(MonoBehaviour mb) { return !mb.destroyed && mb.enabledFlag && mb.awoken && mb.gameObject.activeInHierarchy; }
-		static List<MonoBehaviour> LiveBehaviours()
+		static List<MonoBehaviour> LiveBehaviours(bool disabledToo = false)
 		{
 			var list = new List<MonoBehaviour>();
 			foreach (GameObject go in sceneObjects.ToList())
 				if (!go.destroyed && go.activeInHierarchy)
 					foreach (Component c in go.components.ToList())
-						if (c is MonoBehaviour mb && IsLive(mb)) list.Add(mb);
+						if (c is MonoBehaviour mb && (IsLive(mb) || disabledToo && !mb.destroyed && mb.awoken)) list.Add(mb);
 			return list;
 		}
 

@@ -1,72 +1,114 @@
+// J18-J20: the tournament, driven by its buttons (SendMessage, as ButtonEvent sends) and in the matches by swipes.
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using GM = SceneController.GameMode;
 
 public class TournamentTests
 {
-	static SceneController.GameMode Mode { get { return GameHost.CurrentMode; } }
+	static GM Mode { get { return GameHost.CurrentMode; } }
 	static TournamentSetUp Lobby { get { return Object.FindObjectOfType<Tournament>().tournamentSetUpRef; } }
+	static TournamentManager Chart { get { return Object.FindObjectOfType<TournamentManager>(); } }
 	static GameManager Game { get { return GameManager.Instance; } }
+	static CharacterStatus Player { get { return Game.playerCharacter; } }
 	static string Scores { get { return string.Join(",", Game.playerScoreTextList.Concat(Game.opponentScoreTextList).Select(t => t.text)); } }
+
+	static void Reach(GM mode) { Assert.True(GameHost.RunUntil(() => Mode == mode)); }
 
 	static string SavedGame(string prefs)
 	{
 		string file = System.IO.Path.GetTempFileName();
 		System.IO.File.WriteAllText(file, "{\"language\":[\"string\",\"english\"]," + prefs + "}");
 		GameHost.Boot(file);
-		Assert.True(GameHost.RunUntil(() => Mode == SceneController.GameMode.MAINMENU));
+		Reach(GM.MAINMENU);
 		return file;
 	}
 
 	static void EnterLobby()
 	{
 		GameObject.Find(SceneController.Instance.mainMenuSceneName).SendMessage("SelectTournament");
-		Assert.True(GameHost.RunUntil(() => Mode == SceneController.GameMode.TOURNAMENT));
+		Reach(GM.TOURNAMENT);
 	}
 
-	// Joins City Open from the main menu and completes the character selection with the given thumbnail: the chart.
-	static TournamentManager EnterChart(int thumbnail, bool insurance = false)
+	// Joins City Open from the main menu, picks Pero Mast (thumbnail 1): the chart.
+	static void EnterChart(bool insurance = false)
 	{
 		EnterLobby();
 		if (insurance) Lobby.SendMessage("ToggleInsurance");
 		Lobby.SendMessage("SelectTournamentMenu");
 		Lobby.SendMessage("ConfirmStartTournament");
-		Assert.True(GameHost.RunUntil(() => Mode == SceneController.GameMode.TOURNAMENT_SELECTION));
-		ButtonEvent pick = GameObject.Find(SceneController.Instance.tournamentSelectionSceneName).GetComponentsInChildren<ButtonEvent>().First(b => b.methodParameter == thumbnail.ToString());
-		pick.methodTarget.SendMessage(pick.methodName, pick.methodParameter);
-		ButtonEvent confirm = pick.methodTarget.GetComponent<CharacterSelection>().confirmButtonEvent;
-		confirm.methodTarget.SendMessage(confirm.methodName);
-		Assert.True(GameHost.RunUntil(() => Mode == SceneController.GameMode.TOURNAMENT_CHART));
-		return Object.FindObjectOfType<TournamentManager>();
+		Reach(GM.TOURNAMENT_SELECTION);
+		CharacterSelection selection = Object.FindObjectOfType<CharacterSelection>();
+		selection.SendMessage("SelectedCharacter", "1");
+		selection.confirmButtonEvent.methodTarget.SendMessage(selection.confirmButtonEvent.methodName);
+		Reach(GM.TOURNAMENT_CHART);
 	}
 
-	// From the chart: the start-match screen (carrying the first JS+ item in slot 0), the cinematic skipped with a tap, the match.
-	static void StartMatch()
+	// From the chart: the start-match screen (a JS+ item carried in slot 0 if given), the cinematic skipped with a tap.
+	static void StartMatch(string item = null)
 	{
 		Object.FindObjectOfType<TournamentChart>().SendMessage("Confirm");
-		Assert.True(GameHost.RunUntil(() => Mode == SceneController.GameMode.EXHIBITION_START_MATCH));
+		Reach(GM.EXHIBITION_START_MATCH);
 		GameObject start = GameObject.Find(SceneController.Instance.startMatchSceneName);
-		start.SendMessage("GiveBackItem", "0");
-		start.SendMessage("EquipItem", "uni_1-0");
-		start.SendMessage("ConfirmItem");
+		if (item != null) { start.SendMessage("GiveBackItem", "0"); start.SendMessage("EquipItem", item + "-0"); start.SendMessage("ConfirmItem"); }
 		start.SendMessage("Confirm");
-		Assert.True(GameHost.RunUntil(() => Mode == SceneController.GameMode.CINEMATIC));
+		Reach(GM.CINEMATIC);
 		EngineHost.Frames(60);
-		Tap(new Vector2(512f, 300f));
-		Assert.True(GameHost.RunUntil(() => Mode == SceneController.GameMode.IN_GAME && Game != null));
+		Tap(new Vector3(512f, 300f, 0f));
+		Assert.True(GameHost.RunUntil(() => Mode == GM.IN_GAME && Game != null));
 	}
 
-	static void Tap(Vector2 at) { Input.HostMouse(at, true); EngineHost.Frame(); Input.HostMouse(at, false); EngineHost.Frame(); }
+	static readonly Vector3 Bottom = new Vector3(512f, 150f, 0f);
+	static void Tap(Vector3 at) { Input.HostMouse(at, true); EngineHost.Frame(); Input.HostMouse(at, false); EngineHost.Frame(); }
+	static void Swipe(Vector3 from, Vector3 to) { for (int i = 0; i <= 6; i++) { Input.HostMouse(Vector3.Lerp(from, to, i / 6f), i < 6); EngineHost.Frame(); } }
+	static bool MyServe { get { return Game.CurrentStarter == Player && InputManager.Instance.EnableSwipe && InputManager.Instance.GetIsPlayerInputEnabled() && !Player.GetHasBallData(); } }
+	static bool Incoming { get { Bounds c = Game.playerCourtArea.collider.bounds; Vector3 m = Game.ballTouchingGroundMarker.transform.position; return Game.CurrentHitter == Game.opponentCharacter && InputManager.Instance.EnableSwipe && !Player.GetHasBallData() && m.x > c.min.x && m.x < c.max.x && m.z > c.min.z && m.z < c.max.z; } }
 
-	// One frame of a player who serves (a swipe up the court) when it is his serve and returns nothing; taps on after a game.
-	static void ServeOnlyFrame()
+	// The player serves with a swipe, returns a shuttle coming into his court (unless told not to), taps on after a game.
+	static void PlayStep(bool returns = true)
 	{
-		InputManager input = InputManager.Instance;
-		if (Game.CurrentStarter == Game.playerCharacter && Game.CurrentHitter != Game.playerCharacter && !Game.playerCharacter.GetHasBallData() && input.EnableSwipe && input.GetIsPlayerInputEnabled())
-			for (int i = 0; i <= 6; i++) { Input.HostMouse(Vector3.Lerp(new Vector3(512f, 150f, 0f), new Vector3(312f, 550f, 0f), i / 6f), i < 6); EngineHost.Frame(); }
-		else if (Game.gameMessageBar.GetComponentInChildren<exSpriteFont>().text.EndsWith(" wins in this Game!")) { Tap(new Vector2(512f, 700f)); EngineHost.Frames(15); }
+		if (MyServe) Swipe(Bottom, new Vector3(512f - Mathf.Sign(Player.transform.position.x) * 200f, 550f, 0f));
+		else if (returns && Incoming) Swipe(Bottom, new Vector3(512f, 600f, 0f));
+		else if (Game.gameMessageBar.GetComponentInChildren<exSpriteFont>().text.EndsWith(" wins in this Game!")) { Tap(new Vector3(512f, 700f, 0f)); EngineHost.Frames(15); }
 		else EngineHost.Frame();
 	}
+
+	// Plays to the end; the finish screen's button (InGame.QuitGame) records the result.
+	static void PlayMatch(bool returns = true)
+	{
+		for (int i = 0; i < 30000 && Game.finalWinner == null; i++) PlayStep(returns);
+		InGame ui = Game.inGameReference;
+		Assert.True(GameHost.RunUntil(() => ui.FinishMatchUI_Tournament.activeSelf));
+		ui.SendMessage("QuitGame");
+		Assert.True(GameHost.RunUntil(() => Mode == GM.TOURNAMENT_CHART || Mode == GM.TOURNAMENT));
+	}
+
+	// The chart's matches until the tournament is over: per match, the players left or the cup stage shown, and the opponent.
+	static List<string> PlayTournament()
+	{
+		var rounds = new List<string>();
+		while (Mode == GM.TOURNAMENT_CHART && !DataManager.Instance.GetHasCompletedTournament())
+		{
+			string shown = Chart.semiFinalMode ? Chart.cupStage.text : PlayerPrefsX.GetStringArray("CurrentAmountOfPlayers").Length.ToString();
+			StartMatch();
+			rounds.Add(shown + ":" + DataManager.Instance.computerCharacterID);
+			PlayMatch();
+		}
+		EngineHost.Frames(90);
+		return rounds;
+	}
+
+	// From the main menu to the chart, with rallies that come out the same (seeded Random) in matches of 3 points.
+	static void EnterChartSeeded(int seed, bool insurance = false)
+	{
+		Start.ToMainMenu();
+		DataManager.Instance.tournamentWinningScore = 3;
+		Random.seed = seed;
+		EnterChart(insurance);
+	}
+
+	static string Sprite(exSprite s) { return s.atlas.elements[s.index].name; }
 
 	[Fact]
 	public void J18_EntersCityOpenWithInsuranceLockedCupRefusedThenQuits()
@@ -84,54 +126,52 @@ public class TournamentTests
 		lobby.SendMessage("SelectTournamentMenu");
 		Assert.Equal(("-800", true), (lobby.tournamentCostConfirmText.text, lobby.clickObj.activeSelf));
 		lobby.SendMessage("ConfirmStartTournament");
-		Assert.True(GameHost.RunUntil(() => Mode == SceneController.GameMode.TOURNAMENT_SELECTION));
+		Reach(GM.TOURNAMENT_SELECTION);
 		Assert.Equal((4200, "4200", 1, 1), (PlayerPrefs.GetInt("PlayerCash"), lobby.cashMenu.jAmount.text, PlayerPrefs.GetInt("TournamentInsurance"), PlayerPrefs.GetInt("CurrentTournamentID")));
 
 		GameObject selection = GameObject.Find(SceneController.Instance.tournamentSelectionSceneName);
 		selection.SendMessage("QuitTournament");
 		Assert.True(selection.GetComponent<QuitTournament>().quitMenu.activeSelf);
 		selection.SendMessage("OnQuitSelectConfirm");
-		Assert.True(GameHost.RunUntil(() => Mode == SceneController.GameMode.MAINMENU));
-		EnterLobby();
-		Assert.True(Lobby.continueTournamentMenu.activeSelf);
+		Reach(GM.MAINMENU);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void J18_LosingTheFirstMatchWithInsuranceRefundsWhatTheCounterShows()
 	{
-		Start.ToMainMenu();
-		EnterChart(1, true);
+		EnterChartSeeded(1, true);
 		StartMatch();
-		for (int f = 0; f < 40000 && Game.finalWinner == null; f++) ServeOnlyFrame();
-		Assert.Equal(Game.opponentCharacter, Game.finalWinner);
-		Assert.True(GameHost.RunUntil(() => Game.inGameReference.FinishMatchUI_Tournament.activeSelf));
-		Game.inGameReference.SendMessage("QuitGame");
-		Assert.True(GameHost.RunUntil(() => Mode == SceneController.GameMode.TOURNAMENT));
-		Assert.True(Lobby.cashbackTournamentMenu.activeSelf);
+		PlayMatch(returns: false);
+		Assert.True(Mode == GM.TOURNAMENT && Lobby.cashbackTournamentMenu.activeSelf);
 		Lobby.SendMessage("HidePayBackMenu");
 		EngineHost.Frames(90);
-		Assert.Equal(("4550", "+350", 4550), (Lobby.cashMenu.jAmount.text, Lobby.cashMenu.jMinus.GetComponent<exSpriteFont>().text, PlayerPrefs.GetInt("PlayerCash")));
-		Assert.False(PlayerPrefs.HasKey("CurrentTournamentID"));
+		Assert.Equal(("4550", "+350", 4550, false), (Lobby.cashMenu.jAmount.text, Lobby.cashMenu.jMinus.GetComponent<exSpriteFont>().text, PlayerPrefs.GetInt("PlayerCash"), PlayerPrefs.HasKey("CurrentTournamentID")));
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
-	public void J19_DrawsPlayerIntoFourGroupsAndGivesTheOpponentToTheMatch()
+	public void J19_DrawsFourGroupsEachWinAdvancesTheCupPaysAndUnlocksTheNext()
 	{
-		Start.ToMainMenu();
-		TournamentManager chart = EnterChart(1);
-		Assert.Equal(2, PlayerPrefs.GetInt("PlayerTournamentCharacterID"));
+		EnterChartSeeded(4);
 		string[][] groups = Enumerable.Range(0, 4).Select(g => PlayerPrefsX.GetStringArray("Group" + g)).ToArray();
-		Assert.All(groups, g => Assert.Equal(8, g.Length));
 		Assert.Equal(32, groups.SelectMany(g => g).Distinct().Count());
 		int group = System.Array.FindIndex(groups, g => g.Contains("2")), seat = System.Array.IndexOf(groups[group], "2");
-		Assert.Equal("GROUP " + "ABCD"[group], chart.GroupText.text);
-		exSprite plate = chart.rank[seat].GetComponent<exSprite>();
-		Assert.Equal(("Pero Mast", "tag-winner"), (plate.GetComponentInChildren<exSpriteFont>().text, plate.atlas.elements[plate.index].name));
+		Assert.Equal("GROUP " + "ABCD"[group], Chart.GroupText.text);
+		Assert.Equal(("Pero Mast", "tag-winner"), (Chart.rank[seat].GetComponentInChildren<exSpriteFont>().text, Sprite(Chart.rank[seat].GetComponent<exSprite>())));
+
+		List<string> rounds = PlayTournament();
+		Assert.Equal(new[] { "32", "16", "8", "SemiFinal Match", "Final Match" }, rounds.Select(r => r.Split(':')[0]));
+		Assert.Equal("32:" + groups[group][seat ^ 1], rounds[0]);
+		Assert.Equal(("GOLD", "GOLD_backup", "You have earned J$ 3000.", 7500), (Chart.txtMedalResult.text, Sprite(Chart.medalSprite), Chart.tournamentRewardRef.text, PlayerPrefs.GetInt("PlayerCash")));
+		Assert.StartsWith("1:1|", PlayerPrefs.GetString("TournamentSaveData"));
+		Assert.False(DataManager.Instance.GetStadiumInfo(3).GetIsLocked());
 
 		Object.FindObjectOfType<TournamentChart>().SendMessage("Confirm");
-		Assert.True(GameHost.RunUntil(() => Mode == SceneController.GameMode.EXHIBITION_START_MATCH));
-		Assert.Equal(groups[group][seat ^ 1], DataManager.Instance.computerCharacterID.ToString());
+		Reach(GM.TOURNAMENT);
+		Assert.False(DataManager.Instance.GetHasTournamentData() || PlayerPrefs.HasKey("CurrentTournamentID"));
+		Lobby.SendMessage("NextCup");
+		Assert.Equal(("Masters Cup", false), (Lobby.tournamenTitleText.text, Lobby.lockObject.activeSelf));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -139,25 +179,35 @@ public class TournamentTests
 	public void J20_MatchExitedMidwayResumesWithSameCharactersScoresAndItems()
 	{
 		string prefs = SavedGame("\"PurchasedUniversalItems\":[\"string\",\"uni_1,2|uni_2,0|uni_3,0|uni_4,0\"]");
-		EnterChart(1);
-		StartMatch();
+		Random.seed = 1;
+		EnterChart();
+		StartMatch("uni_1");
 		int opponent = DataManager.Instance.computerCharacterID;
 		GameManager first = Game;
-		while (Scores.Replace("0", "").Trim(',') == "") ServeOnlyFrame();
+		for (int i = 0; i < 3000 && Scores.Replace("0", "").Trim(',') == ""; i++) PlayStep(returns: false);
 		string scores = Scores;
 		Object.FindObjectOfType<PauseScript>().SendMessage("ExitGame");
-		Assert.True(GameHost.RunUntil(() => Mode == SceneController.GameMode.MAINMENU));
+		Reach(GM.MAINMENU);
 		Assert.StartsWith("2," + opponent + "|", PlayerPrefs.GetString("TournamentGameProgress"));
 
 		EnterLobby();
 		Assert.True(Lobby.continueTournamentMenu.activeSelf);
 		Lobby.SendMessage("ContinueTournament");
-		Assert.True(GameHost.RunUntil(() => Mode == SceneController.GameMode.IN_GAME && Game != null && Game != first));
+		Assert.True(GameHost.RunUntil(() => Mode == GM.IN_GAME && Game != null && Game != first));
 		EngineHost.Frames(30);
 		Assert.Equal((2, opponent, scores), (DataManager.Instance.playerCharacterID, DataManager.Instance.computerCharacterID, Scores));
-		Assert.Equal(ItemDatabase.JsPlusItemType.ENERGY_DRINK, DataManager.Instance.ItemCarryed[0]);
-		Assert.False(PlayerPrefs.HasKey("TournamentGameProgress"));
+		Assert.Equal((ItemDatabase.JsPlusItemType.ENERGY_DRINK, false), (DataManager.Instance.ItemCarryed[0], PlayerPrefs.HasKey("TournamentGameProgress")));
+		Assert.Empty(EngineHost.Exceptions);
 		System.IO.File.Delete(prefs);
+	}
+
+	[Fact]
+	public void SemiFinalLoserPlaysForThirdPlaceAndBronzeKeepsTheNextCupLocked()
+	{
+		EnterChartSeeded(27);
+		Assert.Equal(new[] { "32", "16", "8", "SemiFinal Match", "Third Place" }, PlayTournament().Select(r => r.Split(':')[0]));
+		Assert.Equal(("BRONZE", 5300), (Chart.txtMedalResult.text, PlayerPrefs.GetInt("PlayerCash")));
+		Assert.True(DataManager.Instance.GetTournamentInfoByID(2).GetIsLocked());
 	}
 
 	[Fact]

@@ -633,7 +633,7 @@ public class CharacterDetectionArea : MonoBehaviour
 					
             iTween.MoveTo(gameObject, iTween.Hash(
                 "position", movePosition,
-                "duration", ballData.timeToReach
+                "time", ballData.timeToReach
             ));
 
             yield return StartCoroutine(characterStatus.AnimationControllerComponent.PlayHitBallAndWait(clipName, speed));
@@ -647,7 +647,7 @@ public class CharacterDetectionArea : MonoBehaviour
 
             iTween.MoveTo(gameObject, iTween.Hash(
                 "position", movePosition,
-                "duration", minimumTimeToDefendSmash
+                "time", minimumTimeToDefendSmash
             ));
 
             yield return StartCoroutine(characterStatus.AnimationControllerComponent.PlayHitBallAndWait(clipName, speed));

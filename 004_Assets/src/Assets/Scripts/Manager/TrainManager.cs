@@ -675,7 +675,7 @@ public class TrainManager : GameManager
 
     void Update()
     {
-        if (tutorialRound == 1)
+        if (tutorialRound == 1 && targetScript != null)
         {
             CheckPlayerStoped();
         }

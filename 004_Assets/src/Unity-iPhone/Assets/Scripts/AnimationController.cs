@@ -1754,7 +1754,7 @@ public class AnimationController : MonoBehaviour
             {
                 var angleOfBall = BallAngleFromCharacter(characterPosition, ballPositionAtNormalHeight);
 
-                if ((ballPositionAtNormalHeight.x * charCourtSide) > (characterPosition.x * charCourtSide) + 0.9f && (ballPositionAtNormalHeight.x * charCourtSide) < (characterPosition.x * charCourtSide) - 0.9f)
+                if ((ballPositionAtNormalHeight.x * charCourtSide) > (characterPosition.x * charCourtSide) + 0.9f || (ballPositionAtNormalHeight.x * charCourtSide) < (characterPosition.x * charCourtSide) - 0.9f)
                 {
                     if (angleOfBall > 0)
                     {
@@ -1816,7 +1816,7 @@ public class AnimationController : MonoBehaviour
 
                     if (clipName == string.Empty)
                     {
-                        if ((ballPositionAtNearGroundHeight.x * charCourtSide) > (characterPosition.x * charCourtSide) + 0.7f && (ballPositionAtNearGroundHeight.x * charCourtSide) < (characterPosition.x * charCourtSide) - 0.7f)
+                        if ((ballPositionAtNearGroundHeight.x * charCourtSide) > (characterPosition.x * charCourtSide) + 0.7f || (ballPositionAtNearGroundHeight.x * charCourtSide) < (characterPosition.x * charCourtSide) - 0.7f)
                         {
                             if (angleOfBall > 0)
                             {
