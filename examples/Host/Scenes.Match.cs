@@ -193,7 +193,7 @@ public static partial class GameHost
 
 		// Managers (InputManager wakes before the characters, which register with it)
 		GameObject inputObject = Node(r, "InputManager", Vector3.zero);
-		Add<CameraManager>(Node(r, "CameraManager", Vector3.zero), c => c.cameraForInGame = main.transform);
+		Add<CameraManager>(Node(r, "CameraManager", Vector3.zero), c => MatchViews(c, main.transform));
 		Add<CutsceneManager>(Node(r, "CutsceneManager", Vector3.zero), c => c.cutsceneCamera = cutscene);
 		Add<CharacterManager>(Node(r, "CharacterManager", Vector3.zero));
 		Add<JsPlusManager>(Node(r, "JsPlusManager", Vector3.zero), js =>
@@ -203,6 +203,10 @@ public static partial class GameHost
 			js.frameText = Sprite<exSpriteFont>(alert.transform, "FrameText");
 			js.textDescription = Sprite<exSpriteFont>(alert.transform, "Description");
 			js.jsPlusItemImage = Sprite<exSprite>(js.transform, "JsPlusItem");
+			js.jsPlusItemImage.atlas.elements = new[] { "js_newSlot", "js_energy_select", "js_super_select", "js_medical_select", "js_3X_select" }.Select(n => new exAtlas.Element { name = n }).ToArray();
+			JcashScript cash = Child<JcashScript>(alert.transform, "JCashDisplay", c => c.jMinus = Child<exSpriteFont>(c, "jMinus").gameObject);
+			js.JCashDisplayObj = cash.gameObject;
+			Add<PurchasingScript>(js.gameObject, p => p.cashMenu = cash);	// ComfirmUse buys the medical kit with the PurchasingScript beside it
 		});
 
 		// The two characters: CharacterManager puts the models under them
@@ -236,7 +240,7 @@ public static partial class GameHost
 			u.playerFlagInResultSpriteRef = Sprite<exSprite>(u.transform, "PlayerFlagInResult");
 			u.computerFlagSpriteRef = Sprite<exSprite>(u.transform, "ComputerFlag");
 			u.computerFlagInResultSpriteRef = Sprite<exSprite>(u.transform, "ComputerFlagInResult");
-			u.Setting = Add<PauseScript>(Node(u.transform, "Setting", Vector3.zero)).gameObject;
+			u.Setting = Add<PauseScript>(Node(u.transform, "Setting", Vector3.zero), p => p.ListObject = Enumerable.Range(0, 9).Select(i => Node(p.transform, "Page" + i, Vector3.zero)).ToArray()).gameObject;
 			game.gameMessageBar = Sprite<exSprite>(u.transform, "MessageBar");
 			Sprite<exSpriteFont>(game.gameMessageBar.transform, "MessageText");
 			u.MessageBar = game.gameMessageBar.transform;
@@ -249,6 +253,8 @@ public static partial class GameHost
 			game.playerScoreTextList = Enumerable.Range(1, 3).Select(i => Sprite<exSpriteFont>(board.transform, "PlayerScore" + i)).ToArray();
 			game.opponentScoreTextList = Enumerable.Range(1, 3).Select(i => Sprite<exSpriteFont>(board.transform, "OpponentScore" + i)).ToArray();
 		});
+		BackButtonController back = root.AddComponent<BackButtonController>();	// Escape steps back through the pause menu
+		(back.targetObject, back.backFunctionName) = (inGame.Setting, "TriggerPauseMenu");
 		game.cameraMain = main;
 		game.cameraUI = ui;
 		game.inGameReference = inGame;
@@ -278,6 +284,8 @@ public static partial class GameHost
 		Add<Supershot>(go);
 		Add<Smashing>(go);
 		Add<SoundController>(go);
+		go.AddComponent<CopyPosition>();	// CharacterManager points them from the body's shoulder to the head's
+		go.AddComponent<CopyRotation>();
 		if (type == CharacterStatus.CharacterType.PLAYER)
 		{
 			Add<PlayerMovementScript>(go);
@@ -313,6 +321,7 @@ public static partial class GameHost
 			Transform linesmen = Node(Node(s, "Stadium", Vector3.zero).transform, "Stadium_NPC", Vector3.zero).transform;
 			foreach (string seat in new[] { "FC_O_01", "ML_O_01", "MR_O_03", "FL_O_03", "FR_O_03" })
 				AddClips(Node(linesmen, "Stadium_linesman_" + seat, Vector3.zero).AddComponent<Animation>(), "IN-action", "OUT-action");
+			StadiumLightmap(stadium);
 			return stadium;
 		});
 	}
@@ -328,7 +337,7 @@ public static partial class GameHost
 		game.tag = "MainCamera";
 		Camera ui = SceneCamera(r, "Camera_UI", new Vector3(0f, 0f, -100f), new Vector3(0f, 0f, 1f));
 		ui.orthographic = true;
-		Add<CameraManager>(Node(r, "CameraManager", Vector3.zero));
+		Add<CameraManager>(Node(r, "CameraManager", Vector3.zero), CinematicViews);
 		Add<CharacterManager>(Node(r, "CharacterManager", Vector3.zero));
 		Add<CinematicManager>(root, c =>
 		{

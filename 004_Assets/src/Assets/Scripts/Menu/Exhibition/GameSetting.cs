@@ -28,6 +28,7 @@ public class GameSetting : MonoBehaviour {
             case DataManager.GameSettingSpeedType.SLOW:
                 buttonSpeedSlow.SelectButton();
                 break;
+
             case DataManager.GameSettingSpeedType.MEDIUM:
                 buttonSpeedMedium.SelectButton();
                 break;
