@@ -28,14 +28,14 @@ public static partial class GameHost
 		{
 			SelectCharacter thumbnails = c.gameObject.AddComponent<SelectCharacter>();
 			Data(thumbnails);
-			GameObject thumbnail = ExhibitionButton(thumbnails, "CharacterThumbnail", "SelectedCharacter", "0", c.gameObject).gameObject;
+			GameObject thumbnail = UIButton(thumbnails, "CharacterThumbnail", c.gameObject, "SelectedCharacter", "0").gameObject;
 			ExhibitionSprite(thumbnail.GetComponent<ButtonEvent>(), "IndicatorImage").atlas = ExhibitionAtlas("Labels");
 			ExhibitionSprite(thumbnail.GetComponent<ButtonEvent>(), "CharacterImage");
 			thumbnails.charObject = thumbnail;
 			Fill(thumbnails);
 			c.selectCharacterScript = thumbnails;
-			c.playerCostMenu1 = ExhibitionButton(c, "PlayerCostButton", "SelectToPurchase", "player", c.gameObject).gameObject;
-			c.confirmButtonEvent = ExhibitionButton(c, "ConfirmButton", "CompleteSelection", null, screen.gameObject);
+			c.playerCostMenu1 = UIButton(c, "PlayerCostButton", c.gameObject, "SelectToPurchase", "player").gameObject;
+			c.confirmButtonEvent = UIButton(c, "ConfirmButton", screen.gameObject, "CompleteSelection");
 		});
 		// The carousel comes from its prefab (playerScrollSystemPath); exhibition has no second carousel.
 		Object.DestroyImmediate(selection.playerScrollSystemRef.gameObject);
@@ -52,8 +52,8 @@ public static partial class GameHost
 		root.SetActive(false);
 		StadiumSelection screen = root.AddComponent<StadiumSelection>();
 		Data(screen);
-		screen.confirmButtonEvent = ExhibitionButton(screen, "ConfirmButton", "Confirm", null, root);
-		screen.ScoreBoardSetUp = new[] { "8", "15", "21" }.Select(score => ExhibitionButton(screen, score, "SelectScoring", score, root)).ToArray();
+		screen.confirmButtonEvent = UIButton(screen, "ConfirmButton", root, "Confirm");
+		screen.ScoreBoardSetUp = new[] { "8", "15", "21" }.Select(score => UIButton(screen, score, root, "SelectScoring", score)).ToArray();
 		screen.purchasingStadiumScriptRef = Child<PurchasingScript>(screen, "JcashMenu");
 		ExhibitionCash(screen.purchasingStadiumScriptRef);
 		screen.StadiumMenuRef = Child<StadiumMenu>(screen, "StadiumMenu", menu =>
@@ -61,7 +61,7 @@ public static partial class GameHost
 			menu.ShowScore = true;
 			menu.purchasingScriptRef = screen.purchasingStadiumScriptRef;
 			menu.confirmButtonEvent = screen.confirmButtonEvent;
-			menu.catergoryList = new List<ButtonEvent> { ExhibitionButton(menu, "StadiumTab", "SelectCategory", "0", menu.gameObject), ExhibitionButton(menu, "CourtTab", "SelectCategory", "1", menu.gameObject) };
+			menu.catergoryList = new List<ButtonEvent> { UIButton(menu, "StadiumTab", menu.gameObject, "SelectCategory", "0"), UIButton(menu, "CourtTab", menu.gameObject, "SelectCategory", "1") };
 			menu.scrollerScript = ExhibitionScroller(menu, menu.gameObject);
 		});
 		Fill(screen);
@@ -83,7 +83,7 @@ public static partial class GameHost
 		JsPlusPopUpMenu items = root.AddComponent<JsPlusPopUpMenu>();
 		Data(items);
 		items.JsPlusPopUpScroller = ExhibitionScroller(items, root);
-		items.itemSlot = Enumerable.Range(0, 3).Select(i => ExhibitionButton(items, "Slot" + i, "GiveBackItem", i.ToString(), root)).ToArray();
+		items.itemSlot = Enumerable.Range(0, 3).Select(i => UIButton(items, "Slot" + i, root, "GiveBackItem", i.ToString())).ToArray();
 		Fill(items);
 		Fill(screen);
 		Child<SelectionResult>(screen, "SelectionResult", result =>
@@ -109,26 +109,13 @@ public static partial class GameHost
 			GameObject font = new GameObject("ScrollBarFont");
 			font.transform.parent = s.scrollBarMenu.transform;
 			font.AddComponent<exSpriteFont>();
-			ExhibitionButton(s.scrollBarMenu, "PurchaseBtn", null, null, target);
-			ExhibitionButton(s.scrollBarMenu, "EquipBarBtn", "EquipItem", null, target);
+			UIButton(s.scrollBarMenu, "PurchaseBtn", target);
+			UIButton(s.scrollBarMenu, "EquipBarBtn", target, "EquipItem");
 			s.scrollBox = ExhibitionSprite(s, "ScrollBox");
 			s.scrollBtn = ExhibitionSprite(s, "ScrollButton");
 		});
 	}
 
-	// A ButtonEvent as the game's buttons are made: its sprite, a collider and its text; a press sends method(parameter) to target.
-	static ButtonEvent ExhibitionButton(Component parent, string name, string method, string parameter, GameObject target)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.AddComponent<exSprite>();
-		ButtonEvent button = go.AddComponent<ButtonEvent>();
-		if (method != null) button.methodName = method;
-		if (parameter != null) button.methodParameter = parameter;
-		button.methodTarget = target;
-		Fill(button);
-		return button;
-	}
 
 	static exSprite ExhibitionSprite(Component parent, string name)
 	{

@@ -19,26 +19,16 @@ public static partial class GameHost
 		ShopMenu shop = BackKey(go.AddComponent<ShopMenu>(), "BackButtonPressed");
 		Data(shop);
 		shop.cashDisplayTextRef = purchasing.cashMenu.jAmount;
-		shop.characterTab = ShopButton(shop, "characterTab", go, "SelectShopMenu", "0");
-		shop.wardrobeTab = ShopButton(shop, "wardrobeTab", go, "SelectShopMenu", "1");
+		shop.characterTab = UIButton(shop, "characterTab", go, "SelectShopMenu", "0");
+		shop.wardrobeTab = UIButton(shop, "wardrobeTab", go, "SelectShopMenu", "1");
 		new GameObject("lock").transform.parent = shop.wardrobeTab.transform;
-		shop.stadiumTab = ShopButton(shop, "stadiumTab", go, "SelectShopMenu", "2");
-		shop.jsPlusTab = ShopButton(shop, "jsPlusTab", go, "SelectShopMenu", "3");
+		shop.stadiumTab = UIButton(shop, "stadiumTab", go, "SelectShopMenu", "2");
+		shop.jsPlusTab = UIButton(shop, "jsPlusTab", go, "SelectShopMenu", "3");
 		shop.ShopOption = new[] { shop.characterTab, shop.wardrobeTab, shop.stadiumTab, shop.jsPlusTab };
 		Fill(shop);
 		go.SetActive(true);
 	}
 
-	/// <summary>A ButtonEvent (on its sprite) that sends method(parameter) to target.</summary>
-	static ButtonEvent ShopButton(Component parent, string name, GameObject target, string method, string parameter = "")
-	{
-		ButtonEvent button = Child<exSprite>(parent, name).gameObject.AddComponent<ButtonEvent>();
-		button.methodTarget = target;
-		button.methodName = method;
-		button.methodParameter = parameter;
-		Fill(button);
-		return button;
-	}
 
 	/// <summary>A list of rows (ScrollerScript): the row template with its image, text and buy/equip buttons sent to the menu.</summary>
 	static ScrollerScript ShopScroller(Component menu, string name)
@@ -50,8 +40,8 @@ public static partial class GameHost
 				row.atlas = ScriptableObject.CreateInstance<exAtlas>();
 				Child<exSprite>(row, "ScrollBarImage");
 				Child<exSpriteFont>(row, "ScrollBarFont");
-				ShopButton(row, "PurchaseBtn", menu.gameObject, "SelectToPurchase");
-				ShopButton(row, "EquipBarBtn", menu.gameObject, "EquipItem");
+				UIButton(row, "PurchaseBtn", menu.gameObject, "SelectToPurchase");
+				UIButton(row, "EquipBarBtn", menu.gameObject, "EquipItem");
 			});
 			scroller.masking = Child<exSoftClip>(scroller, "masking");
 		});
@@ -60,7 +50,7 @@ public static partial class GameHost
 	/// <summary>A category tab template: a button with the tabs' atlas.</summary>
 	static GameObject ShopCategoryTab(Component menu)
 	{
-		ButtonEvent tab = ShopButton(menu, "categoryObject", menu.gameObject, "SelectCategory");
+		ButtonEvent tab = UIButton(menu, "categoryObject", menu.gameObject, "SelectCategory");
 		tab.GetComponent<exSprite>().atlas = ScriptableObject.CreateInstance<exAtlas>();
 		return tab.gameObject;
 	}
@@ -73,7 +63,7 @@ public static partial class GameHost
 			CharacterSelection selection = Prefab<CharacterSelection>("CharacterSelection", c =>
 			{
 				SelectCharacter select = c.gameObject.AddComponent<SelectCharacter>();
-				select.charObject = ShopButton(select, "charObject", c.gameObject, "SelectedCharacter").gameObject;
+				select.charObject = UIButton(select, "charObject", c.gameObject, "SelectedCharacter").gameObject;
 				Child<exSprite>(select.charObject.transform, "IndicatorImage");
 				Child<exSprite>(select.charObject.transform, "CharacterImage");
 				select.characterListAtlas = ScriptableObject.CreateInstance<exAtlas>();
@@ -102,7 +92,7 @@ public static partial class GameHost
 		EngineHost.RegisterResource("Prefabs/Shop/StadiumSelection", () => Prefab<StadiumMenu>("StadiumSelection", menu =>
 		{
 			menu.scrollerScript = ShopScroller(menu, "scrollerScript");
-			menu.catergoryList = new List<ButtonEvent> { ShopButton(menu, "StadiumTab", menu.gameObject, "SelectCategory", "0"), ShopButton(menu, "CourtTab", menu.gameObject, "SelectCategory", "1") };
+			menu.catergoryList = new List<ButtonEvent> { UIButton(menu, "StadiumTab", menu.gameObject, "SelectCategory", "0"), UIButton(menu, "CourtTab", menu.gameObject, "SelectCategory", "1") };
 		}));
 		EngineHost.RegisterResource("Prefabs/Shop/JsPlusSelection", () => Prefab<JsPlusMenu>("JsPlusSelection", menu =>
 		{

@@ -81,19 +81,6 @@ public static partial class GameHost
 		go.SetActive(true);
 	}
 
-	/// <summary>A button as the game's are made (sprite, collider): a press sends method(parameter) to target.</summary>
-	static ButtonEvent TournamentButton(Component parent, string name, string method, string parameter, GameObject target)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.AddComponent<exSprite>();
-		ButtonEvent button = go.AddComponent<ButtonEvent>();
-		button.methodName = method;
-		if (parameter != null) button.methodParameter = parameter;
-		button.methodTarget = target;
-		Fill(button);
-		return button;
-	}
 
 	/// <summary>Scene_TournamentSelection: the tournament's character selection (Exhibition and its CharacterSelection, whose
 	/// confirm button completes the selection), TournamentSelection and its QuitTournament pop-up.</summary>
@@ -110,12 +97,12 @@ public static partial class GameHost
 		{
 			SelectCharacter thumbnails = c.gameObject.AddComponent<SelectCharacter>();
 			Data(thumbnails);
-			thumbnails.charObject = TournamentButton(thumbnails, "CharacterThumbnail", "SelectedCharacter", "0", c.gameObject).gameObject;
+			thumbnails.charObject = UIButton(thumbnails, "CharacterThumbnail", c.gameObject, "SelectedCharacter", "0").gameObject;
 			Child<exSprite>(thumbnails.charObject.transform, "IndicatorImage").atlas = TournamentAtlas("Labels");
 			Child<exSprite>(thumbnails.charObject.transform, "CharacterImage");
 			Fill(thumbnails);
 			c.selectCharacterScript = thumbnails;
-			c.confirmButtonEvent = TournamentButton(c, "ConfirmButton", "CompleteSelection", null, go);
+			c.confirmButtonEvent = UIButton(c, "ConfirmButton", go, "CompleteSelection");
 			c.purchaseCharacterScript = Child<PurchasingScript>(c, "PurchasingScript", buy => buy.cashMenu = TournamentCash(buy));
 		});
 		// The carousel comes from its prefab (playerScrollSystemPath); there is no opponent carousel.

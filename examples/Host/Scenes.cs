@@ -46,6 +46,17 @@ public static partial class GameHost
 		});
 	}
 
+	/// <summary>A button as the game's are made (its sprite, a collider): a press sends method(parameter) to target.</summary>
+	public static ButtonEvent UIButton(Component parent, string name, GameObject target, string method = null, string parameter = null)
+	{
+		ButtonEvent button = Child<exSprite>(parent, name).gameObject.AddComponent<ButtonEvent>();
+		button.methodTarget = target;
+		if (method != null) button.methodName = method;
+		if (parameter != null) button.methodParameter = parameter;
+		Fill(button);
+		return button;
+	}
+
 	/// <summary>A child object holding the component, with its data and blank references.</summary>
 	public static T Child<T>(Component parent, string name, Action<T> references = null) where T : Component
 	{
