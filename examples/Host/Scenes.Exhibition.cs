@@ -116,7 +116,6 @@ public static partial class GameHost
 		});
 	}
 
-
 	static exSprite ExhibitionSprite(Component parent, string name)
 	{
 		GameObject go = new GameObject(name);

@@ -29,7 +29,6 @@ public static partial class GameHost
 		go.SetActive(true);
 	}
 
-
 	/// <summary>A list of rows (ScrollerScript): the row template with its image, text and buy/equip buttons sent to the menu.</summary>
 	static ScrollerScript ShopScroller(Component menu, string name)
 	{

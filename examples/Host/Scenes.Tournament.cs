@@ -81,7 +81,6 @@ public static partial class GameHost
 		go.SetActive(true);
 	}
 
-
 	/// <summary>Scene_TournamentSelection: the tournament's character selection (Exhibition and its CharacterSelection, whose
 	/// confirm button completes the selection), TournamentSelection and its QuitTournament pop-up.</summary>
 	static void TournamentSelectionScreen(string rootName)
