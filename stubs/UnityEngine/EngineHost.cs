@@ -70,6 +70,7 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
+			WWW.HostPace(FrameTime);
 			Time.HostAdvance(FrameTime);
 			List<MonoBehaviour> live = LiveBehaviours(), running = LiveBehaviours(true);
 			foreach (MonoBehaviour mb in live)

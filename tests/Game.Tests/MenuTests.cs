@@ -65,7 +65,6 @@ public class MenuTests
 		Start.ToMainMenu();
 		MainMenu menu = Object.FindObjectOfType<MainMenu>();
 		PopUpMessageUI popup = menu.popUpMessageUiRef;
-		Assert.True(GameHost.RunUntil(() => !menu.processingUiRef.activeSelf));	// the first start's server check is over
 		GameHost.Press(menu.gameObject, "SelectQuit");
 		Assert.True(popup.gameObject.activeSelf && popup.confirmButtonRef.activeSelf && popup.cancelButtonRef.activeSelf);
 		Assert.Equal("DO YOU WANT TO QUIT?", popup.messageFontRef.text);

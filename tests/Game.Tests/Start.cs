@@ -1,6 +1,7 @@
 // What every test starts from: the game booted on the engine stand-in as the host does it.
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 // The engine stand-in is one static world: tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -15,6 +16,7 @@ static class Start
 		Assert.True(GameHost.RunUntil(() => GameHost.WaitingLanguageMenu() != null || GameHost.CurrentMode == SceneController.GameMode.MAINMENU));
 		GameHost.WaitingLanguageMenu()?.SendMessage("SetSelectLanguage", language);
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.MAINMENU));
-		EngineHost.Frames(30);
+		MainMenu menu = Object.FindObjectOfType<MainMenu>();
+		Assert.True(GameHost.RunUntil(() => !menu.processingUiRef.activeSelf));	// the first start's server check has come back
 	}
 }
