@@ -19,7 +19,7 @@ public static partial class GameHost
 	static string RepositoryRoot { get { return Path.GetFullPath(Path.Combine(SourceFolder(), "..", "..")); } }
 	static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string file = "") { return Path.GetDirectoryName(file); }
 
-	/// <summary>Starts the game as Unity would with its first scene; PlayerPrefs are read from prefsFile when given; the build
+	/// <summary>Starts the game as Unity would with its first scene (Init, which loads "Main"); PlayerPrefs are read from prefsFile when given; the build
 	/// flavour is SetupManager's inspector value (DEFAULT unless given).</summary>
 	public static void Boot(string prefsFile = null, SetupManager.PlatformType platform = SetupManager.PlatformType.DEFAULT)
 	{
@@ -30,7 +30,14 @@ public static partial class GameHost
 		PlayerPrefs.HostLoad();
 		RegisterScenes();
 		RegisterPrefabs();
+		EngineHost.RegisterScene("Main", () => MainScene(platform));
+		Screen<Init>("Init");
+	}
 
+	/// <summary>The scene "Main" that the first scene's Init loads: the boot objects (SceneController, DataManager, the
+	/// databases and services) and the splash screen.</summary>
+	static void MainScene(SetupManager.PlatformType platform)
+	{
 		GameObject boot = new GameObject("_Boot");
 		boot.SetActive(false);
 		boot.AddComponent<DoNotDestroy>();
@@ -53,7 +60,6 @@ public static partial class GameHost
 		Manager<MyAdBuddizManager>(boot);
 		Manager<JumpSmashChartboostManager>(boot);
 		Manager<HeyzapManager>(boot, HeyzapMessageWindow);
-		Manager<AdManager>(boot);
 		Manager<PropsManager>(boot);
 		SplashScreen splash = Screen<SplashScreen>("SplashScreen");
 		splash.targetRenderer.gameObject.AddComponent<exSprite>();
@@ -169,7 +175,7 @@ public static partial class GameHost
 	/// <summary>Runs frames until the condition holds (or the frame budget runs out).</summary>
 	public static bool RunUntil(Func<bool> condition, int maxFrames = 3000) { return EngineHost.RunUntil(condition, maxFrames); }
 
-	public static SceneController.GameMode CurrentMode { get { return SceneController.Instance.getCurrentSceneMode(); } }
+	public static SceneController.GameMode CurrentMode { get { return SceneController.Instance ? SceneController.Instance.getCurrentSceneMode() : SceneController.GameMode.NONE; } }
 
 	/// <summary>Presses a button as ButtonEvent does: its method sent to its target.</summary>
 	public static void Press(GameObject target, string method, object parameter = null)

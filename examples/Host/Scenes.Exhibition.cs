@@ -21,7 +21,7 @@ public static partial class GameHost
 	// Scene_Exhibition: Exhibition, and its child CharacterSelection with SelectCharacter (thumbnails), the buy button and the message box.
 	static void ExhibitionCharacterScreen()
 	{
-		Exhibition screen = Screen<Exhibition>(Names.exhibitionSceneName);
+		Exhibition screen = BackKey(Screen<Exhibition>(Names.exhibitionSceneName), "ExhibitionBackButtonPressed");
 		ExhibitionCamera(screen.cameraUI);
 		screen.selectCharacterBox.atlas = ExhibitionAtlas("SelectBox");
 		CharacterSelection selection = Child<CharacterSelection>(screen, "CharacterSelection", c =>
@@ -50,7 +50,7 @@ public static partial class GameHost
 	{
 		GameObject root = new GameObject(Names.courtSelectionSceneName);
 		root.SetActive(false);
-		StadiumSelection screen = root.AddComponent<StadiumSelection>();
+		StadiumSelection screen = BackKey(root.AddComponent<StadiumSelection>(), "BackButtonPressed");
 		Data(screen);
 		screen.confirmButtonEvent = UIButton(screen, "ConfirmButton", root, "Confirm");
 		screen.ScoreBoardSetUp = new[] { "8", "15", "21" }.Select(score => UIButton(screen, score, root, "SelectScoring", score)).ToArray();

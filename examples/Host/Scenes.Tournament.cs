@@ -25,7 +25,7 @@ public static partial class GameHost
 	{
 		GameObject go = new GameObject(rootName);
 		go.SetActive(false);
-		Tournament lobby = go.AddComponent<Tournament>();
+		Tournament lobby = BackKey(go.AddComponent<Tournament>(), "BackButtonPressed");
 		Data(lobby);
 		lobby.tournamentSetUpRef = Child<TournamentSetUp>(lobby, "TournamentSetUp", setUp =>
 		{
@@ -109,7 +109,7 @@ public static partial class GameHost
 		Object.DestroyImmediate(selection.computerScrollSystemRef.gameObject);
 		selection.playerScrollSystemRef = selection.computerScrollSystemRef = null;
 		selection.playerFlagSpriteRef.atlas = selection.computerFlagSpriteRef.atlas = selection.unlockCharacterFlag.atlas = TournamentAtlas("Flags");
-		Fill(go.AddComponent<TournamentSelection>());
+		Fill(BackKey(go.AddComponent<TournamentSelection>(), "BackButtonPressed"));
 		Fill(go.AddComponent<QuitTournament>());
 		go.SetActive(true);
 	}

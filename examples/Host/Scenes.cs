@@ -10,7 +10,12 @@ public static partial class GameHost
 
 	static void RegisterScenes()
 	{
-		EngineHost.RegisterScene("LoadingScreen", () => Screen<LoadingScreen>(Names.loadingScreenSceneName).gameObject.AddComponent<DoNotDestroy>());
+		EngineHost.RegisterScene("LoadingScreen", () =>
+		{
+			LoadingScreen loading = Screen<LoadingScreen>(Names.loadingScreenSceneName);
+			loading.gameObject.AddComponent<DoNotDestroy>();
+			Child<exSprite>(loading, "LoadingText");
+		});
 		EngineHost.RegisterScene("SetupScene", () => { });
 		EngineHost.RegisterScene("MainMenu", MainMenuScreen);
 		EngineHost.RegisterScene("SubFromMainMenu", () =>
@@ -72,7 +77,7 @@ public static partial class GameHost
 	/// <summary>Registers the prefabs the game loads by path, then each area's own (every method named RegisterPrefabs*).</summary>
 	static void RegisterPrefabs()
 	{
-		EngineHost.RegisterResource("Prefabs/TutorialMenu", () => Prefab<TutorialManager>("TutorialMenu"));
+		EngineHost.RegisterResource("Prefabs/TutorialMenu", () => Prefab<TutorialManager>("TutorialMenu", tutorial => Child<exSprite>(tutorial, "Title")));
 		EngineHost.RegisterResource("Prefabs/Effects/TransitionPage", () => Prefab<BlackScreen>("TransitionPage"));
 		EngineHost.RegisterResource("Prefabs/InAppPurchase/SamsungIAPAgent", () => Prefab<SamsungIAPListener>("SamsungIAPAgent"));
 		foreach (MethodInfo area in typeof(GameHost).GetMethods(BindingFlags.Static | BindingFlags.NonPublic))

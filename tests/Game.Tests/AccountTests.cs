@@ -61,6 +61,7 @@ public class AccountTests : IClassFixture<GameServerFixture>
 	{
 		Debug.HostEcho = false;
 		GameHost.Boot(prefsFile);
+		Assert.True(GameHost.RunUntil(() => JumpSmashServerManager.Instance != null));
 		JumpSmashServerManager.Instance.serverUrl = url ?? server.Url;
 		Assert.True(GameHost.RunUntil(() => GameHost.WaitingLanguageMenu() != null || GameHost.CurrentMode == SceneController.GameMode.MAINMENU));
 		GameHost.WaitingLanguageMenu()?.SendMessage("SetSelectLanguage", "english");

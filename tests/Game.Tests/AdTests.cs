@@ -65,11 +65,13 @@ public class AdTests
 		string prefs = Path.GetTempFileName();
 		File.Delete(prefs);
 		GameHost.Boot(prefs);
+		Assert.True(GameHost.RunUntil(() => GameHost.WaitingLanguageMenu() != null));
 		int[] first = PlayerPrefsX.GetIntArray("AndroidNotificationIds");
 		PlayerPrefs.Save();
 		EtceteraAndroid.ScheduledNotifications.Clear();
 		EtceteraAndroid.CancelledNotifications.Clear();
 		GameHost.Boot(prefs);
+		Assert.True(GameHost.RunUntil(() => GameHost.WaitingLanguageMenu() != null));
 		File.Delete(prefs);
 		Assert.Equal(first, EtceteraAndroid.CancelledNotifications);
 		Assert.Equal(new[] { 3, 7, 15, 30, 60 }, EtceteraAndroid.ScheduledNotifications.Select(n => n.secondsFromNow / (24 * 3600)));

@@ -95,6 +95,8 @@ public class ExhibitionTests
 		GameHost.Press(screen.purchasingStadiumScriptRef.cashMenu.gameObject, "ClickOnHeyzapButton");
 		Assert.True(GameHost.RunUntil(() => DataManager.Instance.GetPlayerCash() > 5000, 600));
 		Assert.Equal(ButtonEvent.ButtonState.STATE_DISABLED, screen.confirmButtonEvent.GetCurrentButtonState());
+		Input.HostPressKey(KeyCode.Escape);	// StadiumSelection's back function: back to the characters
+		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == Mode.EXHIBITION_CHARACTER, 600));
 	}
 
 	[Fact]

@@ -18,16 +18,13 @@ public class MenuTests
 		{
 			Go(scenes.mainMenuSceneName, button, mode, () => loadingShown |= scenes.GetIsLoadingScreenShown());
 			Assert.Equal(Vector3.zero, GameObject.Find(screen).transform.position);
-			GameHost.Press(GameObject.Find(screen), "GoBack");
+			if (GameObject.Find(screen).GetComponent<BackButtonController>()) Escape();	// the screen's back function
+			else GameHost.Press(GameObject.Find(screen), "GoBack");
 			Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == Mode.MAINMENU && !scenes.GetIsLoadingScreenShown()));
 		}
 		Assert.True(loadingShown);
 		Assert.NotEqual(Vector3.zero, GameObject.Find(scenes.loadingScreenSceneName).transform.position);
 
-		// The back key runs the current screen's BackButtonController function: Setting.BackButtonPressed goes back.
-		Go(scenes.mainMenuSceneName, "SelectSetting", Mode.SETTING);
-		Escape();
-		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == Mode.MAINMENU));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -48,6 +45,11 @@ public class MenuTests
 		Escape();
 		Assert.False(SceneController.Instance.IsTutorialMenuShown());
 		Assert.Equal(Mode.SETTING, GameHost.CurrentMode);
+		GameHost.Press(Object.FindObjectOfType<SettingPages>().gameObject, "CallTutorial");	// opens again at its first page
+		tutorial = Object.FindObjectOfType<TutorialManager>();
+		GameHost.Press(tutorial.gameObject, "NextPage");
+		Assert.True(tutorial.tutorialPageList[1].activeSelf);
+		Escape();
 
 		// In a match the pause menu's back function closes the tutorial it opened.
 		PauseScript pause = GameHost.BackKey(GameHost.Screen<PauseScript>("Setting"), "TriggerPauseMenu");

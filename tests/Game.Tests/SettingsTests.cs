@@ -10,15 +10,20 @@ public class SettingsTests
 	public void ChineseTranslatesTheScreensAndEnglishBringsThemBack()
 	{
 		Start.ToMainMenu();
-		foreach (var (language, label, logo) in new[] { ("chinese", "设置", "logo_cn"), ("english", "SETTING", "logo_en") })
+		foreach (var (language, label, image) in new[] { ("chinese", "设置", "_cn"), ("english", "SETTING", "_en") })
 		{
 			ToSetting("SelectLanguageSetting", Mode.LANGUAGE_SETTING);
 			Go(Names.languageSettingSceneName, "SetSelectLanguage", Mode.SETTING, language);
 			Assert.Equal(language, PlayerPrefs.GetString("language"));
 			Assert.Equal(label, Text(Names.settingSceneName, "Title"));
+			GameHost.Press(Object.FindObjectOfType<SettingPages>().gameObject, "CallTutorial");
+			Assert.Equal("title" + image, Image(Object.FindObjectOfType<TutorialManager>().gameObject, "Title"));
+			Input.HostPressKey(KeyCode.Escape);
+			EngineHost.Frames(2);
 			Go(Names.settingSceneName, "GoBack", Mode.MAINMENU);
 			Assert.Equal(label, Text(Names.mainMenuSceneName, "SettingLabel"));
-			Assert.Equal(logo, GameObject.Find(Names.mainMenuSceneName).transform.Find("Logo").renderer.material.mainTexture.name);
+			Assert.Equal("logo" + image, Image(GameObject.Find(Names.mainMenuSceneName), "Logo"));
+			Assert.Equal("loading" + image, Image(GameObject.Find(Names.loadingScreenSceneName), "LoadingText"));
 		}
 		Assert.Empty(EngineHost.Exceptions);
 	}
@@ -98,6 +103,8 @@ public class SettingsTests
 	}
 
 	static string Text(string root, string label) { return GameObject.Find(root).transform.Find(label).GetComponent<exSpriteFont>().text; }
+
+	static string Image(GameObject root, string name) { return root.transform.Find(name).renderer.material.mainTexture.name; }
 
 	static AudioSource Source(string clip) { return SoundManager.GetInstance().audioSource.Single(a => a.clip != null && a.clip.name == clip); }
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class StartTests
 {
@@ -16,6 +17,9 @@ public class StartTests
 		Assert.Equal("english", PlayerPrefs.GetString("language"));
 		Assert.Equal(DataManager.Instance.defaultPlayerCash, PlayerPrefs.GetInt("PlayerCash"));
 		Assert.NotNull(GameObject.Find(SceneController.Instance.mainMenuSceneName));
+		Assert.Equal(60, Application.targetFrameRate);	// the first scene's Init
+		Assert.Equal(-1, Screen.sleepTimeout);
+		Assert.Single(Object.FindObjectsOfType<AdManager>());
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

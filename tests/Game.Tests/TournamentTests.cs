@@ -130,7 +130,8 @@ public class TournamentTests
 		Assert.Equal((4200, "4200", 1, 1), (PlayerPrefs.GetInt("PlayerCash"), lobby.cashMenu.jAmount.text, PlayerPrefs.GetInt("TournamentInsurance"), PlayerPrefs.GetInt("CurrentTournamentID")));
 
 		GameObject selection = GameObject.Find(SceneController.Instance.tournamentSelectionSceneName);
-		selection.SendMessage("QuitTournament");
+		Input.HostPressKey(KeyCode.Escape);	// TournamentSelection's back function asks to quit
+		EngineHost.Frames(2);
 		Assert.True(selection.GetComponent<QuitTournament>().quitMenu.activeSelf);
 		selection.SendMessage("OnQuitSelectConfirm");
 		Reach(GM.MAINMENU);
