@@ -391,24 +391,41 @@ namespace UnityEngine
 	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
-	/// <summary>Immediate-mode GUI: nothing is drawn; text fields hand back their text, buttons are not pressed.</summary>
+	/// <summary>Immediate-mode GUI: nothing is drawn. OnGUI runs once a frame with that frame's input (GUI space: origin
+	/// top left, y down): a press inside a text field gives it the keyboard focus and the text typed (Input.HostType) goes
+	/// into the focused field; a button is pressed on the frame a press ends inside it.</summary>
 	public static class GUI
 	{
+		internal static MonoBehaviour owner;
+		internal static int nextControl;
+		internal static (MonoBehaviour, int) keyboardFocus;
 		public static Color color { get; set; } = Color.white;
 		public static int depth { get; set; }
 		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static bool Button(Rect position, string text) { return false; }
-		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
-		public static string TextField(Rect position, string text) { return text; }
-		public static string TextField(Rect position, string text, GUIStyle style) { return text; }
-		public static string TextField(Rect position, string text, int maxLength) { return text; }
-		public static string TextField(Rect position, string text, int maxLength, GUIStyle style) { return text; }
-		public static string PasswordField(Rect position, string password, char maskChar) { return password; }
-		public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style) { return password; }
-		public static string PasswordField(Rect position, string password, char maskChar, int maxLength) { return password; }
-		public static string PasswordField(Rect position, string password, char maskChar, int maxLength, GUIStyle style) { return password; }
+		public static bool Button(Rect position, string text) { return Pressed(position, TouchPhase.Ended); }
+		public static bool Button(Rect position, string text, GUIStyle style) { return Pressed(position, TouchPhase.Ended); }
+		public static string TextField(Rect position, string text) { return Field(position, text, -1); }
+		public static string TextField(Rect position, string text, GUIStyle style) { return Field(position, text, -1); }
+		public static string TextField(Rect position, string text, int maxLength) { return Field(position, text, maxLength); }
+		public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style) { return Field(position, password, -1); }
+		public static string PasswordField(Rect position, string password, char maskChar, int maxLength) { return Field(position, password, maxLength); }
 		public static void DrawTexture(Rect position, Texture image) { }
+
+		static string Field(Rect position, string text, int maxLength)
+		{
+			var control = (owner, nextControl++);
+			if (Pressed(position, TouchPhase.Began)) keyboardFocus = control;
+			if (keyboardFocus == control) { text += Input.typed; Input.typed = ""; }
+			return maxLength >= 0 && text.Length > maxLength ? text.Substring(0, maxLength) : text;
+		}
+		// A press (mouse button 0 or a touch) that begins or ends this frame inside the rect.
+		static bool Pressed(Rect r, TouchPhase phase)
+		{
+			var points = Input.touches.Where(t => t.phase == phase).Select(t => (Vector3)t.position).ToList();
+			if (phase == TouchPhase.Began ? Input.GetMouseButtonDown(0) : Input.GetMouseButtonUp(0)) points.Add(Input.mousePosition);
+			return points.Any(p => p.x >= r.xMin && p.x < r.xMax && Screen.height - p.y >= r.yMin && Screen.height - p.y < r.yMax);
+		}
 	}
 
 	public static class Gizmos

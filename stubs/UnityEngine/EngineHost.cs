@@ -97,6 +97,13 @@ namespace UnityEngine
 					if (!mb.destroyed && mb.gameObject.activeInHierarchy && co.Ready()) co.Step();
 			}
 			foreach (MonoBehaviour mb in live) if (mb.started && IsLive(mb)) CallMessage(mb, "LateUpdate", null);
+			foreach (MonoBehaviour mb in live)
+				if (mb.started && IsLive(mb))
+				{
+					GUI.owner = mb;
+					GUI.nextControl = 0;
+					CallMessage(mb, "OnGUI", null);
+				}
 			foreach (var d in delayedDestroy.Where(d => d.Key <= Time.time).ToList())
 			{
 				delayedDestroy.Remove(d);

@@ -6,7 +6,6 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -93,17 +92,23 @@ public class AccountTests : IClassFixture<GameServerFixture>
 		return Tags().loginMenu.GetComponent<LoginMenu>();
 	}
 
-	/// <summary>Stands for typing into the menu's OnGUI text fields (private fields in order: e-mail, password, confirmation).</summary>
-	static void Type(Component menu, params string[] texts)
+	/// <summary>Presses the OnGUI text field that the menu draws over the sprite (sprite positions are pixels from the
+	/// screen's middle) and types the text.</summary>
+	static void Type(exSprite field, string text)
 	{
-		string[] fields = { "emailText", "passwordText", "confirmPasswordText" };
-		for (int i = 0; i < texts.Length; i++) menu.GetType().GetField(fields[i], BindingFlags.Instance | BindingFlags.NonPublic).SetValue(menu, texts[i]);
+		Vector3 at = new Vector3(Screen.width * 0.5f + field.transform.position.x, Screen.height * 0.5f + field.transform.position.y, 0f);
+		Input.HostMouse(at, true);
+		EngineHost.Frame();
+		Input.HostMouse(at, false);
+		Input.HostType(text);
+		EngineHost.Frame();
 	}
 
 	static string LogIn(string email, string password)
 	{
 		LoginMenu login = LoginMenu();
-		Type(login, email, password);
+		Type(login.email, email);
+		Type(login.password, password);
 		login.SendMessage("ClickOnLoginConfirmButton");
 		return ClosePopup();
 	}
@@ -128,7 +133,9 @@ public class AccountTests : IClassFixture<GameServerFixture>
 		Assert.Equal(new[] { "https://www.gameportal.example/Views/General/PrivacyPolicy.html", "https://www.gameportal.example/Views/General/TermsOfService.html" }, EtceteraAndroid.WebViews);
 
 		string email = "new" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
-		Type(register, email, "secret1", "secret1");
+		Type(register.email, email);
+		Type(register.password, "secret1");
+		Type(register.confirmPassword, "secret1");
 		register.SendMessage("ClickOnConfirmButton");
 		Assert.Equal("Register successfully.", ClosePopup());
 		Assert.Equal("Login successfully.", ClosePopup());
@@ -145,17 +152,22 @@ public class AccountTests : IClassFixture<GameServerFixture>
 		string taken = server.Account();
 		StartGame();
 		RegisterMenu register = OpenRegisterMenu();
-		foreach (string[] input in new[] { new[] { "ann@", "secret1", "secret1", "Invalid email." }, new[] { "ann@example.com", "abc", "abc", "Password must be 6 to 10 characters." }, new[] { "ann@example.com", "secret1", "secret2", "Password does not match." } })
-		{
-			Type(register, input[0], input[1], input[2]);
-			register.SendMessage("ClickOnConfirmButton");
-			Assert.Equal(input[3], register.registerMessageRef.text);
-		}
-		Type(register, taken, "secret1", "secret1");
+		Type(register.email, taken);
+		Type(register.password, "secret1");
+		Type(register.confirmPassword, "secret1");
 		register.SendMessage("ClickOnConfirmButton");
 		Assert.Equal("This email has already been registered.", ClosePopup());
 		Assert.True(register.gameObject.activeSelf);
 		Assert.True(SpinWait.SpinUntil(() => server.Saw("request register " + taken), 5000));
+		// The menu is back with empty fields. Typed: "ann@", "abc", "abc"; then the e-mail completed; then both passwords typed on differently.
+		foreach (string[] input in new[] { new[] { "ann@", "abc", "abc", "Invalid email." }, new[] { "example.com", "", "", "Password must be 6 to 10 characters." }, new[] { "", "def", "deg", "Password does not match." } })
+		{
+			Type(register.email, input[0]);
+			Type(register.password, input[1]);
+			Type(register.confirmPassword, input[2]);
+			register.SendMessage("ClickOnConfirmButton");
+			Assert.Equal(input[3], register.registerMessageRef.text);
+		}
 		Assert.False(server.Saw("request register ann@"));
 	}
 
@@ -207,7 +219,7 @@ public class AccountTests : IClassFixture<GameServerFixture>
 		string email = server.Account();
 		StartGame();
 		LoginMenu login = LoginMenu();
-		Type(login, email);
+		Type(login.email, email);
 		login.SendMessage("ClickOnForgotPasswordButton");
 		Assert.Equal("New password is sent to:" + email, ClosePopup());
 		Assert.True(SpinWait.SpinUntil(() => server.Saw("mail to " + email), 5000));
