@@ -112,8 +112,10 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
-			foreach (Component c in components.ToList())
-				if (c is MonoBehaviour mb && !c.destroyed && EngineHost.CallMessage(mb, methodName, value)) received = true;
+			// Unity sends no messages to an inactive object.
+			if (activeInHierarchy)
+				foreach (Component c in components.ToList())
+					if (c is MonoBehaviour mb && !c.destroyed && EngineHost.CallMessage(mb, methodName, value)) received = true;
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}

@@ -196,6 +196,7 @@ public class AroundMatchTests
 		Assert.Equal("Pero Mast wins in this Match!!!", Message);
 		Assert.Equal(("0,0", "3,3", "Mast"), (Texts(result.playerScoreList.Take(2)), Texts(result.enemyScoreList.Take(2)), result.computerNameFontRef[1].text));
 		Assert.Equal((5500, "5000", "+500", false), (PlayerPrefs.GetInt("PlayerCash"), result.cashMenu.jAmount.text, result.cashMenu.jMinus.GetComponent<exSpriteFont>().text, result.Setting.activeSelf));
+		Input.HostPressKey(KeyCode.Escape);	// the back key as the result shows: the pause menu is off, the game does not pause
 		Until(() => result.cashMenu.jAmount.text == "5500", 100);
 
 		GameHost.Press(Game.gameObject, "Rematch");
