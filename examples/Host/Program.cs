@@ -24,7 +24,7 @@ static class Program
 			menu.SendMessage("SetSelectLanguage", language);
 			reached = GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.MAINMENU);
 		}
-		PlayerPrefs.Save();
+		Application.Quit();
 		Console.WriteLine("[host] scene mode: " + GameHost.CurrentMode + (menu != null && language == null ? " (first launch: the language menu waits; give --language english)" : ""));
 		return reached ? 0 : 1;
 	}

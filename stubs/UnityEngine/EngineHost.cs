@@ -137,6 +137,9 @@ namespace UnityEngine
 			return condition();
 		}
 
+		// OnApplicationQuit goes to every script of the active objects, disabled ones too, as in Unity.
+		internal static void Quit() { foreach (MonoBehaviour mb in LiveBehaviours(true)) if (!mb.destroyed) CallMessage(mb, "OnApplicationQuit", null); }
+
 		static bool IsLive(MonoBehaviour mb) { return !mb.destroyed && mb.enabledFlag && mb.awoken && mb.gameObject.activeInHierarchy; }
 		static List<MonoBehaviour> LiveBehaviours(bool disabledToo = false)
 		{

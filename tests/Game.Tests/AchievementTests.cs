@@ -12,8 +12,7 @@ public class AchievementTests
 	public void PurchaseCompletesAchievementsThatPopUpAreSavedAndPayTheirRewardOnce()
 	{
 		string prefs = Path.Combine(Path.GetTempPath(), "achieve_" + Guid.NewGuid() + ".json");
-		Start.ToMainMenu("chinese");
-		PlayerPrefs.HostFilePath = prefs;
+		Start.ToMainMenu("chinese", prefs);
 		GameHost.Press(MainMenu, "SelectShop");
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.SHOPLIST));
 		// A shop's buy: J$5000 of the starting J$5000, the first J$ purchase and a J$5000 spend (CH_004, CH_006).
@@ -22,8 +21,13 @@ public class AchievementTests
 		Assert.Equal("您已经完成\"第一次用J$购物\"", popUp.text);
 		Assert.True(GameHost.RunUntil(() => popUp.text == "您已经完成\"单次消费J$5000\"", 600));
 		Assert.Empty(EngineHost.Exceptions);
-		PlayerPrefs.Save();
 
+		// Back to the main menu and quit there (confirmed): the achievements are kept for the next start.
+		GameHost.Press(GameObject.Find(SceneController.Instance.shopListSceneName), "GoBack");
+		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.MAINMENU));
+		GameHost.Press(MainMenu, "SelectQuit");
+		GameHost.Press(MainMenu.GetComponent<MainMenu>().popUpMessageUiRef.gameObject, "Close");
+		Assert.True(Application.HostQuitCalled);
 		GameHost.Boot(prefs);
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.MAINMENU));
 		GameHost.Press(MainMenu, "SelectAchievement");

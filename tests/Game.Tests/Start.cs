@@ -7,11 +7,11 @@ using Xunit;
 
 static class Start
 {
-	/// <summary>Boots the game and runs it to the main menu, the language chosen as on a first launch.</summary>
-	public static void ToMainMenu(string language = "english")
+	/// <summary>Boots the game (PlayerPrefs kept in prefsFile when given) and runs it to the main menu, the language chosen as on a first launch.</summary>
+	public static void ToMainMenu(string language = "english", string prefsFile = null)
 	{
 		Debug.HostEcho = false;
-		GameHost.Boot();
+		GameHost.Boot(prefsFile);
 		Assert.True(GameHost.RunUntil(() => GameHost.WaitingLanguageMenu() != null || GameHost.CurrentMode == SceneController.GameMode.MAINMENU));
 		GameHost.WaitingLanguageMenu()?.SendMessage("SetSelectLanguage", language);
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.MAINMENU));
