@@ -1,6 +1,7 @@
 // J12-J13: the match, driven only by the input stand-in and frames. A swipe is the mouse (as Unity gives the first touch
 // on Android, which InputManager reads); the double swipe is two touches (DoubleSwipeDetector reads touches).
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -93,6 +94,11 @@ public class MatchTests
 	public void SwipesPlayAMatchToTheResultWithItsCashAndTheNextCharacterUnlocked()
 	{
 		StartExhibition();
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })	// a three-finger tap on the left: no developer win in a release build
+		{
+			Input.HostSetTouches(Enumerable.Range(0, 3).Select(i => new Touch { fingerId = i, position = new Vector2(200f + 100f * i, 300f), phase = phase }).ToArray());
+			EngineHost.Frame();
+		}
 		int cash = DataManager.Instance.GetPlayerCash(), serves = 0, returns = 0;
 		CharacterStatus lastHitter = null;
 		Assert.True(PlayUntil(() =>
