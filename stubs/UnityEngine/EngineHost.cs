@@ -98,6 +98,13 @@ namespace UnityEngine
 					if (!mb.destroyed && mb.gameObject.activeInHierarchy && co.Ready()) co.Step();
 			}
 			foreach (MonoBehaviour mb in live) if (mb.started && IsLive(mb)) CallMessage(mb, "LateUpdate", null);
+			foreach (MonoBehaviour mb in live)
+				if (mb.started && IsLive(mb))
+				{
+					GUI.owner = mb;
+					GUI.nextControl = 0;
+					CallMessage(mb, "OnGUI", null);
+				}
 			foreach (var d in delayedDestroy.Where(d => d.Key <= Time.time).ToList())
 			{
 				delayedDestroy.Remove(d);
@@ -130,6 +137,9 @@ namespace UnityEngine
 			}
 			return condition();
 		}
+
+		// OnApplicationQuit goes to every script of the active objects, disabled ones too, as in Unity.
+		internal static void Quit() { foreach (MonoBehaviour mb in LiveBehaviours(true)) if (!mb.destroyed) CallMessage(mb, "OnApplicationQuit", null); }
 
 		static bool IsLive(MonoBehaviour mb) { return !mb.destroyed && mb.enabledFlag && mb.awoken && mb.gameObject.activeInHierarchy; }
 		static List<MonoBehaviour> LiveBehaviours(bool disabledToo = false)
