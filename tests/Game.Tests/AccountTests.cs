@@ -70,16 +70,13 @@ public class AccountTests : IClassFixture<GameServerFixture>
 
 	static string NewDevice() { string f = Path.GetTempFileName(); File.Delete(f); return f; }
 
-	/// <summary>Runs frames, giving the HTTP task time, until the condition holds.</summary>
-	static bool Until(Func<bool> condition) { return GameHost.RunUntil(() => { Thread.Sleep(2); return condition(); }, 3000); }
-
 	static PlayerTagsController Tags() { return Object.FindObjectOfType<PlayerTagsController>(); }
 	static PopUpMessageUI Popup() { return Object.FindObjectOfType<PopUpMessageUI>(); }
 
 	/// <summary>Waits for the popup, returns its message and presses its close button.</summary>
 	static string ClosePopup()
 	{
-		Assert.True(Until(() => Popup() != null));
+		Assert.True(GameHost.RunUntil(() => Popup() != null));
 		PopUpMessageUI popup = Popup();
 		string message = popup.messageFontRef.text + popup.userNameFontRef.text;
 		popup.SendMessage("Close");
@@ -89,7 +86,7 @@ public class AccountTests : IClassFixture<GameServerFixture>
 	/// <summary>The login menu that the start's server check opens.</summary>
 	static LoginMenu LoginMenu()
 	{
-		Assert.True(Until(() => Tags().loginMenu.activeSelf));
+		Assert.True(GameHost.RunUntil(() => Tags().loginMenu.activeSelf));
 		return Tags().loginMenu.GetComponent<LoginMenu>();
 	}
 
@@ -183,7 +180,7 @@ public class AccountTests : IClassFixture<GameServerFixture>
 		Assert.Equal(MD5.Md5Sum("secret1"), PlayerPrefs.GetString("LoggedInPassword"));
 
 		StartGame(device);
-		Assert.True(Until(() => Tags().profilePictureRef.material.mainTexture != null));
+		Assert.True(GameHost.RunUntil(() => Tags().profilePictureRef.material.mainTexture != null));
 		Assert.Equal(server.Url + "/picture/default.png", Tags().profilePictureRef.material.mainTexture.name);
 		Assert.True(Tags().tagsRef.activeSelf);
 		Assert.Equal(email, JumpSmashServerManager.Instance.GetLoggedInUsername());
@@ -248,7 +245,7 @@ public class AccountTests : IClassFixture<GameServerFixture>
 		sync.saveMenuRef.SendMessage("ClickOnYesButton");
 		Assert.Equal("Save successfully.", ClosePopup());
 		Tags().SendMessage("ShowSyncFrame");
-		Assert.True(Until(() => sync.loadFileDateRef.text != ""));
+		Assert.True(GameHost.RunUntil(() => sync.loadFileDateRef.text != ""));
 		Assert.Equal(DateTime.Now.ToString("dd/MM/yyyy"), sync.loadFileDateRef.text);
 
 		StartGame(NewDevice());
