@@ -45,7 +45,8 @@ public static partial class GameHost
 		Manager<AchievementDataList>(boot);
 		Manager<AchievementEventManager>(boot);
 		GameObject purchases = Manager<InAppPurchaseManager>(boot).gameObject;
-		Data(purchases.AddComponent<InAppItemDatabase>());
+		InAppItemDatabase products = purchases.AddComponent<InAppItemDatabase>();
+		Data(products);
 		Manager<JumpSmashServerManager>(boot);
 		Manager<FlurryLogManager>(boot);
 		Manager<MSFacebookManager>(boot);
@@ -60,6 +61,7 @@ public static partial class GameHost
 		splash.LanguageSelection = Prefab<LanguageMenu>("LanguageSelection");
 		Manager<SceneController>(boot, c => c.splashScreenReference = splash);
 		boot.SetActive(true);
+		StoreProducts(products);
 	}
 
 	static T Manager<T>(GameObject boot, Action<T> references = null) where T : Component

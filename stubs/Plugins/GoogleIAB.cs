@@ -83,8 +83,8 @@ public class GoogleIAB
 		foreach (string productId in productIds) consumeProduct(productId);
 	}
 
-	// Test hook of the stand-in (not the plugin's API): the store's products, with their title, description and price.
-	public static void TestSetCatalogue(params GoogleSkuInfo[] skus)
+	// Host hook of the stand-in (not the plugin's API): the store's products, with their title, description and price.
+	public static void HostSetCatalogue(params GoogleSkuInfo[] skus)
 	{
 		catalogue.Clear();
 		catalogue.AddRange(skus);

@@ -80,8 +80,8 @@ public class SamsungIAP
 		});
 	}
 
-	// Test hook of the stand-in (not the plugin's API): the store's items.
-	public static void TestSetCatalogue(params SamsungIAPItem[] items)
+	// Host hook of the stand-in (not the plugin's API): the store's items.
+	public static void HostSetCatalogue(params SamsungIAPItem[] items)
 	{
 		catalogue.Clear();
 		catalogue.AddRange(items);

@@ -23,13 +23,10 @@ public class PurchaseTests
 		return GameObject.Find(SceneController.Instance.shopListSceneName);
 	}
 
-	/// <summary>The store sells the game's products of the category (their titles and prices); returns them.</summary>
-	static InAppItemData[] Sell(SetupManager.PlatformType platform, int category)
+	/// <summary>The store id of the game's first product of the category (its in-app data).</summary>
+	static string Product(int category)
 	{
-		InAppItemData[] items = InAppPurchaseManager.Instance.GetComponent<InAppItemDatabase>().GetInAppItemDataListByCategory(category);
-		if (platform == Samsung) SamsungIAP.TestSetCatalogue(items.Select(i => new SamsungIAPItem { sku = i.InAppId, title = i.ItemTitle, price = i.ItemPrice, currency = "USD" }).ToArray());
-		else GoogleIAB.TestSetCatalogue(items.Select(i => new GoogleSkuInfo { productId = i.InAppId, title = i.ItemTitle, price = i.ItemPrice }).ToArray());
-		return items;
+		return InAppPurchaseManager.Instance.GetComponent<InAppItemDatabase>().GetInAppItemDataListByCategory(category)[0].InAppId;
 	}
 
 	static void Pay(SetupManager.PlatformType platform, string sku)
@@ -46,13 +43,13 @@ public class PurchaseTests
 	public void JsCoinPackIsCreditedOnlyWhenPaid(SetupManager.PlatformType platform, string unpaidMessage)
 	{
 		ToShop(platform);
-		string pack = Sell(platform, 1)[0].InAppId;
+		string pack = Product(1);
 		JcashScript counter = GameObject.Find("JcashDisplayWithBuy").GetComponent<JcashScript>();
 		GameHost.Press(counter.GetComponentInChildren<BuyJSCoinButtonScript>().gameObject, "DisplayBuyJSCoinMenu");
 		EngineHost.Frames(2);
 		BuyJSCoinMenu menu = BuyJSCoinMenu.Instance;
 		Assert.Equal("J$ 3000", Text(menu.purchaseButtonList[0], "Description"));
-		Assert.Equal("$ 0.99", Text(menu.purchaseButtonList[0], "Cost"));
+		Assert.Equal(new[] { "$ 0.99", "$ 1.99", "$ 4.99", "$ 9.99", "$ 19.99" }, menu.purchaseButtonList.Select(row => Text(row, "Cost")));
 
 		GameHost.Press(menu.gameObject, "PurchaseJSCoin", "1");
 		EngineHost.Frames(2);
@@ -76,7 +73,7 @@ public class PurchaseTests
 	public void RealMoneyCharacterIsUnlockedOnlyWhenPaid(SetupManager.PlatformType platform)
 	{
 		CharacterSelection selection = ToShop(platform).GetComponentInChildren<CharacterSelection>();
-		string character = Sell(platform, InAppItemData.CategoryType.CHARACTER)[0].InAppId;
+		string character = Product(InAppItemData.CategoryType.CHARACTER);
 		selection.ScrollToCharacter(CharacterDatabase.CharacterType.ONG_EWE_HOCK);
 		GameHost.Press(selection.gameObject, "SelectToPurchase", "player");
 		EngineHost.Frames(2);
@@ -101,7 +98,7 @@ public class PurchaseTests
 	public void RestoreUnlocksOnlyTheCharacterTheStoreReportsOwned()
 	{
 		GameObject shop = ToShop();
-		string character = Sell(Google, InAppItemData.CategoryType.CHARACTER)[0].InAppId;
+		string character = Product(InAppItemData.CategoryType.CHARACTER);
 		GameHost.Press(shop, "ClickOnRestoreButton");
 		GameHost.Press(shop, "RestoreInAppPurchases");
 		EngineHost.Frames(2);
