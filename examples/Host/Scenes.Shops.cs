@@ -68,6 +68,7 @@ public static partial class GameHost
 				select.characterListAtlas = ScriptableObject.CreateInstance<exAtlas>();
 				Fill(select);
 				c.selectCharacterScript = select;
+				c.playerCostMenu1 = UIButton(c, "PlayerCostButton", c.gameObject, "SelectToPurchase", "player").gameObject;
 				c.playerScrollSystemRef = Child<ScrollSystem>(c, "PlayerScrollSystem", scroll =>
 				{
 					scroll.scrollObj = Child<exSprite>(scroll, "scrollObj").gameObject;

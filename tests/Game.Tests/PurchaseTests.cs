@@ -35,6 +35,12 @@ public class PurchaseTests
 		else GoogleIAB.TestMarkPaid(sku);
 	}
 
+	// A press as ButtonEvent makes it.
+	static void Click(ButtonEvent button)
+	{
+		GameHost.Press(button.methodTarget, button.methodName, button.methodParameter);
+	}
+
 	static string Text(GameObject row, string child) { return row.transform.FindChild(child).GetComponent<exSpriteFont>().text; }
 
 	[Theory]
@@ -74,8 +80,11 @@ public class PurchaseTests
 	{
 		CharacterSelection selection = ToShop(platform).GetComponentInChildren<CharacterSelection>();
 		string character = Product(InAppItemData.CategoryType.CHARACTER);
-		selection.ScrollToCharacter(CharacterDatabase.CharacterType.ONG_EWE_HOCK);
-		GameHost.Press(selection.gameObject, "SelectToPurchase", "player");
+		Click(selection.transform.FindChild("CharacterListContainer").FindChild("Character7").GetComponent<ButtonEvent>());
+		EngineHost.Frames(10);
+		ButtonEvent price = selection.playerCostMenu1.GetComponent<ButtonEvent>();
+		Assert.Equal("USD 0.99", price.displayTextUp);
+		Click(price);
 		EngineHost.Frames(2);
 		BuyCharacterMenu menu = BuyCharacterMenu.Instance;
 		Assert.Equal("Unlock Ong Ewe Hock", menu.purchaseButtonList[0].descriptionFont.text);
