@@ -35,6 +35,7 @@ public static partial class GameHost
 			Fill(thumbnails);
 			c.selectCharacterScript = thumbnails;
 			c.playerCostMenu1 = UIButton(c, "PlayerCostButton", c.gameObject, "SelectToPurchase", "player").gameObject;
+			c.purchaseCharacterScript = Child<PurchasingScript>(c, "JcashMenu", p => p.cashMenu = JcashDisplayWithBuy(p));
 			c.confirmButtonEvent = UIButton(c, "ConfirmButton", screen.gameObject, "CompleteSelection");
 		});
 		// The carousel comes from its prefab (playerScrollSystemPath); exhibition has no second carousel.
@@ -42,7 +43,6 @@ public static partial class GameHost
 		Object.DestroyImmediate(selection.computerScrollSystemRef.gameObject);
 		selection.playerScrollSystemRef = selection.computerScrollSystemRef = null;
 		selection.playerFlagSpriteRef.atlas = selection.computerFlagSpriteRef.atlas = selection.unlockCharacterFlag.atlas = ExhibitionFlags();
-		ExhibitionCash(selection.purchaseCharacterScript);
 	}
 
 	// Scene_CourtSelection: StadiumSelection with its J$ menu, the score buttons "8" "15" "21", and StadiumMenu (tabs, list of stadiums or courts).

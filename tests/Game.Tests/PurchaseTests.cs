@@ -104,6 +104,31 @@ public class PurchaseTests
 	}
 
 	[Fact]
+	public void RealMoneyCharacterOnTheExhibitionScreenStaysLockedUnpaidAndItsMenuCloses()
+	{
+		Start.ToMainMenu();
+		GameHost.Press(GameObject.Find(SceneController.Instance.mainMenuSceneName), "SelectExhibition");
+		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.EXHIBITION_CHARACTER, 600));
+		CharacterSelection selection = GameObject.Find(SceneController.Instance.exhibitionSceneName).GetComponentInChildren<CharacterSelection>();
+		Click(selection.transform.FindChild("CharacterListContainer").FindChild("Character7").GetComponent<ButtonEvent>());
+		EngineHost.Frames(10);
+		Click(selection.playerCostMenu1.GetComponent<ButtonEvent>());
+		EngineHost.Frames(2);
+		BuyCharacterMenu menu = BuyCharacterMenu.Instance;
+		Assert.Equal(new[] { "Unlock Ong Ewe Hock", "$ 0.99" }, new[] { menu.purchaseButtonList[0].descriptionFont.text, menu.purchaseButtonList[0].costFont.text });
+
+		GameHost.Press(menu.gameObject, "PurchaseCharacter", "1");
+		EngineHost.Frames(2);
+		Assert.Equal("Purchase failed. Please try again later.", EtceteraAndroid.Alerts.Last().message);
+		Assert.Equal("1|2", PlayerPrefs.GetString("UnlockedCharacterIDs"));
+		Assert.Equal("- Locked -", selection.playerNameFontRef.text);
+		GameHost.Press(menu.gameObject, "CloseBuyCharacter");
+		EngineHost.Frames(1);
+		Assert.True(menu == null);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void RestoreUnlocksOnlyTheCharacterTheStoreReportsOwned()
 	{
 		GameObject shop = ToShop();
