@@ -7,6 +7,7 @@
 // camera behind the player sees them (-x, +x). Court areas are on layer 14 and service areas on layer 15 (the layers
 // Ball and GameManager cast rays on), the floor on 8.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -73,7 +74,8 @@ public static partial class GameHost
 		return bone;
 	}
 
-	// The shared body: its animation, the bones CharacterBody and CharacterManager look up, the part controller.
+	// The shared body: its animation, the bones CharacterBody and CharacterManager look up, the part controller with a
+	// renderer for each part (CharacterManager adds those of the bag, the bottle and the towel, which are their own prefabs).
 	static GameObject Body(string name)
 	{
 		return Prefab<CharacterPartController>(name, parts =>
@@ -86,6 +88,8 @@ public static partial class GameHost
 			Bone(parts.transform, "neck1", new Vector3(0f, 1.55f, 0f));
 			Bone(parts.transform, "left_toes1", new Vector3(-0.12f, 0f, 0.1f));
 			Bone(parts.transform, "right_toes1", new Vector3(0.12f, 0f, 0.1f));
+			foreach (FieldInfo list in typeof(CharacterPartController).GetFields().Where(f => f.FieldType == typeof(List<Renderer>) && !new[] { "bag", "bottle", "towel" }.Any(f.Name.StartsWith)))
+				list.SetValue(parts, new List<Renderer> { Child<SkinnedMeshRenderer>(parts, list.Name.Replace("RendererList", string.Empty)) });
 		});
 	}
 

@@ -1,5 +1,5 @@
 // The shops (J22-J24): the tabbed shop the main menu opens, costumes and action packs bought and equipped in the
-// wardrobe, JS+ items bought; all with J$, the game's virtual cash (5000 at the first start).
+// wardrobe and worn in the match, JS+ items bought; all with J$, the game's virtual cash (5000 at the first start).
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -32,6 +32,19 @@ public class ShopTests
 		string question = menu.GetComponentsInChildren<exSpriteFont>().First(f => f.name == "messageFont01").text.Replace("\n", " ");
 		GameHost.Press(menu.gameObject, "BuyItem");
 		return question;
+	}
+
+	// A press as ButtonEvent makes it.
+	static void Click(ButtonEvent button) { GameHost.Press(button.methodTarget, button.methodName, button.methodParameter); }
+
+	// A character's thumbnail on a character selection.
+	static ButtonEvent Thumbnail(CharacterSelection selection, int index) { return selection.transform.FindChild("CharacterListContainer").FindChild("Character" + index).GetComponent<ButtonEvent>(); }
+
+	// The textures on the shown racquet and singlet of a character model.
+	static string[] Worn(GameObject character)
+	{
+		CharacterPartController parts = character.GetComponentInChildren<CharacterPartController>();
+		return new[] { parts.racquetRendererList.Single(), parts.singletRendererList.Single() }.Where(r => r.gameObject.activeInHierarchy).Select(r => r.material.mainTexture.name).ToArray();
 	}
 
 	[Fact]
@@ -75,17 +88,44 @@ public class ShopTests
 	public void BoughtCostumeAndActionPackAreEquippedForTheMatchAndTooLittleCashIsRefused()
 	{
 		ShopMenu shop = OpenShop();
+		Click(Thumbnail(shop.GetComponentInChildren<CharacterSelection>(), 1));
+		EngineHost.Frames(10);
 		WardrobeMenu wardrobe = Tab<WardrobeMenu>(shop, 1);
-		Assert.Equal("UNLOCK THIS ITEM WITH J$800?", BuyRow(wardrobe, wardrobe.scrollerScript, 1));
+		GameHost.Press(wardrobe.gameObject, "SelectCategory", "3");
+		Assert.Equal("UNLOCK THIS ITEM WITH J$1200?", BuyRow(wardrobe, wardrobe.scrollerScript, 1));
+		GameHost.Press(wardrobe.gameObject, "SelectCategory", "4");
+		BuyRow(wardrobe, wardrobe.scrollerScript, 0);
 		GameHost.Press(wardrobe.gameObject, "SelectCategory", "5");
 		BuyRow(wardrobe, wardrobe.scrollerScript, 0);
 		BuyRow(wardrobe, wardrobe.scrollerScript, 1);
 		EngineHost.Frames(60);
-		Assert.Equal(2200, PlayerPrefs.GetInt("PlayerCash"));
-		Assert.Equal("2200", shop.cashDisplayTextRef.text);
-		Assert.Equal("cat_1,jersey_01,0|cat_2,pants_01,1|cat_3,shoes_01,1|cat_4,racquet_01,1|cat_1,jersey_02,1|cat_6,action_01,1", PlayerPrefs.GetString("PurchasedItems_Chr_1"));
-		Assert.Equal("Players/Textures/Jersey/jersey_02", DataManager.Instance.GetCharacterEquippedPartData(1).GetPartTexturePath(CharacterPartController.CharacterPart.Jersey));
-		Assert.Equal("leeshongwai_game_winning_moves", DataManager.Instance.GetEquippedActionPackData(1).uniqueWinAnimation.bodyAnimation.name);
+		Assert.Equal(800, PlayerPrefs.GetInt("PlayerCash"));
+		Assert.Equal("800", shop.cashDisplayTextRef.text);
+		Assert.Equal("cat_1,jersey_01,0|cat_2,pants_01,1|cat_3,shoes_01,1|cat_4,racquet_01,0|cat_4,racquet_02,1|cat_5,singlet_01,1|cat_6,action_01,1", PlayerPrefs.GetString("PurchasedItems_Chr_2"));
+		Assert.Equal(new[] { "racquet_02", "singlet_01" }, Worn(wardrobe.characterCustomizeScript.GetAvatarGameObject()));
+		Assert.Equal("lindon_game_winning_moves", DataManager.Instance.GetEquippedActionPackData(2).uniqueWinAnimation.bodyAnimation.name);
+
+		// Pero Mast in an exhibition match (the cinematic skipped by a tap) wears them.
+		GameHost.Press(shop.gameObject, "BackButtonPressed");
+		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.MAINMENU, 600));
+		GameHost.Press(GameObject.Find(SceneController.Instance.mainMenuSceneName), "SelectExhibition");
+		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.EXHIBITION_CHARACTER, 600));
+		CharacterSelection exhibition = GameObject.Find(SceneController.Instance.exhibitionSceneName).GetComponentInChildren<CharacterSelection>();
+		Click(Thumbnail(exhibition, 1));
+		EngineHost.Frames(10);
+		Click(exhibition.confirmButtonEvent);
+		Click(exhibition.confirmButtonEvent);
+		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.EXHIBITION_COURT, 600));
+		Click(GameObject.Find(SceneController.Instance.courtSelectionSceneName).GetComponent<StadiumSelection>().confirmButtonEvent);
+		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.EXHIBITION_START_MATCH, 600));
+		GameHost.Press(GameObject.Find(SceneController.Instance.startMatchSceneName), "Confirm");
+		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.CINEMATIC, 600));
+		EngineHost.Frames(30);
+		Input.HostMouse(new Vector3(512f, 150f, 0f), true);
+		EngineHost.Frame();
+		Input.HostMouse(new Vector3(512f, 150f, 0f), false);
+		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.IN_GAME && GameManager.Instance != null));
+		Assert.Equal(new[] { "racquet_02", "singlet_01" }, Worn(GameManager.Instance.playerCharacter.gameObject));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
