@@ -23,19 +23,22 @@ public class PurchaseTests
 		return GameObject.Find(SceneController.Instance.shopListSceneName);
 	}
 
-	/// <summary>The store sells the game's products of the category (their titles and prices); returns them.</summary>
-	static InAppItemData[] Sell(SetupManager.PlatformType platform, int category)
+	/// <summary>The store id of the game's first product of the category (its in-app data).</summary>
+	static string Product(int category)
 	{
-		InAppItemData[] items = InAppPurchaseManager.Instance.GetComponent<InAppItemDatabase>().GetInAppItemDataListByCategory(category);
-		if (platform == Samsung) SamsungIAP.TestSetCatalogue(items.Select(i => new SamsungIAPItem { sku = i.InAppId, title = i.ItemTitle, price = i.ItemPrice, currency = "USD" }).ToArray());
-		else GoogleIAB.TestSetCatalogue(items.Select(i => new GoogleSkuInfo { productId = i.InAppId, title = i.ItemTitle, price = i.ItemPrice }).ToArray());
-		return items;
+		return InAppPurchaseManager.Instance.GetComponent<InAppItemDatabase>().GetInAppItemDataListByCategory(category)[0].InAppId;
 	}
 
 	static void Pay(SetupManager.PlatformType platform, string sku)
 	{
 		if (platform == Samsung) SamsungIAP.TestMarkPaid(sku);
 		else GoogleIAB.TestMarkPaid(sku);
+	}
+
+	// A press as ButtonEvent makes it.
+	static void Click(ButtonEvent button)
+	{
+		GameHost.Press(button.methodTarget, button.methodName, button.methodParameter);
 	}
 
 	static string Text(GameObject row, string child) { return row.transform.FindChild(child).GetComponent<exSpriteFont>().text; }
@@ -46,13 +49,13 @@ public class PurchaseTests
 	public void JsCoinPackIsCreditedOnlyWhenPaid(SetupManager.PlatformType platform, string unpaidMessage)
 	{
 		ToShop(platform);
-		string pack = Sell(platform, 1)[0].InAppId;
+		string pack = Product(1);
 		JcashScript counter = GameObject.Find("JcashDisplayWithBuy").GetComponent<JcashScript>();
 		GameHost.Press(counter.GetComponentInChildren<BuyJSCoinButtonScript>().gameObject, "DisplayBuyJSCoinMenu");
 		EngineHost.Frames(2);
 		BuyJSCoinMenu menu = BuyJSCoinMenu.Instance;
 		Assert.Equal("J$ 3000", Text(menu.purchaseButtonList[0], "Description"));
-		Assert.Equal("$ 0.99", Text(menu.purchaseButtonList[0], "Cost"));
+		Assert.Equal(new[] { "$ 0.99", "$ 1.99", "$ 4.99", "$ 9.99", "$ 19.99" }, menu.purchaseButtonList.Select(row => Text(row, "Cost")));
 
 		GameHost.Press(menu.gameObject, "PurchaseJSCoin", "1");
 		EngineHost.Frames(2);
@@ -76,9 +79,12 @@ public class PurchaseTests
 	public void RealMoneyCharacterIsUnlockedOnlyWhenPaid(SetupManager.PlatformType platform)
 	{
 		CharacterSelection selection = ToShop(platform).GetComponentInChildren<CharacterSelection>();
-		string character = Sell(platform, InAppItemData.CategoryType.CHARACTER)[0].InAppId;
-		selection.ScrollToCharacter(CharacterDatabase.CharacterType.ONG_EWE_HOCK);
-		GameHost.Press(selection.gameObject, "SelectToPurchase", "player");
+		string character = Product(InAppItemData.CategoryType.CHARACTER);
+		Click(selection.transform.FindChild("CharacterListContainer").FindChild("Character7").GetComponent<ButtonEvent>());
+		EngineHost.Frames(10);
+		ButtonEvent price = selection.playerCostMenu1.GetComponent<ButtonEvent>();
+		Assert.Equal("USD 0.99", price.displayTextUp);
+		Click(price);
 		EngineHost.Frames(2);
 		BuyCharacterMenu menu = BuyCharacterMenu.Instance;
 		Assert.Equal("Unlock Ong Ewe Hock", menu.purchaseButtonList[0].descriptionFont.text);
@@ -98,10 +104,35 @@ public class PurchaseTests
 	}
 
 	[Fact]
+	public void RealMoneyCharacterOnTheExhibitionScreenStaysLockedUnpaidAndItsMenuCloses()
+	{
+		Start.ToMainMenu();
+		GameHost.Press(GameObject.Find(SceneController.Instance.mainMenuSceneName), "SelectExhibition");
+		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.EXHIBITION_CHARACTER, 600));
+		CharacterSelection selection = GameObject.Find(SceneController.Instance.exhibitionSceneName).GetComponentInChildren<CharacterSelection>();
+		Click(selection.transform.FindChild("CharacterListContainer").FindChild("Character7").GetComponent<ButtonEvent>());
+		EngineHost.Frames(10);
+		Click(selection.playerCostMenu1.GetComponent<ButtonEvent>());
+		EngineHost.Frames(2);
+		BuyCharacterMenu menu = BuyCharacterMenu.Instance;
+		Assert.Equal(new[] { "Unlock Ong Ewe Hock", "$ 0.99" }, new[] { menu.purchaseButtonList[0].descriptionFont.text, menu.purchaseButtonList[0].costFont.text });
+
+		GameHost.Press(menu.gameObject, "PurchaseCharacter", "1");
+		EngineHost.Frames(2);
+		Assert.Equal("Purchase failed. Please try again later.", EtceteraAndroid.Alerts.Last().message);
+		Assert.Equal("1|2", PlayerPrefs.GetString("UnlockedCharacterIDs"));
+		Assert.Equal("- Locked -", selection.playerNameFontRef.text);
+		GameHost.Press(menu.gameObject, "CloseBuyCharacter");
+		EngineHost.Frames(1);
+		Assert.True(menu == null);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void RestoreUnlocksOnlyTheCharacterTheStoreReportsOwned()
 	{
 		GameObject shop = ToShop();
-		string character = Sell(Google, InAppItemData.CategoryType.CHARACTER)[0].InAppId;
+		string character = Product(InAppItemData.CategoryType.CHARACTER);
 		GameHost.Press(shop, "ClickOnRestoreButton");
 		GameHost.Press(shop, "RestoreInAppPurchases");
 		EngineHost.Frames(2);
