@@ -51,9 +51,7 @@ public static partial class GameHost
 		Manager<AchievementManager>(boot, AchievementPopUp);
 		Manager<AchievementDataList>(boot);
 		Manager<AchievementEventManager>(boot);
-		GameObject purchases = Manager<InAppPurchaseManager>(boot).gameObject;
-		InAppItemDatabase products = purchases.AddComponent<InAppItemDatabase>();
-		Data(products);
+		InAppItemDatabase products = Add<InAppItemDatabase>(Manager<InAppPurchaseManager>(boot).gameObject);
 		Manager<JumpSmashServerManager>(boot);
 		Manager<FlurryLogManager>(boot);
 		Manager<MSFacebookManager>(boot);
@@ -70,32 +68,32 @@ public static partial class GameHost
 		StoreProducts(products);
 	}
 
-	static T Manager<T>(GameObject boot, Action<T> references = null) where T : Component
+	static T Manager<T>(GameObject boot, Action<T> references = null) where T : Component { return Child(boot.transform, typeof(T).Name, references); }
+
+	/// <summary>A screen's root object, named as the game finds it, with its component, data and references; built inactive,
+	/// so that its scripts wake up once it is complete.</summary>
+	public static T Screen<T>(string rootName, Action<T> references = null) where T : Component
 	{
-		GameObject go = new GameObject(typeof(T).Name);
-		go.transform.parent = boot.transform;
-		T c = go.AddComponent<T>();
+		GameObject go = new GameObject(rootName);
+		go.SetActive(false);
+		T c = Add(go, references);
+		go.SetActive(true);
+		return c;
+	}
+
+	/// <summary>The component on the object (added unless it has one), with its data, the given references and blank ones
+	/// for the rest.</summary>
+	static T Add<T>(GameObject go, Action<T> references = null) where T : Component
+	{
+		T c = go.GetComponent<T>() ?? go.AddComponent<T>();
 		Data(c);
 		if (references != null) references(c);
 		Fill(c);
 		return c;
 	}
 
-	/// <summary>A screen's root object, named as the game finds it, with its component, data and blank references.</summary>
-	public static T Screen<T>(string rootName) where T : Component
-	{
-		GameObject go = new GameObject(rootName);
-		bool active = go.activeSelf;
-		go.SetActive(false);
-		T c = go.AddComponent<T>();
-		Data(c);
-		Fill(c);
-		go.SetActive(active);
-		return c;
-	}
-
-	/// <summary>Applies Resources/Data/&lt;Type&gt;.json to the component, as Unity applies its inspector values.</summary>
-	public static void Data(Component c)
+	/// <summary>Applies Resources/Data/&lt;Type&gt;.json to the component or asset, as Unity applies its inspector values.</summary>
+	public static void Data(Object c)
 	{
 		string path = Path.Combine(DataFolder, c.GetType().Name + ".json");
 		if (File.Exists(path)) JsonUtility.FromJsonOverwrite(File.ReadAllText(path), c);

@@ -7,41 +7,31 @@ public static partial class GameHost
 	/// <summary>The Achievement screen root: the rows' ScrollerScript and the J$ counter it pays through.</summary>
 	static void AchievementScreen(string rootName)
 	{
-		GameObject go = new GameObject(rootName);
-		go.SetActive(false);
-		Achievement screen = go.AddComponent<Achievement>();
-		screen.jcashScriptRef = Child<JcashScript>(screen, "JcashDisplay", cash => cash.jMinus = Child<exSpriteFont>(cash, "jMinus").gameObject);
-		screen.scrollerScriptRef = Child<ScrollerScript>(screen, "scrollerScriptRef", scroller =>
+		Screen<Achievement>(rootName, screen =>
 		{
-			scroller.scrollBarMenu = Child<exSprite>(scroller, "ScrollBar", row =>
+			screen.jcashScriptRef = Cash(screen, "JcashDisplay");
+			screen.scrollerScriptRef = Child<ScrollerScript>(screen, "scrollerScriptRef", scroller =>
 			{
-				Child<exSpriteFont>(row, "ScrollBarFont");
-				Child<exSprite>(row, "complete");
-				Child<ButtonEvent>(row, "reward", b =>
+				scroller.scrollBarMenu = Child<exSprite>(scroller, "ScrollBar", row =>
 				{
-					// Up/down/selected images; selectable: a collected reward shows "Claimed" (Achievement.Initialize selects it).
-					b.ButtonUp = Image("reward_up"); b.ButtonDown = Image("reward_down"); b.ButtonSelected = Image("reward_claimed");
-					b.gameObject.AddComponent<exSprite>().atlas = Atlas("reward_up", "reward_down", "reward_claimed");
-					b.isSelectable = true;
-					b.methodTarget = go; b.methodName = "ClickCollect";
-					b.ButtonTextRef = Child<exSpriteFont>(b, "text");
+					Child<exSpriteFont>(row, "ScrollBarFont");
+					Child<exSprite>(row, "complete");
+					Child<ButtonEvent>(row, "reward", b =>
+					{
+						// Up/down/selected images; selectable: a collected reward shows "Claimed" (Achievement.Initialize selects it).
+						b.ButtonUp = Image("reward_up"); b.ButtonDown = Image("reward_down"); b.ButtonSelected = Image("reward_claimed");
+						b.gameObject.AddComponent<exSprite>().atlas = Atlas("reward_up", "reward_down", "reward_claimed");
+						b.isSelectable = true;
+						b.methodTarget = screen.gameObject; b.methodName = "ClickCollect";
+						b.ButtonTextRef = Child<exSpriteFont>(b, "text");
+					});
 				});
+				scroller.masking = Child<exSoftClip>(scroller, "masking");
 			});
-			scroller.masking = Child<exSoftClip>(scroller, "masking");
 		});
-		Data(screen);
-		Fill(screen);
-		go.SetActive(true);
 	}
 
 	static Texture2D Image(string name) { return new Texture2D(2, 2) { name = name }; }
-
-	static exAtlas Atlas(params string[] names)
-	{
-		exAtlas atlas = ScriptableObject.CreateInstance<exAtlas>();
-		atlas.elements = System.Array.ConvertAll(names, n => new exAtlas.Element { name = n });
-		return atlas;
-	}
 
 	/// <summary>The boot manager's pop-up: a sprite with its "decription" text.</summary>
 	static void AchievementPopUp(AchievementManager manager)

@@ -93,28 +93,12 @@ public static partial class GameHost
 		});
 	}
 
-	static T Add<T>(GameObject go, Action<T> references = null) where T : Component
-	{
-		T c = go.GetComponent<T>() ?? go.AddComponent<T>();
-		Data(c);
-		if (references != null) references(c);
-		Fill(c);
-		return c;
-	}
-
 	static GameObject Node(Transform parent, string name, Vector3 position)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
 		go.transform.position = position;
 		return go;
-	}
-
-	static T Sprite<T>(Transform parent, string name) where T : Component
-	{
-		T sprite = Node(parent, name, Vector3.zero).AddComponent<T>();
-		if (sprite is exSprite s) s.atlas = new exAtlas { name = name + "Atlas" };
-		return sprite;
 	}
 
 	// A ground area: a box 1 m deep whose top is the ground (y = 0); the supershot aims 20 cm under the ground.
@@ -180,7 +164,7 @@ public static partial class GameHost
 		BoxCollider boundaryBox = boundary.gameObject.AddComponent<BoxCollider>();
 		boundaryBox.size = new Vector3(20f, 20f, 28f);
 		boundaryBox.isTrigger = true;
-		game.ballTouchingGroundMarker = Sprite<exSprite>(court, "BallMarker").gameObject;
+		game.ballTouchingGroundMarker = Sprite(court, "BallMarker").gameObject;
 		game.serverMarker = Node(court, "ServerMarker", Vector3.zero);
 
 		// The shuttle: a 6 cm sphere with a Rigidbody (the physics contacts are the ball's)
@@ -204,11 +188,10 @@ public static partial class GameHost
 		{
 			GameObject alert = Node(js.transform, "AlertMenu", Vector3.zero);
 			js.AlertMenu = alert;
-			js.frameText = Sprite<exSpriteFont>(alert.transform, "FrameText");
-			js.textDescription = Sprite<exSpriteFont>(alert.transform, "Description");
-			js.jsPlusItemImage = Sprite<exSprite>(js.transform, "JsPlusItem");
-			js.jsPlusItemImage.atlas.elements = new[] { "js_newSlot", "js_energy_select", "js_super_select", "js_medical_select", "js_3X_select" }.Select(n => new exAtlas.Element { name = n }).ToArray();
-			JcashScript cash = Child<JcashScript>(alert.transform, "JCashDisplay", c => c.jMinus = Child<exSpriteFont>(c, "jMinus").gameObject);
+			js.frameText = Child<exSpriteFont>(alert.transform, "FrameText");
+			js.textDescription = Child<exSpriteFont>(alert.transform, "Description");
+			js.jsPlusItemImage = Sprite(js, "JsPlusItem", Atlas("js_newSlot", "js_energy_select", "js_super_select", "js_medical_select", "js_3X_select"));
+			JcashScript cash = Cash(alert.transform, "JCashDisplay");
 			js.JCashDisplayObj = cash.gameObject;
 			Add<PurchasingScript>(js.gameObject, p => p.cashMenu = cash);	// ComfirmUse buys the medical kit with the PurchasingScript beside it
 		});
@@ -234,28 +217,24 @@ public static partial class GameHost
 			u.scoreBoardInResultPage = result;
 			for (int i = 1; i <= 3; i++)
 				foreach (string side in new[] { "Player_Score", "Computer_Score" })
-					Sprite<exSprite>(Sprite<exSpriteFont>(result.transform, side + i).transform, "Highlight");
-			u.cashMenu = Add<JcashScript>(Node(u.transform, "CashMenu", Vector3.zero), cash =>
-			{
-				cash.jMinus = Sprite<exSpriteFont>(cash.transform, "JMinus").gameObject;
-				cash.jAmount = Sprite<exSpriteFont>(cash.transform, "JAmount");
-			});
-			u.playerFlagSpriteRef = Sprite<exSprite>(u.transform, "PlayerFlag");
-			u.playerFlagInResultSpriteRef = Sprite<exSprite>(u.transform, "PlayerFlagInResult");
-			u.computerFlagSpriteRef = Sprite<exSprite>(u.transform, "ComputerFlag");
-			u.computerFlagInResultSpriteRef = Sprite<exSprite>(u.transform, "ComputerFlagInResult");
+					Sprite(Child<exSpriteFont>(result.transform, side + i).transform, "Highlight");
+			u.cashMenu = Cash(u, "CashMenu");
+			u.playerFlagSpriteRef = Sprite(u, "PlayerFlag");
+			u.playerFlagInResultSpriteRef = Sprite(u, "PlayerFlagInResult");
+			u.computerFlagSpriteRef = Sprite(u, "ComputerFlag");
+			u.computerFlagInResultSpriteRef = Sprite(u, "ComputerFlagInResult");
 			u.Setting = Add<PauseScript>(Node(u.transform, "Setting", Vector3.zero), p => p.ListObject = Enumerable.Range(0, 9).Select(i => Node(p.transform, "Page" + i, Vector3.zero)).ToArray()).gameObject;
-			game.gameMessageBar = Sprite<exSprite>(u.transform, "MessageBar");
-			Sprite<exSpriteFont>(game.gameMessageBar.transform, "MessageText");
+			game.gameMessageBar = Sprite(u, "MessageBar");
+			Child<exSpriteFont>(game.gameMessageBar.transform, "MessageText");
 			u.MessageBar = game.gameMessageBar.transform;
-			game.blackScreenForFadingSprite = Sprite<exSprite>(u.transform, "BlackScreen");
+			game.blackScreenForFadingSprite = Sprite(u, "BlackScreen");
 			GameObject board = Node(u.transform, "ScoreBoard", Vector3.zero);
 			game.scoreBoard = board;
-			game.playerNameText = Sprite<exSpriteFont>(board.transform, "PlayerName");
-			game.opponentNameText = Sprite<exSpriteFont>(board.transform, "OpponentName");
-			game.serverTurn = Sprite<exSprite>(board.transform, "ServerTurn");
-			game.playerScoreTextList = Enumerable.Range(1, 3).Select(i => Sprite<exSpriteFont>(board.transform, "PlayerScore" + i)).ToArray();
-			game.opponentScoreTextList = Enumerable.Range(1, 3).Select(i => Sprite<exSpriteFont>(board.transform, "OpponentScore" + i)).ToArray();
+			game.playerNameText = Child<exSpriteFont>(board.transform, "PlayerName");
+			game.opponentNameText = Child<exSpriteFont>(board.transform, "OpponentName");
+			game.serverTurn = Sprite(board.transform, "ServerTurn");
+			game.playerScoreTextList = Enumerable.Range(1, 3).Select(i => Child<exSpriteFont>(board.transform, "PlayerScore" + i)).ToArray();
+			game.opponentScoreTextList = Enumerable.Range(1, 3).Select(i => Child<exSpriteFont>(board.transform, "OpponentScore" + i)).ToArray();
 		});
 		BackButtonController back = root.AddComponent<BackButtonController>();	// Escape steps back through the pause menu
 		(back.targetObject, back.backFunctionName) = (inGame.Setting, "TriggerPauseMenu");
@@ -295,8 +274,8 @@ public static partial class GameHost
 			Add<PlayerMovementScript>(go);
 			Add<PlayerUI>(go, ui =>
 			{
-				ui.StaminaObj = Sprite<exSprite>(go.transform, "StaminaFill").gameObject;
-				ui.SuperShotObj = Sprite<exSprite>(go.transform, "SupershotFill").gameObject;
+				ui.StaminaObj = Sprite(go.transform, "StaminaFill").gameObject;
+				ui.SuperShotObj = Sprite(go.transform, "SupershotFill").gameObject;
 			});
 		}
 		else Add<CharacterAI>(go);
@@ -349,9 +328,9 @@ public static partial class GameHost
 			c.cameraInGame = game;
 			c.cameraUI = ui;
 			c.cinematicScoreBoard = Node(r, "CinematicScoreBoard", Vector3.zero);
-			c.playerFlagSpriteRef = Sprite<exSprite>(c.cinematicScoreBoard.transform, "PlayerFlag");
-			c.computerFlagSpriteRef = Sprite<exSprite>(c.cinematicScoreBoard.transform, "ComputerFlag");
-			c.blackScreenForFadingSprite = Sprite<exSprite>(r, "BlackScreen");
+			c.playerFlagSpriteRef = Sprite(c.cinematicScoreBoard.transform, "PlayerFlag");
+			c.computerFlagSpriteRef = Sprite(c.cinematicScoreBoard.transform, "ComputerFlag");
+			c.blackScreenForFadingSprite = Sprite(r, "BlackScreen");
 		});
 		root.SetActive(true);
 	}

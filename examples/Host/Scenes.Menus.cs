@@ -30,8 +30,7 @@ public static partial class GameHost
 	static void MainMenuScreen()
 	{
 		MainMenu menu = BackKey(Screen<MainMenu>(Names.mainMenuSceneName), "HandleBackButton");
-		Data(menu.gameObject.AddComponent<TrainPopUp>());
-		Fill(menu.GetComponent<TrainPopUp>());
+		Add<TrainPopUp>(menu.gameObject);
 		Child<exSprite>(menu, "Logo");
 		MenusLabel(menu, "SettingLabel", "SETTING");
 	}
@@ -59,14 +58,9 @@ public static partial class GameHost
 		BackKey(Screen<GameSetting>(Names.gameSettingSceneName), "GoBack");
 		BackKey(Screen<AudioSetting>(Names.audioSettingSceneName), "GoBack");
 		BackKey(Screen<LanguageMenu>(Names.languageSettingSceneName), "GoBack");
-		GameObject root = new GameObject(Names.countrySelectionSceneName);
-		root.SetActive(false);
-		CountrySelection country = BackKey(root.AddComponent<CountrySelection>(), "GoBack");
-		country.ScrollSystemRef = Child<ScrollSystem>(country, "CountryList", s => MenusCarousel(s, "flag-", Countries.Select(c => "flag-" + c + "-big").ToArray()));
-		Fill(country);
-		country.cameraUI.orthographic = true;
-		country.cameraUI.transform.localPosition = new Vector3(0f, 0f, -1000f);
-		root.SetActive(true);
+		CountrySelection country = BackKey(Screen<CountrySelection>(Names.countrySelectionSceneName, screen =>
+			screen.ScrollSystemRef = Child<ScrollSystem>(screen, "CountryList", s => MenusCarousel(s, "flag-", Countries.Select(c => "flag-" + c + "-big").ToArray()))), "GoBack");
+		UICamera(country.cameraUI);
 	}
 
 	static readonly string[] Countries = { "Malaysia", "China", "Denmark", "Indonesia", "Japan", "SouthKorea" };
@@ -75,14 +69,9 @@ public static partial class GameHost
 	static void MenusCarousel(ScrollSystem s, string selectedType, string[] sprites)
 	{
 		s.selectedType = selectedType;
-		exAtlas atlas = ScriptableObject.CreateInstance<exAtlas>();
-		atlas.name = selectedType;
-		atlas.elements = sprites.Select(e => new exAtlas.Element { name = e }).ToArray();
-		s.atlas = new[] { atlas };
+		s.atlas = new[] { Atlas(sprites) };
 		s.scrollObj = EngineHost.BuildAsset(() => new GameObject("ScrollObject", typeof(exSprite)));
-		s.centerPointObj = new GameObject("CenterPoint");
-		s.centerPointObj.transform.SetParent(s.transform, false);
-		s.centerPointObj.AddComponent<BoxCollider>().size = new Vector3(1024f, 400f, 10f);
+		s.centerPointObj = Child<BoxCollider>(s, "CenterPoint", box => box.size = new Vector3(1024f, 400f, 10f)).gameObject;
 		s.display = Child<exSpriteFont>(s, "Name");
 	}
 }

@@ -13,9 +13,7 @@ public static partial class GameHost
 	{
 		GameObject go = new GameObject(rootName);
 		go.SetActive(false);
-		PurchasingScript purchasing = go.AddComponent<PurchasingScript>();
-		purchasing.cashMenu = JcashDisplayWithBuy(purchasing);
-		Fill(purchasing);
+		PurchasingScript purchasing = Add<PurchasingScript>(go, p => p.cashMenu = JcashDisplayWithBuy(p));
 		ShopMenu shop = BackKey(go.AddComponent<ShopMenu>(), "BackButtonPressed");
 		Data(shop);
 		shop.cashDisplayTextRef = purchasing.cashMenu.jAmount;
@@ -36,7 +34,7 @@ public static partial class GameHost
 		{
 			scroller.scrollBarMenu = Child<exSprite>(scroller, "ScrollBar", row =>
 			{
-				row.atlas = ScriptableObject.CreateInstance<exAtlas>();
+				row.atlas = Atlas();
 				Child<exSprite>(row, "ScrollBarImage");
 				Child<exSpriteFont>(row, "ScrollBarFont");
 				UIButton(row, "PurchaseBtn", menu.gameObject, "SelectToPurchase");
@@ -50,7 +48,7 @@ public static partial class GameHost
 	static GameObject ShopCategoryTab(Component menu)
 	{
 		ButtonEvent tab = UIButton(menu, "categoryObject", menu.gameObject, "SelectCategory");
-		tab.GetComponent<exSprite>().atlas = ScriptableObject.CreateInstance<exAtlas>();
+		tab.GetComponent<exSprite>().atlas = Atlas();
 		return tab.gameObject;
 	}
 
@@ -65,14 +63,14 @@ public static partial class GameHost
 				select.charObject = UIButton(select, "charObject", c.gameObject, "SelectedCharacter").gameObject;
 				Child<exSprite>(select.charObject.transform, "IndicatorImage");
 				Child<exSprite>(select.charObject.transform, "CharacterImage");
-				select.characterListAtlas = ScriptableObject.CreateInstance<exAtlas>();
+				select.characterListAtlas = Atlas();
 				Fill(select);
 				c.selectCharacterScript = select;
 				c.playerCostMenu1 = UIButton(c, "PlayerCostButton", c.gameObject, "SelectToPurchase", "player").gameObject;
 				c.playerScrollSystemRef = Child<ScrollSystem>(c, "PlayerScrollSystem", scroll =>
 				{
 					scroll.scrollObj = Child<exSprite>(scroll, "scrollObj").gameObject;
-					scroll.atlas = new[] { ScriptableObject.CreateInstance<exAtlas>() };
+					scroll.atlas = new[] { Atlas() };
 					scroll.centerPointObj = Child<BoxCollider>(scroll, "centerPoint").gameObject;
 				});
 			}).GetComponent<CharacterSelection>();

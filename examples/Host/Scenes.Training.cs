@@ -19,21 +19,20 @@ public static partial class GameHost
 
 	static void TrainingMenuScreen()
 	{
-		GameObject root = new GameObject(Names.trainingMenuSceneName);
-		root.SetActive(false);
-		// Away from the other screens of its scene (their carousels catch the same touches) until it is shown.
-		root.transform.position = new Vector3(10000f, 0f, 0f);
-		Training training = BackKey(root.AddComponent<Training>(), "GoBack");
 		string[] sprites = Enumerable.Range(1, Lessons.Length).SelectMany(i => new[] { "training-" + i + "-undone", "training-" + i + "-done" }).ToArray();
-		training.ScrollSystemRef = Child<ScrollSystem>(training, "TrainingList", s => MenusCarousel(s, "undone", sprites));
-		Fill(training);
-		Child<TrainMenu>(training, "TrainMenu", menu =>
+		BackKey(Screen<Training>(Names.trainingMenuSceneName, training =>
 		{
-			for (int i = 0; i < Lessons.Length; i++) Node(menu.transform, Lessons[i], new Vector3(-350f + 100f * i, -200f, 0f));
-			menu.selectTrain = Node(menu.transform, "SelectTrain", new Vector3(0f, 300f, 0f));
-			menu.trainingTypeText = MenusLabel(menu, "TrainingType", "Move");
-		});
-		root.SetActive(true);
+			// Away from the other screens of its scene (their carousels catch the same touches) until it is shown.
+			training.transform.position = new Vector3(10000f, 0f, 0f);
+			training.ScrollSystemRef = Child<ScrollSystem>(training, "TrainingList", s => MenusCarousel(s, "undone", sprites));
+			Fill(training);
+			Child<TrainMenu>(training, "TrainMenu", menu =>
+			{
+				for (int i = 0; i < Lessons.Length; i++) Node(menu.transform, Lessons[i], new Vector3(-350f + 100f * i, -200f, 0f));
+				menu.selectTrain = Node(menu.transform, "SelectTrain", new Vector3(0f, 300f, 0f));
+				menu.trainingTypeText = MenusLabel(menu, "TrainingType", "Move");
+			});
+		}), "GoBack");
 	}
 
 	// The match's scene built under the training name; its GameManager (woken, nothing started yet) is swapped for a
@@ -69,12 +68,12 @@ public static partial class GameHost
 
 		Transform ui = root.transform.Find("UI");
 		train.tutorialIntruction = Node(ui, "TutorialInstruction", Vector3.zero);
-		train.tutorialTitle = Sprite<exSpriteFont>(train.tutorialIntruction.transform, "Title");
-		train.tutorialDescription = Sprite<exSpriteFont>(train.tutorialIntruction.transform, "Description");
+		train.tutorialTitle = Child<exSpriteFont>(train.tutorialIntruction.transform, "Title");
+		train.tutorialDescription = Child<exSpriteFont>(train.tutorialIntruction.transform, "Description");
 		train.trainHand = Add<TrainIndicator>(Node(ui, "TrainHand", Vector3.zero), hand =>
 		{
 			hand.textInfoFrame = Node(hand.transform, "TextInfoFrame", Vector3.zero);
-			hand.text = Sprite<exSpriteFont>(hand.textInfoFrame.transform, "Text");
+			hand.text = Child<exSpriteFont>(hand.textInfoFrame.transform, "Text");
 			hand.tapWave = Node(hand.transform, "TapWave", Vector3.zero).AddComponent<exSpriteAnimation>();
 		});
 		Fill(train);
