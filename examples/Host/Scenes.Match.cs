@@ -260,7 +260,6 @@ public static partial class GameHost
 		Add<CharacterDetectionArea>(go, d =>
 		{
 			d.targetBall = ball;
-			d.detectionRadius = 2f;
 			d.supershotCamera = supershot;
 		});
 		Add<Stamina>(go);
