@@ -100,8 +100,8 @@ public static partial class GameHost
 		}));
 	}
 
-	/// <summary>An action pack (ItemDatabase's ActionPack items, loaded by itemPrefabPath): for each character the five trick
-	/// clips and the character's own game-winning move, the clips the match's characters do not have without it.</summary>
+	/// <summary>The action packs (ItemDatabase's ActionPack items, loaded by itemPrefabPath), their contents applied from the data as
+	/// Unity loads them: ActionPack.json (each character's game-winning move) and ActionPackData.json (the trick clips of each).</summary>
 	static void RegisterShopActionPacks()
 	{
 		JsonElement items = JsonDocument.Parse(File.ReadAllText(Path.Combine(DataFolder, "ItemDatabase.json"))).RootElement;
@@ -113,22 +113,10 @@ public static partial class GameHost
 				{
 					ActionPack pack = ScriptableObject.CreateInstance<ActionPack>();
 					pack.name = Path.GetFileName(path);
-					pack.listOfActionPackData = CharacterDatabase.Instance.characterDataList.Select(c =>
-					{
-						ActionPackData data = ScriptableObject.CreateInstance<ActionPackData>();
-						data.characterID = c.characterID;
-						data.listOfAnimations = new[] { AnimationController.Clips.Bendsave_Backhand_Trick, AnimationController.Clips.Bendsave_Forehand_Trick,
-							AnimationController.Clips.Defend_I_Trick, AnimationController.Clips.Defend_II_Trick, AnimationController.Clips.Dropshot_Trick }.Select(ShopActionClips).ToList();
-						data.uniqueWinAnimation = ShopActionClips(c.characterType.ToString().Replace("_", "").ToLower() + "_game_winning_moves");
-						return data;
-					}).ToList();
+					Data(pack);
+					pack.listOfActionPackData.ForEach(Data);
 					return pack;
 				});
 			}
-	}
-
-	static AnimationSet ShopActionClips(string name)
-	{
-		return new AnimationSet { headAnimation = new AnimationClip { name = name }, bodyAnimation = new AnimationClip { name = name } };
 	}
 }
