@@ -66,17 +66,13 @@ public class JumpSmashServerManager : MonoBehaviour
 	// Uploads the progress fields; the answer carries the new last_update_time
 	public static void DoUpdate(string username, string password, Dictionary<string, string> progress, Action<ServerStatus, string, Dictionary<string, object>> callback)
 	{
-		WWWForm form = new WWWForm();
-		form.AddField("email", username);
-		form.AddField("password", password);
+		List<string> fields = new List<string> { "email", username, "password", password };
 		foreach (KeyValuePair<string, string> field in progress)
 		{
-			form.AddField(field.Key, field.Value);
+			fields.Add(field.Key);
+			fields.Add(field.Value);
 		}
-		Instance.StartCoroutine(Instance.Request("save", form, delegate(ServerStatus status, string message, Dictionary<string, object> data, string text)
-		{
-			callback(status, message, data);
-		}));
+		Instance.Post("save", callback, fields.ToArray());
 	}
 
 	// Downloads the saved progress fields
