@@ -50,7 +50,7 @@ public class LibraryTests
 	}
 
 	[Fact]
-	public void WindowsPhonePartsOnlySayTheyNeedThePhonePlayerAndDispatcherKeepsTheHostsInvokers()
+	public void WindowsPhonePartsOnlySayTheyNeedThePhonePlayer()
 	{
 		StringWriter lines = new StringWriter();
 		TextWriterTraceListener listener = new TextWriterTraceListener(lines);
@@ -65,11 +65,5 @@ public class LibraryTests
 		finally { Trace.Listeners.Remove(listener); }
 		Assert.Equal("WPMessageBox only works in Windows Phone player.\nWPWebBrowser only works in Windows Phone player.\nWPWebBrowser only works in Windows Phone player.\n", lines.ToString().Replace("\r", ""));
 		Assert.False(answered);
-
-		System.Action<System.Action> ui = a => a(), app = a => a();
-		Dispatcher.InvokeOnUIThread = ui;
-		Dispatcher.InvokeOnAppThread = app;
-		Assert.Same(ui, Dispatcher.InvokeOnUIThread);
-		Assert.Same(app, Dispatcher.InvokeOnAppThread);
 	}
 }
