@@ -10,7 +10,10 @@ public class InAppItemData
         NONCONSUMABLE = 0, 
         CONSUMABLE = 1
     };
-	public static class CategoryType { public const int CHARACTER = 12; }
+	public static class CategoryType
+	{
+		public const int CHARACTER = 12;
+	}
 	public InAppCategory ItemCategory;
 	public string ItemValue;
 	public string ItemPrice;
