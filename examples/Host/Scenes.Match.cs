@@ -6,7 +6,6 @@
 // 1.98 m from the net, the net 1.524 m high (at the centre). "Left" and "Right" (areas and start points) are as the
 // camera behind the player sees them (-x, +x). Court areas are on layer 14 and service areas on layer 15 (the layers
 // Ball and GameManager cast rays on), the floor on 8.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
