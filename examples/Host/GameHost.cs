@@ -24,7 +24,6 @@ public static partial class GameHost
 	public static void Boot(string prefsFile = null, SetupManager.PlatformType platform = SetupManager.PlatformType.DEFAULT)
 	{
 		EngineHost.Reset();
-		Debug.HostLog.Clear();
 		ResetPlugins();
 		PlayerPrefs.HostFilePath = prefsFile;
 		PlayerPrefs.HostLoad();

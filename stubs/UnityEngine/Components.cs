@@ -17,27 +17,12 @@ namespace UnityEngine
 		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
-	public enum TextureWrapMode { Repeat, Clamp }
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
-	public class Texture : Object
-	{
-		public virtual int width { get; set; } = 2;
-		public virtual int height { get; set; } = 2;
-		public TextureWrapMode wrapMode { get; set; }
-		public FilterMode filterMode { get; set; }
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+		public Texture2D(int width, int height) { }
 		Texture2D() { }
-		public void SetPixel(int x, int y, Color color) { }
-		public Color GetPixel(int x, int y) { return Color.white; }
-		public void Apply() { }
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
 	}
 
 	public class Material : Object
@@ -47,18 +32,9 @@ namespace UnityEngine
 		public Material(Material source) { CopyPropertiesFromMaterial(source); shader = source.shader; name = source.name; }
 		Material() { }
 		public Shader shader { get; set; }
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get; set; }
-		public Vector2 mainTextureScale { get; set; } = Vector2.one;
-		public int renderQueue { get; set; }
-		public void SetColor(string name, Color value) { properties[name] = value; }
-		public Color GetColor(string name) { return properties.TryGetValue(name, out object v) ? (Color)v : Color.white; }
 		public void SetTexture(string name, Texture value) { properties[name] = value; }
 		public Texture GetTexture(string name) { return properties.TryGetValue(name, out object v) ? (Texture)v : null; }
-		public void SetFloat(string name, float value) { properties[name] = value; }
-		public float GetFloat(string name) { return properties.TryGetValue(name, out object v) ? (float)v : 0f; }
-		public bool HasProperty(string name) { return true; }
 		public void CopyPropertiesFromMaterial(Material m) { foreach (var p in m.properties) properties[p.Key] = p.Value; }
 	}
 
@@ -67,14 +43,6 @@ namespace UnityEngine
 		Material[] mats = { new Material(Shader.Find("Diffuse")) };
 		public bool enabled { get; set; } = true;
 		public Material material { get { return mats[0]; } set { mats[0] = value; } }
-		public Material sharedMaterial { get { return mats[0]; } set { mats[0] = value; } }
-		public Material[] materials { get { return mats; } set { mats = value; } }
-		public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-		public bool castShadows { get; set; }
-		public bool receiveShadows { get; set; }
-		public int lightmapIndex { get; set; } = -1;
-		public int sortingOrder { get; set; }
 		internal override Component CloneComponent()
 		{
 			Renderer r = (Renderer)base.CloneComponent();
@@ -99,18 +67,11 @@ namespace UnityEngine
 		public void SetColors(Color start, Color end) { }
 	}
 
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 	public class Camera : Behaviour
 	{
 		public float fieldOfView { get; set; } = 60f;
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-		public Color backgroundColor { get; set; }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public int pixelWidth { get { return (int)(Screen.width * rect.width); } }
 		public int pixelHeight { get { return (int)(Screen.height * rect.height); } }
@@ -121,25 +82,12 @@ namespace UnityEngine
 
 		// Projection with the real formulas: the camera looks along its local +z.
 		float HalfHeightAt(float z) { return orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
-			float hh = HalfHeightAt(local.z);
-			if (hh == 0f) hh = 1e-6f;
-			return new Vector3((local.x / (hh * aspect) + 1f) * 0.5f * pixelWidth, (local.y / hh + 1f) * 0.5f * pixelHeight, local.z);
-		}
 		public Vector3 ScreenToWorldPoint(Vector3 s)
 		{
 			float hh = HalfHeightAt(s.z);
 			Vector3 local = new Vector3((s.x / pixelWidth * 2f - 1f) * hh * aspect, (s.y / pixelHeight * 2f - 1f) * hh, s.z);
 			return transform.position + transform.rotation * local;
 		}
-		public Vector3 WorldToViewportPoint(Vector3 p)
-		{
-			Vector3 s = WorldToScreenPoint(p);
-			return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
-		}
-		public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z)); }
 		public Ray ScreenPointToRay(Vector3 s)
 		{
 			Vector3 far = ScreenToWorldPoint(new Vector3(s.x, s.y, 1f));
@@ -148,43 +96,23 @@ namespace UnityEngine
 		}
 	}
 
-	public enum LightType { Spot, Directional, Point }
-	public class Light : Behaviour
-	{
-		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1f;
-		public float range { get; set; } = 10f;
-		public LightType type { get; set; } = LightType.Point;
-	}
+	public class Light : Behaviour { }
 
 	public class AudioClip : Object
 	{
 		public float length { get; set; } = 1f;
 	}
-	public class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
-	}
+	public class AudioListener : Behaviour { }
 	public class AudioSource : Behaviour
 	{
 		float playedFor;
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
-		public float time { get { return playedFor; } set { playedFor = value; } }
 		public bool isPlaying { get; private set; }
-		/// <summary>Host: the clips played one-shot, in order.</summary>
-		public readonly List<AudioClip> HostOneShots = new List<AudioClip>();
 		public void Play() { if (clip != null) { isPlaying = true; playedFor = 0f; } }
-		public void Play(ulong delay) { Play(); }
 		public void Stop() { isPlaying = false; playedFor = 0f; }
-		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { HostOneShots.Add(c); }
-		public void PlayOneShot(AudioClip c, float volumeScale) { HostOneShots.Add(c); }
 		internal override void HostTick(float dt)
 		{
 			if (!isPlaying) return;
@@ -193,15 +121,12 @@ namespace UnityEngine
 		}
 	}
 
-	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-	public enum AnimationBlendMode { Blend, Additive }
 
 	public class AnimationClip : Object
 	{
 		public float length { get; set; } = 1f;
-		public float frameRate { get; set; } = 30f;
 		public WrapMode wrapMode { get; set; }
 	}
 
@@ -212,15 +137,10 @@ namespace UnityEngine
 		public AnimationClip clip { get; internal set; }
 		public float time { get; set; }
 		public float speed { get; set; } = 1f;
-		public float weight { get; set; } = 1f;
 		public int layer { get; set; }
-		public bool enabled { get { return playing; } set { playing = value; } }
 		public WrapMode wrapMode { get; set; }
-		public AnimationBlendMode blendMode { get; set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
 		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
-		public void AddMixingTransform(Transform mix) { }
-		public void AddMixingTransform(Transform mix, bool recursive) { }
 	}
 
 	/// <summary>Legacy animation: clips by name; a playing state's time runs in game time and a non-looping one stops at its length.</summary>
@@ -228,24 +148,19 @@ namespace UnityEngine
 	{
 		List<AnimationState> states = new List<AnimationState>();
 		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
-		public bool animatePhysics { get; set; }
 
 		public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
 		public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
-		public int GetClipCount() { return states.Count; }
 		public AnimationClip GetClip(string name) { return this[name]?.clip; }
 		public void AddClip(AnimationClip c, string name)
 		{
 			states.RemoveAll(s => s.name == name);
 			states.Add(new AnimationState { name = name, clip = c, wrapMode = c != null ? c.wrapMode : WrapMode.Default });
 		}
-		public void RemoveClip(string name) { states.RemoveAll(s => s.name == name); }
 		public bool isPlaying { get { return states.Any(s => s.playing); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.playing; }
 		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(PlayMode mode) { return Play(); }
 		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
 		public bool Play(string name, PlayMode mode)
 		{
@@ -256,20 +171,9 @@ namespace UnityEngine
 			s.time = 0f;
 			return true;
 		}
-		public void CrossFade(string name) { Play(name); }
-		public void CrossFade(string name, float fadeLength) { Play(name); }
 		public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name, mode); }
-		public void Blend(string name) { Blend(name, 1f, 0.3f); }
-		public void Blend(string name, float targetWeight) { Blend(name, targetWeight, 0.3f); }
-		public void Blend(string name, float targetWeight, float fadeLength) { AnimationState s = this[name]; if (s != null) { s.playing = true; s.weight = targetWeight; } }
-		public AnimationState PlayQueued(string name) { Play(name); return this[name]; }
-		public AnimationState CrossFadeQueued(string name) { Play(name); return this[name]; }
-		public AnimationState CrossFadeQueued(string name, float fadeLength) { Play(name); return this[name]; }
+		public void Blend(string name, float targetWeight, float fadeLength) { AnimationState s = this[name]; if (s != null) s.playing = true; }
 		public void Stop() { foreach (AnimationState s in states) { s.playing = false; s.time = 0f; } }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.playing = false; s.time = 0f; } }
-		public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
-		public void Sample() { }
 
 		internal override Component CloneComponent()
 		{
@@ -335,33 +239,24 @@ namespace UnityEngine
 			return t >= 0f ? t : (c <= 0f ? 0f : -1f);
 		}
 	}
-	public class MeshCollider : Collider { }
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity { get; set; }
 		public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;
-		public float mass { get; set; } = 1f;
-		public void AddForce(Vector3 force) { velocity += force / mass; }
-		public void MovePosition(Vector3 p) { transform.position = p; }
 	}
 
-	public struct ContactPoint { public Vector3 point, normal; }
 	public class Collision
 	{
 		public Collider collider { get; set; }
 		public GameObject gameObject { get { return collider?.gameObject; } }
 		public Transform transform { get { return collider?.transform; } }
-		public Vector3 relativeVelocity { get; set; }
-		public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
 	}
 
 	public class LightProbes : Object { }
 	public class LightmapData
 	{
 		public Texture2D lightmapFar { get; set; }
-		public Texture2D lightmapNear { get; set; }
 	}
 	public static class LightmapSettings
 	{
@@ -371,25 +266,17 @@ namespace UnityEngine
 
 	public class GUIStyle
 	{
-		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { fontSize = other.fontSize; }
 		public int fontSize { get; set; }
-		public Font font { get; set; }
 		public TextAnchor alignment { get; set; }
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
-		public FontStyle fontStyle { get; set; }
-		public bool wordWrap { get; set; }
 		public TextClipping clipping { get; set; }
 	}
-	public enum TextClipping { Overflow, Clip }
+	public enum TextClipping { Clip }
 	public class GUIStyleState
 	{
-		public Color textColor { get; set; }
 		public Texture2D background { get; set; }
 	}
-	public class Font : Object { }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { MiddleLeft }
 
 	/// <summary>Immediate-mode GUI: nothing is drawn. OnGUI runs once a frame with that frame's input (GUI space: origin
 	/// top left, y down): a press inside a text field gives it the keyboard focus and the text typed (Input.HostType) goes
@@ -400,12 +287,8 @@ namespace UnityEngine
 		internal static int nextControl;
 		internal static (MonoBehaviour, int) keyboardFocus;
 		public static Color color { get; set; } = Color.white;
-		public static int depth { get; set; }
 		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
 		public static bool Button(Rect position, string text) { return Pressed(position, TouchPhase.Ended); }
-		public static bool Button(Rect position, string text, GUIStyle style) { return Pressed(position, TouchPhase.Ended); }
-		public static string TextField(Rect position, string text) { return Field(position, text, -1); }
 		public static string TextField(Rect position, string text, GUIStyle style) { return Field(position, text, -1); }
 		public static string TextField(Rect position, string text, int maxLength) { return Field(position, text, maxLength); }
 		public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style) { return Field(position, password, -1); }
@@ -432,8 +315,6 @@ namespace UnityEngine
 	{
 		public static Color color { get; set; }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawSphere(Vector3 center, float radius) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
@@ -443,15 +324,7 @@ namespace UnityEngine
 	{
 		internal readonly Type[] types;
 		public RequireComponent(Type type) { types = new[] { type }; }
-		public RequireComponent(Type type, Type type2) { types = new[] { type, type2 }; }
 	}
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-	[AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)] public abstract class PropertyAttribute : Attribute { }
-	public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-	public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-	public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-	public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
 }

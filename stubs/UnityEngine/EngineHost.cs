@@ -246,7 +246,6 @@ namespace UnityEngine
 			}
 			if (!additive)
 				foreach (GameObject go in sceneObjects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToList()) DestroyNow(go);
-			Application.HostSceneLoaded(name, additive);
 			build();
 			op.isDone = true;
 		}
@@ -290,16 +289,6 @@ namespace UnityEngine
 			Object o = (Object)Activator.CreateInstance(type, true);
 			o.name = name;
 			return o;
-		}
-
-		internal static Type FindType(string name)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = a.GetType(name, false);
-				if (t != null) return t;
-			}
-			return null;
 		}
 
 		static MethodInfo[] Methods(Type type, string name)

@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		public int value;
 
-		// Unity's built-in layers; the project's own layers (Tags and Layers settings) are named by the host.
+		// Unity's built-in layers.
 		static readonly string[] names = new string[32];
 
 		static LayerMask() { names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; }
@@ -17,8 +17,5 @@ namespace UnityEngine
 		public static implicit operator LayerMask(int intVal) { LayerMask mask; mask.value = intVal; return mask; }
 
 		public static int NameToLayer(string layerName) { return layerName == null ? -1 : Array.IndexOf(names, layerName); }
-
-		// Host side (not Unity): names a user layer as the project's Tags and Layers settings would.
-		public static void SetLayerName(int layer, string layerName) { names[layer] = layerName; }
 	}
 }

@@ -15,8 +15,6 @@ namespace UnityEngine
 		readonly int instanceId = ++nextId;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 		public override int GetHashCode() { return instanceId; }
@@ -44,11 +42,10 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.keepOnLoad = true;
 		}
 
-		public static Object Instantiate(Object original) { return Clone(original, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null); }
+		public static Object Instantiate(Object original) { return Clone(original); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original); }
 
-		static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+		static Object Clone(Object original)
 		{
 			GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
 			if (srcGo == null)
@@ -63,8 +60,6 @@ namespace UnityEngine
 			clone.name = srcGo.name + "(Clone)";
 			foreach (var pair in map.ToList())
 				if (pair.Value is Component c && !(c is Transform)) RemapFields(c, map);
-			if (position.HasValue) clone.transform.position = position.Value;
-			if (rotation.HasValue) clone.transform.rotation = rotation.Value;
 			clone.transform.SetParentInternal(null);
 			clone.EnterScene();
 			return original is Component ? (Object)map[original] : clone;
@@ -112,8 +107,5 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 	}
 
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 }

@@ -6,10 +6,9 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random generator = new System.Random();
-		static int seedValue;
 
 		// Setting the seed restarts the sequence (the same seed gives the same numbers).
-		public static int seed { get { return seedValue; } set { seedValue = value; generator = new System.Random(value); } }
+		public static int seed { set { generator = new System.Random(value); } }
 
 		public static float value { get { return (float)generator.NextDouble(); } }
 
