@@ -1,5 +1,5 @@
 // Stand-in for the Prime31 Facebook plugin, Android (not the maker's code): signs nobody in unless a test's own call
-// sets a user with FacebookAndroid.TestSetUser; logins, logouts and requests are recorded.
+// sets a user with FacebookAndroid.TestSetUser.
 using System;
 using UnityEngine;
 
@@ -27,9 +27,6 @@ public class FacebookManager
 
 public class FacebookAndroid
 {
-	public static int Inits;
-	public static int Logins;
-	public static int Logouts;
 	internal static FacebookMeResult testUser;
 	static bool sessionOpen;
 
@@ -39,22 +36,19 @@ public class FacebookAndroid
 		testUser = user;
 	}
 
-	// Test hook of the stand-in (not the plugin's API): no user, no session, no records.
+	// Test hook of the stand-in (not the plugin's API): no user, no session.
 	public static void TestReset()
 	{
 		testUser = null;
 		sessionOpen = false;
-		Inits = Logins = Logouts = 0;
 	}
 
 	public static void init()
 	{
-		Inits++;
 	}
 
 	public static void loginWithReadPermissions(string[] permissions)
 	{
-		Logins++;
 		sessionOpen = testUser != null;
 		if (sessionOpen) FacebookManager.ReportSessionOpened();
 		else FacebookManager.ReportLoginFailed("Login cancelled.");
@@ -67,7 +61,6 @@ public class FacebookAndroid
 
 	public static void logout()
 	{
-		Logouts++;
 		sessionOpen = false;
 	}
 }

@@ -7,8 +7,6 @@ using UnityEngine;
 public class GooglePurchase
 {
 	public string productId;
-	public string orderId;
-	public long purchaseTime;
 }
 
 public class GoogleSkuInfo
@@ -26,7 +24,6 @@ public class GoogleIAB
 	static readonly List<GoogleSkuInfo> catalogue = new List<GoogleSkuInfo>();
 	static readonly HashSet<string> paid = new HashSet<string>();
 	static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
-	static int orders;
 
 	// Billing setup answers on the next frame, once the caller has subscribed to the events.
 	public static void init(string publicKey)
@@ -60,7 +57,7 @@ public class GoogleIAB
 			GoogleIABManager.RaisePurchaseFailed("User cancelled");
 		else
 		{
-			GooglePurchase purchase = new GooglePurchase { productId = productId, orderId = "GPA.test." + (++orders), purchaseTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
+			GooglePurchase purchase = new GooglePurchase { productId = productId };
 			owned.Add(purchase);
 			GoogleIABManager.RaisePurchaseSucceeded(purchase);
 		}
@@ -102,7 +99,6 @@ public class GoogleIAB
 		catalogue.Clear();
 		paid.Clear();
 		owned.Clear();
-		orders = 0;
 		GoogleIABManager.ClearEvents();
 	}
 }

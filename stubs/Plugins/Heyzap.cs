@@ -1,4 +1,4 @@
-// Stand-in for the Heyzap ads SDK (not the maker's code): calls are recorded; a fetched rewarded video is available, and showing it reports show, complete and hide to the display listener.
+// Stand-in for the Heyzap ads SDK (not the maker's code): a fetched rewarded video is available, and showing it reports show, complete and hide to the display listener.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,12 +9,10 @@ public class HeyzapAds
 
 	public delegate void AdDisplayListener(string adState, string adTag);
 
-	public static List<int> Starts = new List<int>();
 	static AdDisplayListener listener;
 
 	public static void start(int flags)
 	{
-		Starts.Add(flags);
 		if (UnityEngine.Object.FindObjectOfType<HeyzapUnityManager>() == null)
 		{
 			GameObject manager = new GameObject("HeyzapUnityManager");
@@ -33,13 +31,10 @@ public class HeyzapAds
 		if (listener != null) listener(adState, "default");
 	}
 
-	// Test hook of the stand-in (not the SDK's API): forgets the listener, the records and the video.
+	// Test hook of the stand-in (not the SDK's API): forgets the listener and the video.
 	public static void TestReset()
 	{
 		listener = null;
-		Starts.Clear();
-		HZIncentivizedAd.Fetches = 0;
-		HZIncentivizedAd.Shows = 0;
 		HZIncentivizedAd.TestNoFill = false;
 		HZIncentivizedAd.TestWatchIncomplete = false;
 		HZIncentivizedAd.available = false;
@@ -64,8 +59,6 @@ public class HeyzapUnityManager : MonoBehaviour
 
 public class HZIncentivizedAd
 {
-	public static int Fetches;
-	public static int Shows;
 	// Test hooks of the stand-in (not the SDK's API): no video to fetch; the user closes the video before its end.
 	public static bool TestNoFill;
 	public static bool TestWatchIncomplete;
@@ -79,7 +72,6 @@ public class HZIncentivizedAd
 	// The ad server answers a fetch on a later frame.
 	public static void fetch()
 	{
-		Fetches++;
 		HeyzapUnityManager.Later(() =>
 		{
 			available = !TestNoFill;
@@ -89,7 +81,6 @@ public class HZIncentivizedAd
 
 	public static void show()
 	{
-		Shows++;
 		if (!available)
 		{
 			HeyzapAds.Report("failed");

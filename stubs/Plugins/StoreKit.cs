@@ -5,10 +5,6 @@ public class StoreKitProduct
 {
 	public string productIdentifier;
 	public string title;
-	public string description;
-	public string price;
-	public string currencySymbol;
-	public string currencyCode;
 	public string formattedPrice;
 
 	public static StoreKitProduct productFromDictionary(Dictionary<string, object> dict)
@@ -17,10 +13,6 @@ public class StoreKitProduct
 		{
 			productIdentifier = Value(dict, "productIdentifier"),
 			title = Value(dict, "localizedTitle"),
-			description = Value(dict, "localizedDescription"),
-			price = Value(dict, "price"),
-			currencySymbol = Value(dict, "currencySymbol"),
-			currencyCode = Value(dict, "currencyCode"),
 			formattedPrice = Value(dict, "formattedPrice")
 		};
 	}

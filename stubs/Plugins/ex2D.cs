@@ -1,8 +1,7 @@
 // Stand-in for the ex2D v1 sprite plugin (not the maker's code): components and assets hold what the game sets and reads back; nothing is drawn.
-using System.Collections.Generic;
 using UnityEngine;
 
-// Common base of the ex2D components (lets exSoftClip collect what it clips).
+// Common base of the ex2D components.
 [RequireComponent(typeof(MeshRenderer))]
 public class exPlane : MonoBehaviour
 {
@@ -58,36 +57,22 @@ public class exSoftClip : exPlane
 {
 	public float width;
 	public float height;
-	public List<exPlane> clipList = new List<exPlane>();
 
-	// Collects the ex2D components below this one, which it clips.
+	// Nothing is drawn, so nothing is clipped.
 	public void UpdateClipList()
 	{
-		clipList.Clear();
-		foreach (exPlane plane in GetComponentsInChildren<exPlane>())
-			if (plane != this) clipList.Add(plane);
 	}
 }
 
 [RequireComponent(typeof(exSprite))]
 public class exSpriteAnimation : MonoBehaviour
 {
-	// Name of the clip being played, null when stopped (read by tests; not part of the plugin's API).
-	public string playingClip { get; private set; }
-
 	public void Play(string name)
 	{
-		playingClip = name;
 	}
 
 	public void Stop()
 	{
-		playingClip = null;
-	}
-
-	public bool IsPlaying(string name)
-	{
-		return playingClip != null && playingClip == name;
 	}
 }
 
