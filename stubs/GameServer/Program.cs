@@ -90,7 +90,6 @@ namespace GameServer
 			switch (path)
 			{
 				case "ping":
-					data["server_time"] = Now();
 					break;
 
 				case "register":
