@@ -103,7 +103,7 @@ public class GoogleIAB
 	}
 }
 
-public class GoogleIABManager : MonoBehaviour
+public class GoogleIABManager : LaterAnswers<GoogleIABManager>
 {
 #pragma warning disable 0067, 0414 // raised only by a real store
 	public static event Action billingSupportedEvent;
@@ -115,21 +115,11 @@ public class GoogleIABManager : MonoBehaviour
 	public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
 	public static event Action<string> queryInventoryFailedEvent;
 #pragma warning restore 0067, 0414
-	static readonly List<Action> answers = new List<Action>();
 
 	void Start()
 	{
 		if (billingSupportedEvent != null) billingSupportedEvent();
 	}
-
-	void Update()
-	{
-		List<Action> due = new List<Action>(answers);
-		answers.Clear();
-		foreach (Action answer in due) answer();
-	}
-
-	internal static void Later(Action answer) { answers.Add(answer); }
 
 	internal static void RaisePurchaseSucceeded(GooglePurchase purchase) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); }
 	internal static void RaisePurchaseFailed(string error) { if (purchaseFailedEvent != null) purchaseFailedEvent(error); }

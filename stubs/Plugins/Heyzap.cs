@@ -1,6 +1,4 @@
 // Stand-in for the Heyzap ads SDK (not the maker's code): a fetched rewarded video is available, and showing it reports show, complete and hide to the display listener.
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class HeyzapAds
@@ -43,18 +41,8 @@ public class HeyzapAds
 }
 
 // The SDK's object that receives the ad server's answers, on the frames after the calls.
-public class HeyzapUnityManager : MonoBehaviour
+public class HeyzapUnityManager : LaterAnswers<HeyzapUnityManager>
 {
-	internal static readonly List<Action> answers = new List<Action>();
-
-	internal static void Later(Action answer) { answers.Add(answer); }
-
-	void Update()
-	{
-		List<Action> due = new List<Action>(answers);
-		answers.Clear();
-		foreach (Action answer in due) answer();
-	}
 }
 
 public class HZIncentivizedAd

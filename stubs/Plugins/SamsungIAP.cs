@@ -104,7 +104,7 @@ public class SamsungIAP
 	}
 }
 
-public class SamsungIAPAgent : MonoBehaviour
+public class SamsungIAPAgent : LaterAnswers<SamsungIAPAgent>
 {
 #pragma warning disable 0067, 0414 // raised only by a real store
 	public static event Action<bool, string> OnBillingSupported;
@@ -119,22 +119,12 @@ public class SamsungIAPAgent : MonoBehaviour
 	public static event Action<string> OnReceiptPosted;
 	public static event Action<string> OnFailedToPostReceipt;
 #pragma warning restore 0067, 0414
-	static readonly List<Action> answers = new List<Action>();
 
 	void Start()
 	{
 		if (OnBillingSupported != null) OnBillingSupported(true, "");
 		if (OnItemDataReady != null) OnItemDataReady();
 	}
-
-	void Update()
-	{
-		List<Action> due = new List<Action>(answers);
-		answers.Clear();
-		foreach (Action answer in due) answer();
-	}
-
-	internal static void Later(Action answer) { answers.Add(answer); }
 
 	internal static void RaisePurchaseCompleted(SamsungIAPReceipt receipt) { if (OnPurchaseCompleted != null) OnPurchaseCompleted(receipt); }
 	internal static void RaisePurchaseCancelled(string sku) { if (OnPurchaseCancelled != null) OnPurchaseCancelled(sku); }
