@@ -7,8 +7,6 @@ using UnityEngine;
 public class GooglePurchase
 {
 	public string productId;
-	public string orderId;
-	public long purchaseTime;
 }
 
 public class GoogleSkuInfo
@@ -26,7 +24,6 @@ public class GoogleIAB
 	static readonly List<GoogleSkuInfo> catalogue = new List<GoogleSkuInfo>();
 	static readonly HashSet<string> paid = new HashSet<string>();
 	static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
-	static int orders;
 
 	// Billing setup answers on the next frame, once the caller has subscribed to the events.
 	public static void init(string publicKey)
@@ -60,7 +57,7 @@ public class GoogleIAB
 			GoogleIABManager.RaisePurchaseFailed("User cancelled");
 		else
 		{
-			GooglePurchase purchase = new GooglePurchase { productId = productId, orderId = "GPA.test." + (++orders), purchaseTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
+			GooglePurchase purchase = new GooglePurchase { productId = productId };
 			owned.Add(purchase);
 			GoogleIABManager.RaisePurchaseSucceeded(purchase);
 		}
@@ -102,12 +99,11 @@ public class GoogleIAB
 		catalogue.Clear();
 		paid.Clear();
 		owned.Clear();
-		orders = 0;
 		GoogleIABManager.ClearEvents();
 	}
 }
 
-public class GoogleIABManager : MonoBehaviour
+public class GoogleIABManager : LaterAnswers<GoogleIABManager>
 {
 #pragma warning disable 0067, 0414 // raised only by a real store
 	public static event Action billingSupportedEvent;
@@ -119,21 +115,11 @@ public class GoogleIABManager : MonoBehaviour
 	public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
 	public static event Action<string> queryInventoryFailedEvent;
 #pragma warning restore 0067, 0414
-	static readonly List<Action> answers = new List<Action>();
 
 	void Start()
 	{
 		if (billingSupportedEvent != null) billingSupportedEvent();
 	}
-
-	void Update()
-	{
-		List<Action> due = new List<Action>(answers);
-		answers.Clear();
-		foreach (Action answer in due) answer();
-	}
-
-	internal static void Later(Action answer) { answers.Add(answer); }
 
 	internal static void RaisePurchaseSucceeded(GooglePurchase purchase) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); }
 	internal static void RaisePurchaseFailed(string error) { if (purchaseFailedEvent != null) purchaseFailedEvent(error); }

@@ -1,6 +1,4 @@
-// Stand-in for the Heyzap ads SDK (not the maker's code): calls are recorded; a fetched rewarded video is available, and showing it reports show, complete and hide to the display listener.
-using System;
-using System.Collections.Generic;
+// Stand-in for the Heyzap ads SDK (not the maker's code): a fetched rewarded video is available, and showing it reports show, complete and hide to the display listener.
 using UnityEngine;
 
 public class HeyzapAds
@@ -9,12 +7,10 @@ public class HeyzapAds
 
 	public delegate void AdDisplayListener(string adState, string adTag);
 
-	public static List<int> Starts = new List<int>();
 	static AdDisplayListener listener;
 
 	public static void start(int flags)
 	{
-		Starts.Add(flags);
 		if (UnityEngine.Object.FindObjectOfType<HeyzapUnityManager>() == null)
 		{
 			GameObject manager = new GameObject("HeyzapUnityManager");
@@ -33,13 +29,10 @@ public class HeyzapAds
 		if (listener != null) listener(adState, "default");
 	}
 
-	// Test hook of the stand-in (not the SDK's API): forgets the listener, the records and the video.
+	// Test hook of the stand-in (not the SDK's API): forgets the listener and the video.
 	public static void TestReset()
 	{
 		listener = null;
-		Starts.Clear();
-		HZIncentivizedAd.Fetches = 0;
-		HZIncentivizedAd.Shows = 0;
 		HZIncentivizedAd.TestNoFill = false;
 		HZIncentivizedAd.TestWatchIncomplete = false;
 		HZIncentivizedAd.available = false;
@@ -48,24 +41,12 @@ public class HeyzapAds
 }
 
 // The SDK's object that receives the ad server's answers, on the frames after the calls.
-public class HeyzapUnityManager : MonoBehaviour
+public class HeyzapUnityManager : LaterAnswers<HeyzapUnityManager>
 {
-	internal static readonly List<Action> answers = new List<Action>();
-
-	internal static void Later(Action answer) { answers.Add(answer); }
-
-	void Update()
-	{
-		List<Action> due = new List<Action>(answers);
-		answers.Clear();
-		foreach (Action answer in due) answer();
-	}
 }
 
 public class HZIncentivizedAd
 {
-	public static int Fetches;
-	public static int Shows;
 	// Test hooks of the stand-in (not the SDK's API): no video to fetch; the user closes the video before its end.
 	public static bool TestNoFill;
 	public static bool TestWatchIncomplete;
@@ -79,7 +60,6 @@ public class HZIncentivizedAd
 	// The ad server answers a fetch on a later frame.
 	public static void fetch()
 	{
-		Fetches++;
 		HeyzapUnityManager.Later(() =>
 		{
 			available = !TestNoFill;
@@ -89,7 +69,6 @@ public class HZIncentivizedAd
 
 	public static void show()
 	{
-		Shows++;
 		if (!available)
 		{
 			HeyzapAds.Report("failed");
