@@ -12,7 +12,8 @@ public class AroundMatchTests
 	static GM Mode { get { return GameHost.CurrentMode; } }
 	static void Until(System.Func<bool> condition, int frames = 3000) { Assert.True(GameHost.RunUntil(condition, frames)); }
 	static readonly Vector3 Bottom = new Vector3(512f, 150f, 0f);
-	static void Tap() { Input.HostMouse(Bottom, true); EngineHost.Frame(); Input.HostMouse(Bottom, false); EngineHost.Frame(); }
+	static void Tap() { Tap(Bottom); }
+	static void Tap(Vector3 at) { Input.HostMouse(at, true); EngineHost.Frame(); Input.HostMouse(at, false); EngineHost.Frame(); }
 	static void Swipe(Vector3 to) { for (int i = 0; i <= 6; i++) { Input.HostMouse(Vector3.Lerp(Bottom, to, i / 6f), i < 6); EngineHost.Frame(); } }
 	static bool Input0 { get { return InputManager.Instance.GetIsPlayerInputEnabled(); } }
 	static bool MyServe { get { return Game.CurrentStarter == Player && InputManager.Instance.EnableSwipe && Input0 && !Player.GetHasBallData(); } }
@@ -23,13 +24,15 @@ public class AroundMatchTests
 	static int Moppers { get { return EngineHost.SceneObjects.Count(o => o.name.StartsWith("Mopper") && o.activeInHierarchy); } }
 	static string Texts(System.Collections.Generic.IEnumerable<exSpriteFont> fonts) { return string.Join(",", fonts.Select(t => t.text)); }
 
-	// The player serves, returns a shuttle coming into his court (unless told not to), taps on after a game
-	static void PlayUntil(System.Func<bool> condition, bool returns = true)
+	// The player serves, returns a shuttle coming into his court (unless told not to), taps on after a game;
+	// one who keeps running taps from side to side of his court while his shot is on the other side.
+	static void PlayUntil(System.Func<bool> condition, bool returns = true, bool runs = false)
 	{
 		for (int i = 0; i < 20000 && !condition(); i++)
 			if (MyServe) Swipe(new Vector3(512f - Mathf.Sign(Player.transform.position.x) * 200f, 550f, 0f));
 			else if (returns && Incoming) Swipe(new Vector3(512f, 600f, 0f));
 			else if (Message.EndsWith(" wins in this Game!")) { Tap(); EngineHost.Frames(15); }
+			else if (runs && Game.CurrentHitter == Player && Player.transform.position == Player.GetComponent<TargetedMovement>().TargetPosition) Tap(new Vector3(Player.transform.position.x < 0f ? 774f : 250f, 250f, 0f));
 			else EngineHost.Frame();
 		Assert.True(condition());
 	}
@@ -44,8 +47,9 @@ public class AroundMatchTests
 		(data.playerCharacterID, data.computerCharacterID, data.SelectedStadiumID, data.winningScore, data.winningGames) = (1, 2, 1, 21, 2);
 	}
 
-	// Started by its screens: JS+ items (uni_1..uni_4, one of each owned) in the slots, the cinematic skipped by a tap.
-	static void StartMatch(int seed = 4, params string[] items)
+	// Started by its screens: JS+ items (uni_1..uni_4, one of each owned) in the slots, the cinematic skipped by a tap;
+	// games to 3 points unless told otherwise.
+	static void StartMatch(int seed = 4, int winningScore = 3, params string[] items)
 	{
 		Exhibition();
 		foreach (var item in DataManager.Instance.UniversalItemList) item.amount = 1;
@@ -58,14 +62,14 @@ public class AroundMatchTests
 		EngineHost.Frames(30);
 		Tap();
 		Until(() => Mode == GM.IN_GAME && Game != null);
-		Game.SetWinningScore(3);
+		Game.SetWinningScore(winningScore);
 		Random.seed = seed;
 	}
 
 	[Fact]
 	public void J14_TriplePointsScoreThreeAndASupershotItemPlaysWithoutAFullGauge()
 	{
-		StartMatch(2, "uni_4", "uni_3");
+		StartMatch(2, 3, "uni_4", "uni_3");
 		Assert.Equal(("uni_1,1|uni_2,1|uni_3,0|uni_4,0", "js_3X_select"), (PlayerPrefs.GetString("PurchasedUniversalItems"), Icon));
 		PlayUntil(() => Game.playerScoreTextList[0].text != "0");
 		Assert.Equal("3", Game.playerScoreTextList[0].text);
@@ -90,14 +94,14 @@ public class AroundMatchTests
 	[Fact]
 	public void J14_AnEnergyDrinkRefillsStaminaThenAMedicalKitIsBoughtForAnInjury()
 	{
-		StartMatch(4, "uni_1");
+		StartMatch(4, 21, "uni_1");	// games to 21 as the menus leave them: one who keeps running tires and runs out in the first
 		Stamina stamina = Player.GetComponent<Stamina>();
-		stamina.staminaDropPerHit = stamina.maxStamina;	// a hit uses up the stamina
-		DataManager.Instance.canBeInjured = true;	// DataManager's inspector switch (no code sets it)
 		exSprite bar = Player.GetComponent<PlayerUI>().StaminaObj.GetComponent<exSprite>();
-		PlayUntil(() => Items.GetItemHoldValue() == 0);
+		PlayUntil(() => stamina.CurrentStamina < stamina.tiredStamina, runs: true);	// tired: slower, the drink still kept
+		Assert.Equal((0.6f, 1), (Player.GetComponent<TargetedMovement>().MoveSpeedMultiplier, Items.GetItemHoldValue()));
+		PlayUntil(() => Items.GetItemHoldValue() == 0, runs: true);
 		Assert.Equal(("js_newSlot", 100f), (Icon, stamina.CurrentStamina));
-		PlayUntil(() => Items.AlertMenu.activeSelf);
+		PlayUntil(() => Items.AlertMenu.activeSelf, runs: true);
 		Assert.Equal((0f, false), (stamina.CurrentStamina, bar.gameObject.activeSelf));
 		Assert.EndsWith("injured. \nDo you want to buy the Medical Kit?", Items.textDescription.text);
 		Items.SendMessage("ComfirmUse");

@@ -16,7 +16,7 @@ public class Stamina : MonoBehaviour
 	public float tiredStamina = 30f;
 	public float staminaDropPerMeter = 1f;
 	public float staminaDropPerHit = 2f;
-	public float staminaRegenRate = 3f;		// per second while not moving
+	public float staminaRegenRate = 0.5f;		// per second while not moving
 
 	public float CurrentStamina { get; private set; }
 
