@@ -94,16 +94,19 @@ public class MatchTests
 	{
 		StartExhibition();
 		int cash = DataManager.Instance.GetPlayerCash(), serves = 0, returns = 0;
+		bool computerInNet = false;
 		CharacterStatus lastHitter = null;
 		Assert.True(PlayUntil(() =>
 		{
 			if (Game.CurrentHitter == Player && lastHitter == null) serves++;
 			if (Game.CurrentHitter == Player && lastHitter == Game.opponentCharacter) returns++;
+			computerInNet |= Game.CurrentHitter == Game.opponentCharacter && Game.ballObject.GetHasHitNet();
 			lastHitter = Game.CurrentHitter;
 			return Game.inGameReference.FinishMatchUI.activeSelf;
 		}, 9000));
 
 		Assert.True(serves > 0 && returns > 0);
+		Assert.False(computerInNet);
 		Assert.Same(Player, Game.finalWinner);
 		int gamesWon = 0;
 		for (int game = 0; game < 3 && Game.playerScoreTextList[game].text != ""; game++)

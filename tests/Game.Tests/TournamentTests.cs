@@ -45,8 +45,9 @@ public class TournamentTests
 		Reach(GM.TOURNAMENT_CHART);
 	}
 
-	// From the chart: the start-match screen (a JS+ item carried in slot 0 if given), the cinematic skipped with a tap.
-	static void StartMatch(string item = null)
+	// From the chart: the start-match screen (a JS+ item carried in slot 0 if given), the cinematic skipped with a tap;
+	// the rallies seeded if told.
+	static void StartMatch(string item = null, int seed = 0)
 	{
 		Object.FindObjectOfType<TournamentChart>().SendMessage("Confirm");
 		Reach(GM.EXHIBITION_START_MATCH);
@@ -57,6 +58,7 @@ public class TournamentTests
 		EngineHost.Frames(60);
 		Tap(new Vector3(512f, 300f, 0f));
 		Assert.True(GameHost.RunUntil(() => Mode == GM.IN_GAME && Game != null));
+		if (seed != 0) Random.seed = seed;
 	}
 
 	static readonly Vector3 Bottom = new Vector3(512f, 150f, 0f);
@@ -84,14 +86,15 @@ public class TournamentTests
 		Assert.True(GameHost.RunUntil(() => Mode == GM.TOURNAMENT_CHART || Mode == GM.TOURNAMENT));
 	}
 
-	// The chart's matches until the tournament is over: per match, the players left or the cup stage shown, and the opponent.
-	static List<string> PlayTournament()
+	// The chart's matches until the tournament is over, each seeded in turn: per match, the players left or the cup stage
+	// shown, and the opponent.
+	static List<string> PlayTournament(params int[] seeds)
 	{
 		var rounds = new List<string>();
 		while (Mode == GM.TOURNAMENT_CHART && !DataManager.Instance.GetHasCompletedTournament())
 		{
 			string shown = Chart.semiFinalMode ? Chart.cupStage.text : PlayerPrefsX.GetStringArray("CurrentAmountOfPlayers").Length.ToString();
-			StartMatch();
+			StartMatch(null, seeds[rounds.Count]);
 			rounds.Add(shown + ":" + DataManager.Instance.computerCharacterID);
 			PlayMatch();
 		}
@@ -99,7 +102,7 @@ public class TournamentTests
 		return rounds;
 	}
 
-	// From the main menu to the chart, with rallies that come out the same (seeded Random) in matches of 3 points.
+	// From the main menu to the chart, drawn the same (seeded Random), with matches of 3 points.
 	static void EnterChartSeeded(int seed, bool insurance = false)
 	{
 		Start.ToMainMenu();
@@ -160,7 +163,7 @@ public class TournamentTests
 		Assert.Equal("GROUP " + "ABCD"[group], Chart.GroupText.text);
 		Assert.Equal(("Pero Mast", "tag-winner"), (Chart.rank[seat].GetComponentInChildren<exSpriteFont>().text, Sprite(Chart.rank[seat].GetComponent<exSprite>())));
 
-		List<string> rounds = PlayTournament();
+		List<string> rounds = PlayTournament(1, 2, 4, 4, 4);
 		Assert.Equal(new[] { "32", "16", "8", "SemiFinal Match", "Final Match" }, rounds.Select(r => r.Split(':')[0]));
 		Assert.Equal("32:" + groups[group][seat ^ 1], rounds[0]);
 		Assert.Equal(("GOLD", "GOLD_backup", "You have earned J$ 3000.", 7500), (Chart.txtMedalResult.text, Sprite(Chart.medalSprite), Chart.tournamentRewardRef.text, PlayerPrefs.GetInt("PlayerCash")));
@@ -205,7 +208,7 @@ public class TournamentTests
 	public void SemiFinalLoserPlaysForThirdPlaceAndBronzeKeepsTheNextCupLocked()
 	{
 		EnterChartSeeded(27);
-		Assert.Equal(new[] { "32", "16", "8", "SemiFinal Match", "Third Place" }, PlayTournament().Select(r => r.Split(':')[0]));
+		Assert.Equal(new[] { "32", "16", "8", "SemiFinal Match", "Third Place" }, PlayTournament(1, 1, 1, 1, 4).Select(r => r.Split(':')[0]));
 		Assert.Equal(("BRONZE", 5300), (Chart.txtMedalResult.text, PlayerPrefs.GetInt("PlayerCash")));
 		Assert.True(DataManager.Instance.GetTournamentInfoByID(2).GetIsLocked());
 	}

@@ -30,6 +30,7 @@ public class CharacterAI : MonoBehaviour
 	private const float INSIDE_MARGIN = 0.3f;		// distance kept from the lines for a ball aimed inside
 	private const float OUTSIDE_MARGIN = 0.3f;		// minimum distance beyond the line for a ball aimed out
 	private const float BEHIND_TARGET_DISTANCE = 1f;
+	private const int MAX_AIM_TRIES = 10;			// landing points tried for a shot that clears the net
 
 	private CharacterStatus characterStatus;
 	private TargetedMovement movementScript;
@@ -147,8 +148,18 @@ public class CharacterAI : MonoBehaviour
 	{
 		CharacterStatus.SavedBallData generatedData = characterStatus.GetCurrentSavedBallData();
 		CharacterStatus.SavedBallData ballData = new CharacterStatus.SavedBallData();
-		Vector3 ballPosition = GameManager.Instance.ballObject.transform.position;
-		Vector3 target = GetHitTarget(isServer);
+		Ball ball = GameManager.Instance.ballObject;
+		Vector3 ballPosition = ball.transform.position;
+		Vector3 target;
+		int tries = 0;
+
+		// A landing point the shot clears the net for, by the ball's own check of its curve there (ProcessBallData then sends it)
+		do
+		{
+			target = GetHitTarget(isServer);
+			ball.StartBallMovementInBezier(new Vector3(target.x, 0.01f, target.z), generatedData.distanceInVertical, generatedData.movementSpeed);
+		}
+		while (!ball.GetCanBallCrossNet() && ++tries < MAX_AIM_TRIES);
 
 		ballData.distanceInHorizontal = target.x - ballPosition.x;
 		ballData.distanceInForward = target.z - ballPosition.z;
