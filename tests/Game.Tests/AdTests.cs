@@ -40,15 +40,7 @@ public class AdTests
 		data.winningGames = 1;
 		SceneController.Instance.SelectGameMode(SceneController.GameMode.IN_GAME);
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.IN_GAME && GameManager.Instance != null));
-		GameManager game = GameManager.Instance;
-		Assert.True(GameHost.RunUntil(() =>
-		{
-			InputManager input = InputManager.Instance;
-			Vector3 aim = new Vector3(512f - Mathf.Sign(game.playerCharacter.transform.position.x) * 200f, 550f, 0f);
-			if (input.EnableSwipe && input.GetIsPlayerInputEnabled() && game.CurrentStarter == game.playerCharacter && !game.playerCharacter.GetHasBallData())
-				for (int i = 0; i <= 6; i++) { Input.HostMouse(Vector3.Lerp(new Vector3(512f, 150f, 0f), aim, i / 6f), i < 6); EngineHost.Frame(); }
-			return game.finalWinner != null;
-		}, 5000));
+		Assert.True(Play.Until(() => GameManager.Instance.finalWinner != null, 5000, returns: false));
 		EngineHost.Frames(120);
 		Assert.Equal(2, ChartboostAndroid.Interstitials.Count);
 

@@ -11,31 +11,11 @@ public class AroundMatchTests
 	static JsPlusManager Items { get { return JsPlusManager.Instance; } }
 	static GM Mode { get { return GameHost.CurrentMode; } }
 	static void Until(System.Func<bool> condition, int frames = 3000) { Assert.True(GameHost.RunUntil(condition, frames)); }
-	static readonly Vector3 Bottom = new Vector3(512f, 150f, 0f);
-	static void Tap() { Tap(Bottom); }
-	static void Tap(Vector3 at) { Input.HostMouse(at, true); EngineHost.Frame(); Input.HostMouse(at, false); EngineHost.Frame(); }
-	static void Swipe(Vector3 to) { for (int i = 0; i <= 6; i++) { Input.HostMouse(Vector3.Lerp(Bottom, to, i / 6f), i < 6); EngineHost.Frame(); } }
 	static bool Input0 { get { return InputManager.Instance.GetIsPlayerInputEnabled(); } }
-	static bool MyServe { get { return Game.CurrentStarter == Player && InputManager.Instance.EnableSwipe && Input0 && !Player.GetHasBallData(); } }
-	static bool Incoming { get { Bounds c = Game.playerCourtArea.collider.bounds; Vector3 m = Game.ballTouchingGroundMarker.transform.position; return Game.CurrentHitter == Game.opponentCharacter && InputManager.Instance.EnableSwipe && !Player.GetHasBallData() && m.x > c.min.x && m.x < c.max.x && m.z > c.min.z && m.z < c.max.z; } }
-	static string Message { get { return Game.gameMessageBar.GetComponentInChildren<exSpriteFont>().text; } }
 	static string Icon { get { exSprite s = Items.jsPlusItemImage; return s.atlas.elements[s.index].name; } }
 	static bool Near(Vector3 a, Transform b) { return Vector3.Distance(a, b.position) < 0.01f; }
 	static int Moppers { get { return EngineHost.SceneObjects.Count(o => o.name.StartsWith("Mopper") && o.activeInHierarchy); } }
 	static string Texts(System.Collections.Generic.IEnumerable<exSpriteFont> fonts) { return string.Join(",", fonts.Select(t => t.text)); }
-
-	// The player serves, returns a shuttle coming into his court (unless told not to), taps on after a game;
-	// one who keeps running taps from side to side of his court while his shot is on the other side.
-	static void PlayUntil(System.Func<bool> condition, bool returns = true, bool runs = false)
-	{
-		for (int i = 0; i < 20000 && !condition(); i++)
-			if (MyServe) Swipe(new Vector3(512f - Mathf.Sign(Player.transform.position.x) * 200f, 550f, 0f));
-			else if (returns && Incoming) Swipe(new Vector3(512f, 600f, 0f));
-			else if (Message.EndsWith(" wins in this Game!")) { Tap(); EngineHost.Frames(15); }
-			else if (runs && Game.CurrentHitter == Player && Player.transform.position == Player.GetComponent<TargetedMovement>().TargetPosition) Tap(new Vector3(Player.transform.position.x < 0f ? 774f : 250f, 250f, 0f));
-			else EngineHost.Frame();
-		Assert.True(condition());
-	}
 
 	// Venn against Mast in City Arena, 2 games, as the menus leave it
 	static void Exhibition()
@@ -60,7 +40,7 @@ public class AroundMatchTests
 		start.SendMessage("Confirm");
 		Until(() => Mode == GM.CINEMATIC);
 		EngineHost.Frames(30);
-		Tap();
+		Play.Tap(Play.Bottom);
 		Until(() => Mode == GM.IN_GAME && Game != null);
 		Game.SetWinningScore(winningScore);
 		Random.seed = seed;
@@ -71,10 +51,10 @@ public class AroundMatchTests
 	{
 		StartMatch(2, 3, "uni_4", "uni_3");
 		Assert.Equal(("uni_1,1|uni_2,1|uni_3,0|uni_4,0", "js_3X_select"), (PlayerPrefs.GetString("PurchasedUniversalItems"), Icon));
-		PlayUntil(() => Game.playerScoreTextList[0].text != "0");
+		Assert.True(Play.Until(() => Game.playerScoreTextList[0].text != "0"));
 		Assert.Equal("3", Game.playerScoreTextList[0].text);
 
-		PlayUntil(() => Game.playerScoreTextList[1].text == "0" && Incoming);
+		Assert.True(Play.Until(() => Game.playerScoreTextList[1].text == "0" && Play.Incoming));
 		Supershot gauge = Player.GetComponent<Supershot>();
 		Assert.Equal(("js_super_select", " X 10", false), (Icon, Items.amount.text, gauge.IsGaugeFull()));
 		for (int i = 0; i <= 5; i++)	// two fingers dragged up and to the right
@@ -97,16 +77,16 @@ public class AroundMatchTests
 		StartMatch(4, 21, "uni_1");	// games to 21 as the menus leave them: one who keeps running tires and runs out in the first
 		Stamina stamina = Player.GetComponent<Stamina>();
 		exSprite bar = Player.GetComponent<PlayerUI>().StaminaObj.GetComponent<exSprite>();
-		PlayUntil(() => stamina.CurrentStamina < stamina.tiredStamina, runs: true);	// tired: slower, the drink still kept
+		Assert.True(Play.Until(() => stamina.CurrentStamina < stamina.tiredStamina, runs: true));	// tired: slower, the drink still kept
 		Assert.Equal((0.6f, 1), (Player.GetComponent<TargetedMovement>().MoveSpeedMultiplier, Items.GetItemHoldValue()));
-		PlayUntil(() => Items.GetItemHoldValue() == 0, runs: true);
+		Assert.True(Play.Until(() => Items.GetItemHoldValue() == 0, runs: true));
 		Assert.Equal(("js_newSlot", 100f), (Icon, stamina.CurrentStamina));
-		PlayUntil(() => Items.AlertMenu.activeSelf, runs: true);
+		Assert.True(Play.Until(() => Items.AlertMenu.activeSelf, runs: true));
 		Assert.Equal((0f, false), (stamina.CurrentStamina, bar.gameObject.activeSelf));
 		Assert.EndsWith("injured. \nDo you want to buy the Medical Kit?", Items.textDescription.text);
 		Items.SendMessage("ComfirmUse");
 		Assert.Equal(4400, PlayerPrefs.GetInt("PlayerCash"));
-		Until(() => MyServe, 300);
+		Until(() => Play.MyServe, 300);
 		EngineHost.Frame();
 		Assert.Equal((100f, 1.02f, false), (stamina.CurrentStamina, bar.scale.x, Items.AlertMenu.activeSelf));
 		Assert.Empty(EngineHost.Exceptions);
@@ -119,7 +99,7 @@ public class AroundMatchTests
 	{
 		StartMatch();
 		PauseScript pause = Game.inGameReference.Setting.GetComponent<PauseScript>();
-		PlayUntil(() => Game.CurrentHitter != null);
+		Assert.True(Play.Until(() => Game.CurrentHitter != null));
 		pause.SendMessage("ShowPauseMenu", "true");
 		Vector3 ball = Game.ballObject.transform.position;
 		EngineHost.Frames(30);
@@ -163,14 +143,14 @@ public class AroundMatchTests
 		Assert.Equal(("Venn", "Mast", "Stadium1"), (cinematic.playerNameFontRef.text, cinematic.opponentNameFontRef.text, LightmapSettings.lightmaps[0].lightmapFar.name));
 		EngineHost.Frames(90);
 		Assert.Equal(GM.CINEMATIC, Mode);
-		Tap();
+		Play.Tap(Play.Bottom);
 		Until(() => Mode == GM.IN_GAME && Game != null, 300);
 
 		// A point lost: the camera cuts to a view beside the court, follows the player's head, then hands back
 		Camera camera = Game.cameraMain;
 		CameraFollow follow = camera.GetComponent<CameraFollow>();
 		views = CameraManager.Instance;
-		PlayUntil(() => follow.enabled && follow.target != null, false);
+		Assert.True(Play.Until(() => follow.enabled && follow.target != null, returns: false));
 		Assert.Contains(views.CamerasForWinningLosing, v => Near(camera.transform.position, v));
 		Assert.Same(Player.GetComponent<CharacterBody>().Head, follow.target);
 		Until(() => !follow.enabled, 300);
@@ -182,10 +162,10 @@ public class AroundMatchTests
 		Assert.True(Near(copy.source.position, copy.target));
 
 		// The rest at 11 points: the moppers clean the court until a tap
-		PlayUntil(() => Near(camera.transform.position, views.cameraForAferRest), false);
+		Assert.True(Play.Until(() => Near(camera.transform.position, views.cameraForAferRest), returns: false));
 		EngineHost.Frames(12);	// the black page slides away (0.3 s); the cutscene would last 1.5 s more
 		Assert.Equal(2, Moppers);
-		Tap();
+		Play.Tap(Play.Bottom);
 		EngineHost.Frames(2);
 		Assert.True(Near(camera.transform.position, views.cameraForInGame) && Moppers == 0);
 		Assert.Empty(EngineHost.Exceptions);
@@ -196,17 +176,17 @@ public class AroundMatchTests
 	{
 		StartMatch();
 		InGame result = Game.inGameReference;
-		PlayUntil(() => result.FinishMatchUI.activeSelf, false);
-		Assert.Equal("Pero Mast wins in this Match!!!", Message);
+		Assert.True(Play.Until(() => result.FinishMatchUI.activeSelf, returns: false));
+		Assert.Equal("Pero Mast wins in this Match!!!", Play.Message);
 		Assert.Equal(("0,0", "3,3", "Mast"), (Texts(result.playerScoreList.Take(2)), Texts(result.enemyScoreList.Take(2)), result.computerNameFontRef[1].text));
 		Assert.Equal((5500, "5000", "+500", false), (PlayerPrefs.GetInt("PlayerCash"), result.cashMenu.jAmount.text, result.cashMenu.jMinus.GetComponent<exSpriteFont>().text, result.Setting.activeSelf));
 		Input.HostPressKey(KeyCode.Escape);	// the back key as the result shows: the pause menu is off, the game does not pause
 		Until(() => result.cashMenu.jAmount.text == "5500", 100);
 
 		GameHost.Press(Game.gameObject, "Rematch");
-		Until(() => Message.EndsWith(" starts."), 100);
+		Until(() => Play.Message.EndsWith(" starts."), 100);
 		Assert.Equal((false, "0,,,0,,"), (result.FinishMatchUI.activeSelf, Texts(Game.playerScoreTextList.Concat(Game.opponentScoreTextList))));
-		PlayUntil(() => result.FinishMatchUI.activeSelf, false);
+		Assert.True(Play.Until(() => result.FinishMatchUI.activeSelf, returns: false));
 		result.SendMessage("QuitGame");
 		Until(() => Mode == GM.MAINMENU);
 		Assert.Empty(EngineHost.Exceptions);

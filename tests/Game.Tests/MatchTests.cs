@@ -28,23 +28,6 @@ public class MatchTests
 		Game.SetWinningScore(3);
 	}
 
-	static void Swipe(Vector3 from, Vector3 to, int frames = 6)
-	{
-		for (int i = 0; i <= frames; i++)
-		{
-			Input.HostMouse(Vector3.Lerp(from, to, (float)i / frames), i < frames);
-			EngineHost.Frame();
-		}
-	}
-
-	static void Tap(Vector3 at)
-	{
-		Input.HostMouse(at, true);
-		EngineHost.Frame();
-		Input.HostMouse(at, false);
-		EngineHost.Frame();
-	}
-
 	// Two fingers dragged the same way
 	static void DoubleSwipe(Vector2 direction)
 	{
@@ -58,37 +41,7 @@ public class MatchTests
 		}
 	}
 
-	static string Message { get { return Game.gameMessageBar.GetComponentInChildren<exSpriteFont>().text; } }
 	static int Score(exSpriteFont[] board, int game) { return int.Parse(board[game].text); }
-
-	// The shuttle the opponent has just sent is coming down inside the player's court (its landing marker shows where)
-	static bool Incoming
-	{
-		get
-		{
-			Bounds court = Game.playerCourtArea.collider.bounds;
-			Vector3 marker = Game.ballTouchingGroundMarker.transform.position;
-			return Game.CurrentHitter == Game.opponentCharacter && InputManager.Instance.EnableSwipe && !Player.GetHasBallData()
-				&& marker.x > court.min.x && marker.x < court.max.x && marker.z > court.min.z && marker.z < court.max.z;
-		}
-	}
-
-	static bool MyServe { get { return Game.CurrentStarter == Player && InputManager.Instance.EnableSwipe && InputManager.Instance.GetIsPlayerInputEnabled() && !Player.GetHasBallData(); } }
-
-	// What a player does until the condition holds: serves with a swipe towards the open service box, returns a shuttle
-	// coming into the court with a swipe, leaves one going out, taps to go on after a game.
-	static bool PlayUntil(Func<bool> condition, int maxFrames)
-	{
-		for (int start = Time.frameCount; Time.frameCount - start < maxFrames; )
-		{
-			if (condition()) return true;
-			if (MyServe) Swipe(new Vector3(512f, 150f, 0f), new Vector3(512f - Mathf.Sign(Player.transform.position.x) * 200f, 550f, 0f));
-			else if (Incoming) Swipe(new Vector3(512f, 150f, 0f), new Vector3(512f, 600f, 0f));
-			else if (Message.EndsWith(" wins in this Game!")) { Tap(new Vector3(512f, 700f, 0f)); EngineHost.Frames(15); }
-			else EngineHost.Frame();
-		}
-		return condition();
-	}
 
 	[Fact]
 	public void SwipesPlayAMatchToTheResultWithItsCashAndTheNextCharacterUnlocked()
@@ -102,7 +55,7 @@ public class MatchTests
 		int cash = DataManager.Instance.GetPlayerCash(), serves = 0, returns = 0;
 		bool computerInNet = false;
 		CharacterStatus lastHitter = null;
-		Assert.True(PlayUntil(() =>
+		Assert.True(Play.Until(() =>
 		{
 			if (Game.CurrentHitter == Player && lastHitter == null) serves++;
 			if (Game.CurrentHitter == Player && lastHitter == Game.opponentCharacter) returns++;
@@ -130,22 +83,22 @@ public class MatchTests
 	{
 		StartExhibition();
 		Supershot gauge = Player.GetComponent<Supershot>();
-		Assert.True(PlayUntil(() => Incoming, 3000));
+		Assert.True(Play.Until(() => Play.Incoming, 3000));
 		DoubleSwipe(new Vector2(1f, 1f));	// the gauge is not full yet and no JS+ supershot is carried
 		Assert.False(Player.GetIsSupershotActivated());
 
-		Swipe(new Vector3(512f, 150f, 0f), new Vector3(512f, 600f, 0f));
+		Play.Swipe(Play.Bottom, new Vector3(512f, 600f, 0f));
 		Assert.True(Player.GetHasBallData());
-		Tap(new Vector3(800f, 400f, 0f));
-		Tap(new Vector3(800f, 400f, 0f));
+		Play.Tap(new Vector3(800f, 400f, 0f));
+		Play.Tap(new Vector3(800f, 400f, 0f));
 		Assert.False(Player.GetHasBallData());
 		int lost = Score(Game.opponentScoreTextList, 0);
 		Assert.True(GameHost.RunUntil(() => Score(Game.opponentScoreTextList, 0) == lost + 1, 300));
 		Assert.Same(Game.opponentCharacter, Game.CurrentHitter);
 
-		Assert.True(PlayUntil(() => MyServe, 3000));
+		Assert.True(Play.Until(() => Play.MyServe, 3000));
 		Assert.True(GameHost.RunUntil(gauge.IsGaugeFull, 2000));
-		Assert.True(PlayUntil(() => Incoming, 1000));
+		Assert.True(Play.Until(() => Play.Incoming, 1000));
 		DoubleSwipe(new Vector2(1f, 1f));
 		Assert.True(Player.GetIsSupershotActivated());
 		Vector3 corner = Player.GetSupershotTargetPosition();

@@ -56,30 +56,15 @@ public class TournamentTests
 		start.SendMessage("Confirm");
 		Reach(GM.CINEMATIC);
 		EngineHost.Frames(60);
-		Tap(new Vector3(512f, 300f, 0f));
+		Play.Tap(new Vector3(512f, 300f, 0f));
 		Assert.True(GameHost.RunUntil(() => Mode == GM.IN_GAME && Game != null));
 		if (seed != 0) Random.seed = seed;
-	}
-
-	static readonly Vector3 Bottom = new Vector3(512f, 150f, 0f);
-	static void Tap(Vector3 at) { Input.HostMouse(at, true); EngineHost.Frame(); Input.HostMouse(at, false); EngineHost.Frame(); }
-	static void Swipe(Vector3 from, Vector3 to) { for (int i = 0; i <= 6; i++) { Input.HostMouse(Vector3.Lerp(from, to, i / 6f), i < 6); EngineHost.Frame(); } }
-	static bool MyServe { get { return Game.CurrentStarter == Player && InputManager.Instance.EnableSwipe && InputManager.Instance.GetIsPlayerInputEnabled() && !Player.GetHasBallData(); } }
-	static bool Incoming { get { Bounds c = Game.playerCourtArea.collider.bounds; Vector3 m = Game.ballTouchingGroundMarker.transform.position; return Game.CurrentHitter == Game.opponentCharacter && InputManager.Instance.EnableSwipe && !Player.GetHasBallData() && m.x > c.min.x && m.x < c.max.x && m.z > c.min.z && m.z < c.max.z; } }
-
-	// The player serves with a swipe, returns a shuttle coming into his court (unless told not to), taps on after a game.
-	static void PlayStep(bool returns = true)
-	{
-		if (MyServe) Swipe(Bottom, new Vector3(512f - Mathf.Sign(Player.transform.position.x) * 200f, 550f, 0f));
-		else if (returns && Incoming) Swipe(Bottom, new Vector3(512f, 600f, 0f));
-		else if (Game.gameMessageBar.GetComponentInChildren<exSpriteFont>().text.EndsWith(" wins in this Game!")) { Tap(new Vector3(512f, 700f, 0f)); EngineHost.Frames(15); }
-		else EngineHost.Frame();
 	}
 
 	// Plays to the end; the finish screen's button (InGame.QuitGame) records the result.
 	static void PlayMatch(bool returns = true)
 	{
-		for (int i = 0; i < 30000 && Game.finalWinner == null; i++) PlayStep(returns);
+		Play.Until(() => Game.finalWinner != null, 30000, returns);
 		InGame ui = Game.inGameReference;
 		Assert.True(GameHost.RunUntil(() => ui.FinishMatchUI_Tournament.activeSelf));
 		ui.SendMessage("QuitGame");
@@ -188,7 +173,7 @@ public class TournamentTests
 		StartMatch("uni_1");
 		int opponent = DataManager.Instance.computerCharacterID;
 		GameManager first = Game;
-		for (int i = 0; i < 3000 && Scores.Replace("0", "").Trim(',') == ""; i++) PlayStep(returns: false);
+		Play.Until(() => Scores.Replace("0", "").Trim(',') != "", 3000, returns: false);
 		string scores = Scores;
 		Object.FindObjectOfType<PauseScript>().SendMessage("ExitGame");
 		Reach(GM.MAINMENU);

@@ -15,15 +15,6 @@ public class TrainingTests
 		return Object.FindObjectOfType<Training>().ScrollSystemRef.GetAllObjectsInList().Select(o => o.GetComponent<exSprite>()).Select(s => s.atlas.elements[s.index].name).ToArray();
 	}
 
-	static void Swipe(Vector3 from, Vector3 to)
-	{
-		for (int i = 0; i <= 6; i++)
-		{
-			Input.HostMouse(Vector3.Lerp(from, to, i / 6f), i < 6);
-			EngineHost.Frame();
-		}
-	}
-
 	[Fact]
 	public void TheLastLessonServedIntoItsTargetsCompletesTheTrainingSavesItAndFiresItsAchievement()
 	{
@@ -50,7 +41,7 @@ public class TrainingTests
 		{
 			Assert.True(GameHost.RunUntil(() => train.CurrentStarter == player && InputManager.Instance.EnableSwipe && InputManager.Instance.GetIsPlayerInputEnabled() && !player.GetHasBallData(), 600));
 			Assert.Equal("Swipe up to start the\nball.", train.trainHand.text.text);
-			Swipe(new Vector3(512f, 150f, 0f), new Vector3(512f - Mathf.Sign(player.transform.position.x) * 200f, 550f, 0f));
+			Play.Swipe(Play.Bottom, new Vector3(512f - Mathf.Sign(player.transform.position.x) * 200f, 550f, 0f));
 			Assert.True(GameHost.RunUntil(() => message.text == left, 300));
 		}
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.TRAININGMENU));

@@ -147,9 +147,7 @@ public class CharacterAI : MonoBehaviour
 	public CharacterStatus.SavedBallData CalculateHitBallData(bool isServer)
 	{
 		CharacterStatus.SavedBallData generatedData = characterStatus.GetCurrentSavedBallData();
-		CharacterStatus.SavedBallData ballData = new CharacterStatus.SavedBallData();
 		Ball ball = GameManager.Instance.ballObject;
-		Vector3 ballPosition = ball.transform.position;
 		Vector3 target;
 		int tries = 0;
 
@@ -161,27 +159,24 @@ public class CharacterAI : MonoBehaviour
 		}
 		while (!ball.GetCanBallCrossNet() && ++tries < MAX_AIM_TRIES);
 
-		ballData.distanceInHorizontal = target.x - ballPosition.x;
-		ballData.distanceInForward = target.z - ballPosition.z;
-		ballData.distanceInVertical = generatedData.distanceInVertical;
-		ballData.movementSpeed = generatedData.movementSpeed;
-		ballData.isSmashingDown = false;
-
-		return ballData;
+		return BallDataTo(target, generatedData.distanceInVertical, false);
 	}
 
 	public CharacterStatus.SavedBallData CalculateSmashBallData()
 	{
-		CharacterStatus.SavedBallData generatedData = characterStatus.GetCurrentSavedBallData();
+		return BallDataTo(GetHitTarget(false), 0f, true);
+	}
+
+	CharacterStatus.SavedBallData BallDataTo(Vector3 target, float distanceInVertical, bool isSmashingDown)
+	{
 		CharacterStatus.SavedBallData ballData = new CharacterStatus.SavedBallData();
 		Vector3 ballPosition = GameManager.Instance.ballObject.transform.position;
-		Vector3 target = GetHitTarget(false);
 
 		ballData.distanceInHorizontal = target.x - ballPosition.x;
 		ballData.distanceInForward = target.z - ballPosition.z;
-		ballData.distanceInVertical = 0f;
-		ballData.movementSpeed = generatedData.movementSpeed;
-		ballData.isSmashingDown = true;
+		ballData.distanceInVertical = distanceInVertical;
+		ballData.movementSpeed = characterStatus.GetCurrentSavedBallData().movementSpeed;
+		ballData.isSmashingDown = isSmashingDown;
 
 		return ballData;
 	}
