@@ -183,6 +183,9 @@ public static partial class GameHost
 		else target.SendMessage(method, parameter);
 	}
 
+	/// <summary>Presses the button: its method and parameter sent to its target, as ButtonEvent sends them.</summary>
+	public static void Press(ButtonEvent button) { Press(button.methodTarget, button.methodName, button.methodParameter); }
+
 	/// <summary>The first-launch language menu while it waits for a choice, else null.</summary>
 	public static LanguageMenu WaitingLanguageMenu()
 	{

@@ -95,9 +95,7 @@ public class AccountTests : IClassFixture<GameServerFixture>
 	static void Type(exSprite field, string text)
 	{
 		Vector3 at = new Vector3(Screen.width * 0.5f + field.transform.position.x, Screen.height * 0.5f + field.transform.position.y, 0f);
-		Input.HostMouse(at, true);
-		EngineHost.Frame();
-		Input.HostMouse(at, false);
+		Play.Tap(at);
 		Input.HostType(text);
 		EngineHost.Frame();
 	}

@@ -25,7 +25,7 @@ public class ExhibitionTests
 		Assert.Equal(3, panel.playerStarList.starSpriteList.Count(star => star.enabled));
 		Assert.Equal("J$ 4000", buy.ButtonTextRef.text);
 		Assert.Equal(ButtonEvent.ButtonState.STATE_DISABLED, panel.confirmButtonEvent.GetCurrentButtonState());
-		Click(buy);
+		GameHost.Press(buy);
 		Assert.Equal("UNLOCK THIS\nCHARACTER WITH J$4000?", panel.messageFont01.text);
 		GameHost.Press(panel.gameObject, "SelectConfirm");
 		EngineHost.Frames(60);
@@ -34,10 +34,10 @@ public class ExhibitionTests
 		Assert.Equal("1000", panel.purchaseCharacterScript.cashMenu.jAmount.text);
 		Assert.Equal("1|2|4", PlayerPrefs.GetString("UnlockedCharacterIDs"));
 
-		Click(panel.confirmButtonEvent);
+		GameHost.Press(panel.confirmButtonEvent);
 		Swipe(300);
 		Assert.Equal("Aro Venn", panel.playerNameFontRef.text);
-		Click(panel.confirmButtonEvent);
+		GameHost.Press(panel.confirmButtonEvent);
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == Mode.EXHIBITION_COURT, 600));
 		Assert.Equal(new[] { 4, 1 }, new[] { PlayerPrefs.GetInt("PlayerSelectedCharacterID"), PlayerPrefs.GetInt("ComputerSelectedCharacterID") });
 		Assert.Empty(EngineHost.Exceptions);
@@ -49,7 +49,7 @@ public class ExhibitionTests
 		CharacterSelection panel = To(Mode.EXHIBITION_CHARACTER, 3).GetComponentInChildren<CharacterSelection>();
 		Assert.True(panel.unlockCharacterPopup.activeSelf);
 		Assert.Equal("Kai Dorn", panel.unlockCharacterName.text);
-		Click(panel.transform.FindChild("CharacterListContainer").FindChild("Character5").GetComponent<ButtonEvent>());
+		GameHost.Press(ShopTests.Thumbnail(panel, 5));
 		ButtonEvent buy = panel.playerCostMenu1.GetComponent<ButtonEvent>();
 		Assert.Equal("J$ 12000", buy.ButtonTextRef.text);
 		Assert.Equal(ButtonEvent.ButtonState.STATE_DISABLED, buy.GetCurrentButtonState());
@@ -65,21 +65,21 @@ public class ExhibitionTests
 	{
 		StadiumSelection screen = To(Mode.EXHIBITION_COURT).GetComponent<StadiumSelection>();
 		StadiumMenu menu = screen.StadiumMenuRef;
-		Click(Row(menu.scrollerScript, 1, "PurchaseBtn"));
+		GameHost.Press(Row(menu.scrollerScript, 1, "PurchaseBtn"));
 		Assert.Equal("Harbour Hall", menu.displayName.text);
 		Assert.Equal("UNLOCK THIS STADIUM\nWITH J$3000?", menu.messageFont01.text);
 		GameHost.Press(menu.gameObject, "BuyItem");
 		Assert.Equal(ButtonEvent.ButtonState.STATE_UP, screen.confirmButtonEvent.GetCurrentButtonState());
 
-		Click(menu.catergoryList[1]);
-		Click(Row(menu.scrollerScript, 1, "PurchaseBtn"));
+		GameHost.Press(menu.catergoryList[1]);
+		GameHost.Press(Row(menu.scrollerScript, 1, "PurchaseBtn"));
 		Assert.Equal("UNLOCK THIS COURT\nWITH J$1000?", menu.messageFont01.text);
 		GameHost.Press(menu.gameObject, "BuyItem");
 		Assert.Equal(1000, PlayerPrefs.GetInt("PlayerCash"));
 		Assert.Contains("2_2_1,2", PlayerPrefsX.GetStringArray("PurchasedStadiums"));
 
-		Click(screen.ScoreBoardSetUp[1]);
-		Click(screen.confirmButtonEvent);
+		GameHost.Press(screen.ScoreBoardSetUp[1]);
+		GameHost.Press(screen.confirmButtonEvent);
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == Mode.EXHIBITION_START_MATCH, 600));
 		Assert.Equal(2, DataManager.Instance.SelectedStadiumID);
 		Assert.Equal(15, DataManager.Instance.winningScore);
@@ -90,7 +90,7 @@ public class ExhibitionTests
 	public void ALockedStadiumCannotBeConfirmedAfterTheCashChanges()
 	{
 		StadiumSelection screen = To(Mode.EXHIBITION_COURT).GetComponent<StadiumSelection>();
-		Click(Row(screen.StadiumMenuRef.scrollerScript, 1, "PurchaseBtn"));
+		GameHost.Press(Row(screen.StadiumMenuRef.scrollerScript, 1, "PurchaseBtn"));
 		GameHost.Press(screen.StadiumMenuRef.gameObject, "SelectCancel");
 		GameHost.Press(screen.purchasingStadiumScriptRef.cashMenu.gameObject, "ClickOnHeyzapButton");
 		Assert.True(GameHost.RunUntil(() => DataManager.Instance.GetPlayerCash() > 5000, 600));
@@ -111,7 +111,7 @@ public class ExhibitionTests
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == Mode.EXHIBITION_COURT, 600));
 		Assert.All(DataManager.Instance.ItemCarryed, item => Assert.Equal(ItemDatabase.JsPlusItemType.NONE, item));
 
-		Click(GameObject.Find(SceneController.Instance.courtSelectionSceneName).GetComponent<StadiumSelection>().confirmButtonEvent);
+		GameHost.Press(GameObject.Find(SceneController.Instance.courtSelectionSceneName).GetComponent<StadiumSelection>().confirmButtonEvent);
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == Mode.EXHIBITION_START_MATCH, 600));
 		screen = GameObject.Find(SceneController.Instance.startMatchSceneName);
 		items = screen.GetComponent<JsPlusPopUpMenu>();
@@ -130,16 +130,16 @@ public class ExhibitionTests
 	public void ADeselectedOrCancelledItemIsNotCarried()
 	{
 		JsPlusPopUpMenu items = To(Mode.EXHIBITION_START_MATCH, 2, 1).GetComponent<JsPlusPopUpMenu>();
-		Click(items.itemSlot[0]);
-		Click(Row(items.JsPlusPopUpScroller, 0, "EquipBarBtn"));
-		Click(Row(items.JsPlusPopUpScroller, 0, "EquipBarBtn"));
+		GameHost.Press(items.itemSlot[0]);
+		GameHost.Press(Row(items.JsPlusPopUpScroller, 0, "EquipBarBtn"));
+		GameHost.Press(Row(items.JsPlusPopUpScroller, 0, "EquipBarBtn"));
 		GameHost.Press(items.gameObject, "ConfirmItem");
-		Click(items.itemSlot[1]);
-		Click(Row(items.JsPlusPopUpScroller, 1, "EquipBarBtn"));
+		GameHost.Press(items.itemSlot[1]);
+		GameHost.Press(Row(items.JsPlusPopUpScroller, 1, "EquipBarBtn"));
 		GameHost.Press(items.gameObject, "backItem");
 		PutInSlot(items, 2, 0);
-		Click(items.itemSlot[2]);
-		Click(Row(items.JsPlusPopUpScroller, 1, "EquipBarBtn"));
+		GameHost.Press(items.itemSlot[2]);
+		GameHost.Press(Row(items.JsPlusPopUpScroller, 1, "EquipBarBtn"));
 		GameHost.Press(items.gameObject, "backItem");
 		Assert.Equal(new[] { "NONE", "NONE", "ENERGY_DRINK" }, DataManager.Instance.ItemCarryed.Select(item => item.ToString()));
 		Assert.Equal(new[] { "0", "1", "2-uni_1" }, items.itemSlot.Select(slot => slot.methodParameter));
@@ -157,32 +157,26 @@ public class ExhibitionTests
 		GameObject screen = GameObject.Find(SceneController.Instance.exhibitionSceneName);
 		if (mode == Mode.EXHIBITION_CHARACTER) return screen;
 		ButtonEvent next = screen.GetComponentInChildren<CharacterSelection>().confirmButtonEvent;
-		Click(next);
-		Click(next);
+		GameHost.Press(next);
+		GameHost.Press(next);
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == Mode.EXHIBITION_COURT, 600));
 		screen = GameObject.Find(SceneController.Instance.courtSelectionSceneName);
 		if (mode == Mode.EXHIBITION_COURT) return screen;
-		Click(screen.GetComponent<StadiumSelection>().confirmButtonEvent);
+		GameHost.Press(screen.GetComponent<StadiumSelection>().confirmButtonEvent);
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == Mode.EXHIBITION_START_MATCH, 600));
 		return GameObject.Find(SceneController.Instance.startMatchSceneName);
 	}
 
 	static void PutInSlot(JsPlusPopUpMenu items, int slot, int item)
 	{
-		Click(items.itemSlot[slot]);
-		Click(Row(items.JsPlusPopUpScroller, item, "EquipBarBtn"));
+		GameHost.Press(items.itemSlot[slot]);
+		GameHost.Press(Row(items.JsPlusPopUpScroller, item, "EquipBarBtn"));
 		GameHost.Press(items.gameObject, "ConfirmItem");
 	}
 
 	static ButtonEvent Row(ScrollerScript list, int row, string button)
 	{
 		return list.GetObjectList()[row].transform.FindChild(button).GetComponent<ButtonEvent>();
-	}
-
-	// A press as ButtonEvent makes it.
-	static void Click(ButtonEvent button)
-	{
-		GameHost.Press(button.methodTarget, button.methodName, button.methodParameter);
 	}
 
 	// A drag across the middle of the screen (the character carousel).

@@ -35,12 +35,6 @@ public class PurchaseTests
 		else GoogleIAB.TestMarkPaid(sku);
 	}
 
-	// A press as ButtonEvent makes it.
-	static void Click(ButtonEvent button)
-	{
-		GameHost.Press(button.methodTarget, button.methodName, button.methodParameter);
-	}
-
 	static string Text(GameObject row, string child) { return row.transform.FindChild(child).GetComponent<exSpriteFont>().text; }
 
 	[Theory]
@@ -80,11 +74,11 @@ public class PurchaseTests
 	{
 		CharacterSelection selection = ToShop(platform).GetComponentInChildren<CharacterSelection>();
 		string character = Product(InAppItemData.CategoryType.CHARACTER);
-		Click(selection.transform.FindChild("CharacterListContainer").FindChild("Character7").GetComponent<ButtonEvent>());
+		GameHost.Press(ShopTests.Thumbnail(selection, 7));
 		EngineHost.Frames(10);
 		ButtonEvent price = selection.playerCostMenu1.GetComponent<ButtonEvent>();
 		Assert.Equal("USD 0.99", price.displayTextUp);
-		Click(price);
+		GameHost.Press(price);
 		EngineHost.Frames(2);
 		BuyCharacterMenu menu = BuyCharacterMenu.Instance;
 		Assert.Equal("Unlock Ong Ewe Hock", menu.purchaseButtonList[0].descriptionFont.text);
@@ -110,9 +104,9 @@ public class PurchaseTests
 		GameHost.Press(GameObject.Find(SceneController.Instance.mainMenuSceneName), "SelectExhibition");
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.EXHIBITION_CHARACTER, 600));
 		CharacterSelection selection = GameObject.Find(SceneController.Instance.exhibitionSceneName).GetComponentInChildren<CharacterSelection>();
-		Click(selection.transform.FindChild("CharacterListContainer").FindChild("Character7").GetComponent<ButtonEvent>());
+		GameHost.Press(ShopTests.Thumbnail(selection, 7));
 		EngineHost.Frames(10);
-		Click(selection.playerCostMenu1.GetComponent<ButtonEvent>());
+		GameHost.Press(selection.playerCostMenu1.GetComponent<ButtonEvent>());
 		EngineHost.Frames(2);
 		BuyCharacterMenu menu = BuyCharacterMenu.Instance;
 		Assert.Equal(new[] { "Unlock Ong Ewe Hock", "$ 0.99" }, new[] { menu.purchaseButtonList[0].descriptionFont.text, menu.purchaseButtonList[0].costFont.text });

@@ -27,18 +27,14 @@ public class ShopTests
 	// A row's price button pressed as ButtonEvent does, then the message box's confirm button.
 	static string BuyRow(Component menu, ScrollerScript list, int row)
 	{
-		ButtonEvent price = PriceButton(list, row);
-		GameHost.Press(price.methodTarget, price.methodName, price.methodParameter);
+		GameHost.Press(PriceButton(list, row));
 		string question = menu.GetComponentsInChildren<exSpriteFont>().First(f => f.name == "messageFont01").text.Replace("\n", " ");
 		GameHost.Press(menu.gameObject, "BuyItem");
 		return question;
 	}
 
-	// A press as ButtonEvent makes it.
-	static void Click(ButtonEvent button) { GameHost.Press(button.methodTarget, button.methodName, button.methodParameter); }
-
 	// A character's thumbnail on a character selection.
-	static ButtonEvent Thumbnail(CharacterSelection selection, int index) { return selection.transform.FindChild("CharacterListContainer").FindChild("Character" + index).GetComponent<ButtonEvent>(); }
+	internal static ButtonEvent Thumbnail(CharacterSelection selection, int index) { return selection.transform.FindChild("CharacterListContainer").FindChild("Character" + index).GetComponent<ButtonEvent>(); }
 
 	// The textures on the shown racquet and singlet of a character model.
 	static string[] Worn(GameObject character)
@@ -88,7 +84,7 @@ public class ShopTests
 	public void BoughtCostumeAndActionPackAreEquippedForTheMatchAndTooLittleCashIsRefused()
 	{
 		ShopMenu shop = OpenShop();
-		Click(Thumbnail(shop.GetComponentInChildren<CharacterSelection>(), 1));
+		GameHost.Press(Thumbnail(shop.GetComponentInChildren<CharacterSelection>(), 1));
 		EngineHost.Frames(10);
 		WardrobeMenu wardrobe = Tab<WardrobeMenu>(shop, 1);
 		GameHost.Press(wardrobe.gameObject, "SelectCategory", "3");
@@ -111,19 +107,17 @@ public class ShopTests
 		GameHost.Press(GameObject.Find(SceneController.Instance.mainMenuSceneName), "SelectExhibition");
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.EXHIBITION_CHARACTER, 600));
 		CharacterSelection exhibition = GameObject.Find(SceneController.Instance.exhibitionSceneName).GetComponentInChildren<CharacterSelection>();
-		Click(Thumbnail(exhibition, 1));
+		GameHost.Press(Thumbnail(exhibition, 1));
 		EngineHost.Frames(10);
-		Click(exhibition.confirmButtonEvent);
-		Click(exhibition.confirmButtonEvent);
+		GameHost.Press(exhibition.confirmButtonEvent);
+		GameHost.Press(exhibition.confirmButtonEvent);
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.EXHIBITION_COURT, 600));
-		Click(GameObject.Find(SceneController.Instance.courtSelectionSceneName).GetComponent<StadiumSelection>().confirmButtonEvent);
+		GameHost.Press(GameObject.Find(SceneController.Instance.courtSelectionSceneName).GetComponent<StadiumSelection>().confirmButtonEvent);
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.EXHIBITION_START_MATCH, 600));
 		GameHost.Press(GameObject.Find(SceneController.Instance.startMatchSceneName), "Confirm");
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.CINEMATIC, 600));
 		EngineHost.Frames(30);
-		Input.HostMouse(new Vector3(512f, 150f, 0f), true);
-		EngineHost.Frame();
-		Input.HostMouse(new Vector3(512f, 150f, 0f), false);
+		Play.Tap(Play.Bottom);
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.IN_GAME && GameManager.Instance != null));
 		Assert.Equal(new[] { "racquet_02", "singlet_01" }, Worn(GameManager.Instance.playerCharacter.gameObject));
 		Assert.Empty(EngineHost.Exceptions);
