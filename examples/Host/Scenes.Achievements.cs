@@ -4,10 +4,10 @@ using UnityEngine;
 
 public static partial class GameHost
 {
-	/// <summary>The Achievement screen root: the rows' ScrollerScript and the J$ counter it pays through.</summary>
+	/// <summary>The Achievement screen root with its back key: the rows' ScrollerScript and the J$ counter it pays through.</summary>
 	static void AchievementScreen(string rootName)
 	{
-		Screen<Achievement>(rootName, screen =>
+		BackKey(Screen<Achievement>(rootName, screen =>
 		{
 			screen.jcashScriptRef = Cash(screen, "JcashDisplay");
 			screen.scrollerScriptRef = Child<ScrollerScript>(screen, "scrollerScriptRef", scroller =>
@@ -28,7 +28,7 @@ public static partial class GameHost
 				});
 				scroller.masking = Child<exSoftClip>(scroller, "masking");
 			});
-		});
+		}), "GoBack");
 	}
 
 	static Texture2D Image(string name) { return new Texture2D(2, 2) { name = name }; }

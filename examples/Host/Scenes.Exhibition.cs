@@ -74,7 +74,7 @@ public static partial class GameHost
 		});
 	}
 
-	// Scene_StartMatch: ExhibitionStartMatch and JsPlusPopUpMenu (the 3 JS+ slots, the item list), the child SelectionResult.
+	// Scene_StartMatch: ExhibitionStartMatch (its back key) and JsPlusPopUpMenu (the 3 JS+ slots, the item list), the child SelectionResult.
 	static void ExhibitionStartMatchScreen()
 	{
 		foreach (string icon in ItemDatabase.Instance.jsPlusCategoryList.Select(c => c.categoryTextureNameSelect.Replace("_category", string.Empty)).Concat(new[] { "js_newSlot" }))
@@ -82,7 +82,7 @@ public static partial class GameHost
 			string name = icon;
 			EngineHost.RegisterResource("UI/StoreJSPlus/" + name, () => new Texture2D(2, 2) { name = name });
 		}
-		Screen<ExhibitionStartMatch>(Names.startMatchSceneName, screen =>
+		BackKey(Screen<ExhibitionStartMatch>(Names.startMatchSceneName, screen =>
 		{
 			Add<JsPlusPopUpMenu>(screen.gameObject, items =>
 			{
@@ -96,7 +96,7 @@ public static partial class GameHost
 				result.playerFlagSpriteRef = Sprite(result, "PlayerFlag", ExhibitionFlags());
 				result.computerFlagSpriteRef = Sprite(result, "ComputerFlag", result.playerFlagSpriteRef.atlas);
 			});
-		});
+		}), "GoBack");
 	}
 
 	// A ScrollerScript list: the row template (background, image, text, price and equip buttons sent to target), the mask and the scroll bar.

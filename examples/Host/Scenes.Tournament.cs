@@ -18,7 +18,7 @@ public static partial class GameHost
 		})), "BackButtonPressed");
 	}
 
-	/// <summary>Scene_TournamentChart: the chart with its draw (TournamentPlayers), its 8 group plates and the finalist boards.</summary>
+	/// <summary>Scene_TournamentChart: the chart (its back key) with its draw (TournamentPlayers), its 8 group plates and the finalist boards.</summary>
 	static void TournamentChartScreen(string rootName)
 	{
 		GameObject go = new GameObject(rootName);
@@ -55,7 +55,7 @@ public static partial class GameHost
 		manager.medalSprite = Sprite(manager, "medalSprite", Atlas("GOLD_backup", "SILVER_backup", "BRONZE_backup"));
 		manager.cashMenu = Cash(manager, "cashMenu");
 		Fill(manager);
-		Add<TournamentChart>(go, chart => chart.tournamentManagerRef = manager);
+		BackKey(Add<TournamentChart>(go, chart => chart.tournamentManagerRef = manager), "GoBack");
 		Add<QuitTournament>(go);
 		go.SetActive(true);
 	}

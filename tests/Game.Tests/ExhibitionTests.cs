@@ -107,7 +107,12 @@ public class ExhibitionTests
 		Assert.Equal("Exhibition            21pt GAME           City Arena", screen.GetComponent<ExhibitionStartMatch>().settingDescription.text);
 		Assert.Equal("Pero Mast", screen.GetComponentInChildren<SelectionResult>().computerNameFontRef.text);
 		PutInSlot(items, 0, 0);
-		GameHost.Press(screen, "GoBack");
+		GameHost.Press(items.itemSlot[1]);
+		Input.HostPressKey(KeyCode.Escape);	// the back key first closes the JS+ pop-up, then leaves the screen
+		EngineHost.Frames(2);
+		Assert.False(items.PowerUpFrame.activeSelf);
+		Assert.Equal(Mode.EXHIBITION_START_MATCH, GameHost.CurrentMode);
+		Input.HostPressKey(KeyCode.Escape);
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == Mode.EXHIBITION_COURT, 600));
 		Assert.All(DataManager.Instance.ItemCarryed, item => Assert.Equal(ItemDatabase.JsPlusItemType.NONE, item));
 

@@ -18,8 +18,7 @@ public class MenuTests
 		{
 			Go(scenes.mainMenuSceneName, button, mode, () => loadingShown |= scenes.GetIsLoadingScreenShown());
 			Assert.Equal(Vector3.zero, GameObject.Find(screen).transform.position);
-			if (GameObject.Find(screen).GetComponent<BackButtonController>()) Escape();	// the screen's back function
-			else GameHost.Press(GameObject.Find(screen), "GoBack");
+			Escape();	// the screen's back function
 			Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == Mode.MAINMENU && !scenes.GetIsLoadingScreenShown()));
 		}
 		Assert.True(loadingShown);

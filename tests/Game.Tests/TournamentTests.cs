@@ -170,6 +170,11 @@ public class TournamentTests
 		string prefs = SavedGame("\"PurchasedUniversalItems\":[\"string\",\"uni_1,2|uni_2,0|uni_3,0|uni_4,0\"]");
 		Random.seed = 1;
 		EnterChart();
+		Input.HostPressKey(KeyCode.Escape);	// the chart's back function: back to the character selection
+		Reach(GM.TOURNAMENT_SELECTION);
+		CharacterSelection selection = Object.FindObjectOfType<CharacterSelection>();
+		selection.confirmButtonEvent.methodTarget.SendMessage(selection.confirmButtonEvent.methodName);
+		Reach(GM.TOURNAMENT_CHART);
 		StartMatch("uni_1");
 		int opponent = DataManager.Instance.computerCharacterID;
 		GameManager first = Game;
