@@ -14,7 +14,7 @@ public class AdTests
 		PurchaseTests.ToShop(atBoot: () => HZIncentivizedAd.TestNoFill = noVideo);
 		JcashScript counter = GameObject.Find("JcashDisplayWithBuy").GetComponent<JcashScript>();
 		ButtonEvent button = counter.GetComponentInChildren<HeyzapButtonScript>().GetComponent<ButtonEvent>();
-		GameHost.Press(button.methodTarget, button.methodName);
+		GameHost.Press(button);
 		EngineHost.Frames(60);
 		Assert.Equal(message, Object.FindObjectOfType<MSMessageBox>().messageFont.text);
 		Assert.Equal(cash, PlayerPrefs.GetInt("PlayerCash"));

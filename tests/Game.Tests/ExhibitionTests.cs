@@ -108,8 +108,7 @@ public class ExhibitionTests
 		Assert.Equal("Pero Mast", screen.GetComponentInChildren<SelectionResult>().computerNameFontRef.text);
 		PutInSlot(items, 0, 0);
 		GameHost.Press(items.itemSlot[1]);
-		Input.HostPressKey(KeyCode.Escape);	// the back key first closes the JS+ pop-up, then leaves the screen
-		EngineHost.Frames(2);
+		MenuTests.Escape();	// the back key first closes the JS+ pop-up, then leaves the screen
 		Assert.False(items.PowerUpFrame.activeSelf);
 		Assert.Equal(Mode.EXHIBITION_START_MATCH, GameHost.CurrentMode);
 		Input.HostPressKey(KeyCode.Escape);
@@ -152,7 +151,7 @@ public class ExhibitionTests
 
 	// From the main menu to the exhibition screen of the mode; for the character screen, after a character was won
 	// in a match; for the others, with JS+ items owned (energy drinks, medical kits ...).
-	static GameObject To(Mode mode, params int[] given)
+	internal static GameObject To(Mode mode, params int[] given)
 	{
 		Start.ToMainMenu();
 		if (mode == Mode.EXHIBITION_CHARACTER && given.Length > 0) DataManager.Instance.UnlockCharacter(given[0]);

@@ -78,7 +78,8 @@ public class MenuTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	static void Escape()
+	// The back key, and the frame SceneController reads it in.
+	internal static void Escape()
 	{
 		Input.HostPressKey(KeyCode.Escape);
 		EngineHost.Frames(2);

@@ -100,10 +100,7 @@ public class PurchaseTests
 	[Fact]
 	public void RealMoneyCharacterOnTheExhibitionScreenStaysLockedUnpaidAndItsMenuCloses()
 	{
-		Start.ToMainMenu();
-		GameHost.Press(GameObject.Find(SceneController.Instance.mainMenuSceneName), "SelectExhibition");
-		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.EXHIBITION_CHARACTER, 600));
-		CharacterSelection selection = GameObject.Find(SceneController.Instance.exhibitionSceneName).GetComponentInChildren<CharacterSelection>();
+		CharacterSelection selection = ExhibitionTests.To(SceneController.GameMode.EXHIBITION_CHARACTER).GetComponentInChildren<CharacterSelection>();
 		GameHost.Press(ShopTests.Thumbnail(selection, 7));
 		EngineHost.Frames(10);
 		GameHost.Press(selection.playerCostMenu1.GetComponent<ButtonEvent>());

@@ -18,8 +18,7 @@ public class SettingsTests
 			Assert.Equal(label, Text(Names.settingSceneName, "Title"));
 			GameHost.Press(Object.FindObjectOfType<SettingPages>().gameObject, "CallTutorial");
 			Assert.Equal("title" + image, Image(Object.FindObjectOfType<TutorialManager>().gameObject, "Title"));
-			Input.HostPressKey(KeyCode.Escape);
-			EngineHost.Frames(2);
+			MenuTests.Escape();
 			Go(Names.settingSceneName, "GoBack", Mode.MAINMENU);
 			Assert.Equal(label, Text(Names.mainMenuSceneName, "SettingLabel"));
 			Assert.Equal("logo" + image, Image(GameObject.Find(Names.mainMenuSceneName), "Logo"));

@@ -41,7 +41,7 @@ public class TournamentTests
 		Reach(GM.TOURNAMENT_SELECTION);
 		CharacterSelection selection = Object.FindObjectOfType<CharacterSelection>();
 		selection.SendMessage("SelectedCharacter", "1");
-		selection.confirmButtonEvent.methodTarget.SendMessage(selection.confirmButtonEvent.methodName);
+		GameHost.Press(selection.confirmButtonEvent);
 		Reach(GM.TOURNAMENT_CHART);
 	}
 
@@ -118,8 +118,7 @@ public class TournamentTests
 		Assert.Equal((4200, "4200", 1, 1), (PlayerPrefs.GetInt("PlayerCash"), lobby.cashMenu.jAmount.text, PlayerPrefs.GetInt("TournamentInsurance"), PlayerPrefs.GetInt("CurrentTournamentID")));
 
 		GameObject selection = GameObject.Find(SceneController.Instance.tournamentSelectionSceneName);
-		Input.HostPressKey(KeyCode.Escape);	// TournamentSelection's back function asks to quit
-		EngineHost.Frames(2);
+		MenuTests.Escape();	// TournamentSelection's back function asks to quit
 		Assert.True(selection.GetComponent<QuitTournament>().quitMenu.activeSelf);
 		selection.SendMessage("OnQuitSelectConfirm");
 		Reach(GM.MAINMENU);
@@ -173,7 +172,7 @@ public class TournamentTests
 		Input.HostPressKey(KeyCode.Escape);	// the chart's back function: back to the character selection
 		Reach(GM.TOURNAMENT_SELECTION);
 		CharacterSelection selection = Object.FindObjectOfType<CharacterSelection>();
-		selection.confirmButtonEvent.methodTarget.SendMessage(selection.confirmButtonEvent.methodName);
+		GameHost.Press(selection.confirmButtonEvent);
 		Reach(GM.TOURNAMENT_CHART);
 		StartMatch("uni_1");
 		int opponent = DataManager.Instance.computerCharacterID;

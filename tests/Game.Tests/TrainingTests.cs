@@ -61,8 +61,7 @@ public class TrainingTests
 		GameHost.Press(networkError.gameObject, "Close");
 		GameObject frame = MainMenu.GetComponent<TrainPopUp>().trainFrame;
 		Assert.True(frame.activeSelf);
-		Input.HostPressKey(KeyCode.Escape);
-		EngineHost.Frames(2);
+		MenuTests.Escape();
 		Assert.False(frame.activeSelf);
 		Assert.Equal(0, DataManager.Instance.GetTrainingStageIndex());
 		Assert.False(PlayerPrefs.HasKey("TrainStage"));
