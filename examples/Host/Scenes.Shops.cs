@@ -104,7 +104,8 @@ public static partial class GameHost
 	/// Unity loads them: ActionPack.json (each character's game-winning move) and ActionPackData.json (the trick clips of each).</summary>
 	static void RegisterShopActionPacks()
 	{
-		JsonElement items = JsonDocument.Parse(File.ReadAllText(Path.Combine(DataFolder, "ItemDatabase.json"))).RootElement;
+		using JsonDocument database = JsonDocument.Parse(File.ReadAllText(Path.Combine(DataFolder, "ItemDatabase.json")));
+		JsonElement items = database.RootElement;
 		foreach (JsonElement category in items.GetProperty("categoryList").EnumerateArray().Where(c => c.GetProperty("categoryItemType").GetString() == "ActionPack"))
 			foreach (JsonElement item in category.GetProperty("itemList").EnumerateArray())
 			{
