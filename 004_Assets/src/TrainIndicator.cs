@@ -243,6 +243,11 @@ public class TrainIndicator : MonoBehaviour
 			iTween.Stop(doubleSwipe);
 		}
 
+		if (swipe.GetComponent<iTween>())
+		{
+			iTween.Stop(swipe);
+		}
+
 		swipe.SetActive(false);
 		doubleSwipe.SetActive(false);
 		swipeLong.SetActive(false);

@@ -22,7 +22,11 @@ public class SettingsTests
 			Go(Names.settingSceneName, "GoBack", Mode.MAINMENU);
 			Assert.Equal(label, Text(Names.mainMenuSceneName, "SettingLabel"));
 			Assert.Equal("logo" + image, Image(GameObject.Find(Names.mainMenuSceneName), "Logo"));
+			GameHost.Press(GameObject.Find(Names.mainMenuSceneName), "SelectShop");	// the loading screen shows on the way
+			Assert.True(GameHost.RunUntil(Names.GetIsLoadingScreenShown));
 			Assert.Equal("loading" + image, Image(GameObject.Find(Names.loadingScreenSceneName), "LoadingText"));
+			Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == Mode.SHOPLIST && !Names.GetIsLoadingScreenShown()));
+			Go(Names.shopListSceneName, "GoBack", Mode.MAINMENU);
 		}
 		Assert.Empty(EngineHost.Exceptions);
 	}

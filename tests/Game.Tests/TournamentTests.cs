@@ -148,7 +148,7 @@ public class TournamentTests
 		Assert.Equal("GROUP " + "ABCD"[group], Chart.GroupText.text);
 		Assert.Equal(("Pero Mast", "tag-winner"), (Chart.rank[seat].GetComponentInChildren<exSpriteFont>().text, Sprite(Chart.rank[seat].GetComponent<exSprite>())));
 
-		List<string> rounds = PlayTournament(1, 2, 4, 4, 4);
+		List<string> rounds = PlayTournament(1, 2, 3, 4, 1);
 		Assert.Equal(new[] { "32", "16", "8", "SemiFinal Match", "Final Match" }, rounds.Select(r => r.Split(':')[0]));
 		Assert.Equal("32:" + groups[group][seat ^ 1], rounds[0]);
 		Assert.Equal(("GOLD", "GOLD_backup", "You have earned J$ 3000.", 7500), (Chart.txtMedalResult.text, Sprite(Chart.medalSprite), Chart.tournamentRewardRef.text, PlayerPrefs.GetInt("PlayerCash")));
@@ -198,7 +198,7 @@ public class TournamentTests
 	public void SemiFinalLoserPlaysForThirdPlaceAndBronzeKeepsTheNextCupLocked()
 	{
 		EnterChartSeeded(27);
-		Assert.Equal(new[] { "32", "16", "8", "SemiFinal Match", "Third Place" }, PlayTournament(1, 1, 1, 1, 4).Select(r => r.Split(':')[0]));
+		Assert.Equal(new[] { "32", "16", "8", "SemiFinal Match", "Third Place" }, PlayTournament(1, 2, 1, 5, 1).Select(r => r.Split(':')[0]));
 		Assert.Equal(("BRONZE", 5300), (Chart.txtMedalResult.text, PlayerPrefs.GetInt("PlayerCash")));
 		Assert.True(DataManager.Instance.GetTournamentInfoByID(2).GetIsLocked());
 	}

@@ -357,8 +357,13 @@ public class MainMenu : MonoBehaviour
 
     IEnumerator LoadingProfilePicture(string _url)
     {
-        WWW _www = new WWW(_url);
+        using WWW _www = new WWW(_url);
         yield return _www;
+
+        if (!string.IsNullOrEmpty(_www.error))
+        {
+            yield break;
+        }
 
         DataManager.Instance.SetPlayerProfilePicture(_url, _www.texture);
         LoadProfilePicture(_url);

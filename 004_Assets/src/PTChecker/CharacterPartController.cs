@@ -463,6 +463,7 @@ public class CharacterPartController : MonoBehaviour {
 			partData.ShowParts (CharacterPart.Jersey);
 			break;
 		case ItemDatabase.ItemType.Pants:
+			partData.HideParts (CharacterPart.XmasPants);
 			partData.SetPartTexturePath (CharacterPart.Pants, itemData.itemTexturePath);
 			partData.ShowParts (CharacterPart.Pants);
 			break;

@@ -9,6 +9,7 @@ public class ex2DButtonCallback : ex2DWidget
 
     protected override void OnMouseDown()
     {
+        base.OnMouseDown();
         if (buttonClickMode == ClickMode.BUTTON_DOWN)
         {
             RunCallBackFunction();

@@ -776,7 +776,7 @@ public class DataManager : MonoBehaviour {
             foreach(DataManager.StadiumInfo item in listOfStadiums)
             {
                 item.SetIsLocked(item.defaultIsLocked);
-				item.SetUnlockedCourtIDs(item.defaultUnlockedCourtIDs);
+				item.SetUnlockedCourtIDs(new List<int>(item.defaultUnlockedCourtIDs));
 				item.SetSelectedCourtID(item.defaultSelectedCourtID);
             }
         }

@@ -118,12 +118,12 @@ public class InputManager : MonoBehaviour {
 				{
 					Touch currentTouch = Input.touches [i];
 	
-					currentMouseFollower = GetMouseFollowerByTouchIndex (i);
+					currentMouseFollower = GetMouseFollowerByTouchIndex (currentTouch.fingerId);
 
 					switch (currentTouch.phase)
 					{
 						case TouchPhase.Began:
-							CreateNewMouseFollower (i, currentTouch.position);
+							CreateNewMouseFollower (currentTouch.fingerId, currentTouch.position);
 							break;
 						
 						case TouchPhase.Moved:
@@ -183,7 +183,14 @@ public class InputManager : MonoBehaviour {
 
 	private void OnMouseFollowerDestroyed (MouseFollower mouseFollowerComponent)
 	{
-		mouseFollowerScriptList.Remove (mouseFollowerComponent);
+		foreach (DictionaryEntry entry in mouseFollowerScriptList)
+		{
+			if (entry.Value == (object) mouseFollowerComponent)
+			{
+				mouseFollowerScriptList.Remove (entry.Key);
+				break;
+			}
+		}
 	}
 
 	/// <summary>

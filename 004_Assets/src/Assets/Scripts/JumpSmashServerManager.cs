@@ -109,7 +109,7 @@ public class JumpSmashServerManager : MonoBehaviour
 	private IEnumerator Request(string path, WWWForm form, Action<ServerStatus, string, Dictionary<string, object>, string> done)
 	{
 		string url = serverUrl.TrimEnd('/') + "/" + path;
-		WWW www = (form == null) ? new WWW(url) : new WWW(url, form);
+		using WWW www = (form == null) ? new WWW(url) : new WWW(url, form);
 		yield return www;
 
 		Dictionary<string, object> data = new Dictionary<string, object>();

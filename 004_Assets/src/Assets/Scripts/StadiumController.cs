@@ -47,6 +47,7 @@ public class StadiumController : MonoBehaviour
 	void OnDestroy()
 	{
 		courtRenderer.material.mainTexture = null;
+		Destroy(courtRenderer.material);
 		
 		stadiumAdsMaterial.mainTexture = null;
 	}

@@ -187,7 +187,7 @@ public class TargetedMovement : MonoBehaviour {
 	/** Set target point to move */
 	public void SetTargetPosition(Vector3 newTargetPosition, bool showMarker = false, float dashSpeedMultiplier = 1.0f)
 	{
-		SetTargetPositionForMoving(newTargetPosition, true, showMarker, 1.0f);
+		SetTargetPositionForMoving(newTargetPosition, true, showMarker, dashSpeedMultiplier);
 	}
 	
 	

@@ -29,6 +29,7 @@ public class TutorialManager : MonoBehaviour
 			g.SetActive (false);
 		}	
 		
+		pageIndex = 1;
 		setImage (1);
 		return this.gameObject;	
 	}

@@ -133,7 +133,7 @@ public class ScrollSystem : MonoBehaviour
 		
 		BoxCollider objectListCollider = objectListContainer.AddComponent<BoxCollider>();
 		
-		if (centerPointObj.GetComponent<BoxCollider>())
+		if (centerPointObj != null && centerPointObj.GetComponent<BoxCollider>())
 		{
 			BoxCollider centerPointCollider = centerPointObj.GetComponent<BoxCollider>();
 			objectListCollider.center = centerPointCollider.center + Vector3.down * centerOffsetY;
@@ -191,7 +191,7 @@ public class ScrollSystem : MonoBehaviour
 		
 		if (listOfObj.Count > 0)
 		{
-			ObjectList.transform.Rotate(Vector3.up * (360f / listOfObj.Count) * playerIndex);
+			SetPlayerIndex(playerIndex);
 		}
 
 		isReadyToProceed = true;
@@ -339,6 +339,7 @@ public class ScrollSystem : MonoBehaviour
 					{
 						playerIndex = 0;
 						click = false;
+						limitToSkippingOne = false;
 					}
 					else
 					{
@@ -352,6 +353,7 @@ public class ScrollSystem : MonoBehaviour
 					{
 						playerIndex = listOfObj.Count - 1;
 						click = false;
+						limitToSkippingOne = false;
 					}
 					else
 					{

@@ -123,6 +123,10 @@ public class SoundManager : MonoBehaviour
 	public void LoadAudioByPath( string audioClipPath )
 	{
 		AudioClip audio_clip = Resources.Load( audioClipPath ) as AudioClip;
+		if( audio_clip == null )
+		{
+			return;
+		}
 		if( !audioClip.ContainsKey( audio_clip.name ) )
 		{
 			audioClip.Add( audio_clip.name, audio_clip );
@@ -147,7 +151,6 @@ public class SoundManager : MonoBehaviour
 					if( audioSource.clip.name == audioClipName )
 					{
 						audioSource.clip = null;
-						break;
 					}
 				}
 			}

@@ -418,6 +418,7 @@ public class ScrollerScript : MonoBehaviour, IObjectList<ItemDatabase.IItemData>
 
     public void SetListContainerPos(int page, bool hasTransitionEffect = false)
     {
+        page = Mathf.Min(page, listOfObject.Count - 1);
         scrollBtn.gameObject.SetActive(true);
 
         if (listOfObject.Count > minimumScrollingIndex)

@@ -219,7 +219,7 @@ public class SelectCharacter : MonoBehaviour {
 		displayImage -= maxDisplayCategory;
 
 		if(displayImage < 0)
-			displayImage = characterSelectionList.Count - maxDisplayCategory;
+			displayImage = ((characterSelectionList.Count - 1) / maxDisplayCategory) * maxDisplayCategory;
 
 		RefreshList();
 	}

@@ -1117,14 +1117,14 @@ public class GameManager : MonoBehaviour
 							DataManager.Instance.computerCharacterID = nextLevelCharacterID;
 							DataManager.Instance.SaveCurrentCharacterSelection();
 							DataManager.Instance.SaveCharacterToBeChallenged(nextLevelCharacterID);
+
+							if(OnUnlockCharacter != null && winningScore == 21)
+								OnUnlockCharacter();
 						}
 					}
 				
 					if(OnWinExhibition != null)
 						OnWinExhibition();
-					
-					if(OnUnlockCharacter != null && winningScore == 21)
-						OnUnlockCharacter();
 					break;
 				
 				case DataManager.GameMode.TOURNAMENT:

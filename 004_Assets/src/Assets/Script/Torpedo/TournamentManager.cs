@@ -570,7 +570,7 @@ public class TournamentManager: MonoBehaviour
 					}
 				}
 			}
-			string name = CharacterDatabase.Instance.GetCharacterDataByID(DataManager.Instance.playerCharacterID).characterName;
+			string name = TranslateManager.Instance.TranslateSelectedTextOnly(CharacterDatabase.Instance.GetCharacterDataByID(DataManager.Instance.playerCharacterID).characterName, 2);
 			
 			if(rank[counter].GetComponentInChildren<exSpriteFont>().text != name)
 			{

@@ -213,7 +213,7 @@ public class JsPlusMenu : MonoBehaviour {
 			categoryContainer.transform.localPosition = Vector3.zero;
 			categoryContainer.transform.localScale = Vector3.one;
 
-			if (categoryList.Count > 4)
+			if (ItemDatabase.Instance.GetVisibleJsPlusCategoryList().Count > 4)
 			{
 				leftArrow.gameObject.SetActive(true);
 				rightArrow.gameObject.SetActive(true);

@@ -290,6 +290,9 @@ public class AchievementDataList : MonoBehaviour {
 				bool item4 = dataItem[3] == "1" ? true : false;
 				
 				AchievementData dataReference = GetAchievementDefaultDataById(item1);
+				if (dataReference == null) {
+					continue;
+				}
 				AchievementData tempData = new AchievementData(dataReference);
 				
 				tempData.SetCurrentScore(item2);
@@ -297,6 +300,13 @@ public class AchievementDataList : MonoBehaviour {
 				tempData.SetIsCollected(item4);
 				
 				this.achievementDataList.Add(tempData);
+			}
+			
+			/* Achievements that the saved data does not hold yet start anew */
+			foreach (AchievementData achievementItem in achievementList) {
+				if (!this.achievementDataList.Exists(item => item.achievementID == achievementItem.achievementID)) {
+					this.achievementDataList.Add(new AchievementData(achievementItem));
+				}
 			}
 		
 			Debug.Log("=== Achievement Data Loaded === " + load);

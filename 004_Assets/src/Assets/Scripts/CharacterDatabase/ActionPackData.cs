@@ -14,7 +14,7 @@ public class ActionPackData : ScriptableObject {
 		foreach(AnimationSet animationSetItem in this.listOfAnimations) {
 			if(animationSetItem.headAnimation != null) animationList.Add(animationSetItem.headAnimation);
 		}
-		if(this.uniqueWinAnimation != null) animationList.Add(this.uniqueWinAnimation.headAnimation);
+		if(this.uniqueWinAnimation != null && this.uniqueWinAnimation.headAnimation != null) animationList.Add(this.uniqueWinAnimation.headAnimation);
 		
 		return animationList.ToArray();
 	}
@@ -25,7 +25,7 @@ public class ActionPackData : ScriptableObject {
 		foreach(AnimationSet animationSetItem in this.listOfAnimations) {
 			if(animationSetItem.bodyAnimation != null) animationList.Add(animationSetItem.bodyAnimation);
 		}
-		if(this.uniqueWinAnimation != null) animationList.Add(this.uniqueWinAnimation.bodyAnimation);
+		if(this.uniqueWinAnimation != null && this.uniqueWinAnimation.bodyAnimation != null) animationList.Add(this.uniqueWinAnimation.bodyAnimation);
 		
 		return animationList.ToArray();
 	}

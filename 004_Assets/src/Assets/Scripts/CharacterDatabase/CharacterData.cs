@@ -127,7 +127,7 @@ public class CharacterData : ScriptableObject
 			return "???";
 		}
 
-		return this.characterHeight.ToString("f2") + TranslateManager.Instance.TranslateSelectedTextOnly ("m", TranslateManager.Language.Chinese);
+		return (this.characterHeight / 100f).ToString("f2") + TranslateManager.Instance.TranslateSelectedTextOnly ("m", TranslateManager.Language.Chinese);
 	}
 	
 	public string GetWeightString() {

@@ -157,6 +157,7 @@ public class SceneController : MonoBehaviour
         Time.timeScale = 1;
         if (splashScreenReference != null)
         {
+            splashScreenReference.onCompleteCallbackFunctions -= OnSplashScreenComplete;
             splashScreenReference.onCompleteCallbackFunctions += OnSplashScreenComplete;
         }
 
@@ -375,6 +376,7 @@ public class SceneController : MonoBehaviour
 
             case GameMode.LANGUAGE_SETTING:
                 destroyedSceneNameList.Remove(languageSettingSceneName);
+                yield return StartCoroutine("LoadingSubFromSetting");
                 break;
 
             case GameMode.COUNTRY_SELECTION:

@@ -62,6 +62,7 @@ public class AreaChecker : MonoBehaviour {
                     markerPosition.y = 0.01f;
                 }
 
+                alphaColor.a = 1;
                 hide = true;
             }
 

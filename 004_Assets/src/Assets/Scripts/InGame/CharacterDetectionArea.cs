@@ -305,6 +305,8 @@ public class CharacterDetectionArea : MonoBehaviour
                 if (targetBall.GetHasReachedApex() && ballPositionAtY.y < 0.3f)
                 {
                     canHitBall = false;
+                    movePosition = ballPositionAtY - ballPositionOffset;
+                    movePosition.y = 0;
                 }
                 else
                 {

@@ -90,7 +90,7 @@ public class TournamentPositioning : MonoBehaviour {
 				
 		int index = 0;
 
-		for(int i=0;i<4;i++){
+		for(int i=0;i<MaxGroups;i++){
 
 			List<string> group = new List<string>(8);
 
@@ -331,7 +331,7 @@ public class TournamentPositioning : MonoBehaviour {
 
 			semiFinalMode = true;
 			
-			for (int i=0;i< NumberOfPlayer.Length;i++){
+			for (int i=0;i< SemiFinalList.Length;i++){
 				
 
 				 SemiFinalList[i].GetComponentInChildren<exSpriteFont>().text = NumberOfPlayer[i];

@@ -169,7 +169,11 @@ public class HeyzapManager : MonoBehaviour
 			Debug.Log("Unhandled Heyzap ad state: " + adState);
 			break;
 		}
-		isVideoLoading = false;
+		// A failed fetch is retried: the player who waits keeps waiting for it
+		if(adState != "fetch_failed")
+		{
+			isVideoLoading = false;
+		}
 	}
 	
 	void ShowMessage(string message, MSMessageBox.MessageTypes messageType)

@@ -28,10 +28,11 @@ public class DoubleTap : MonoBehaviour {
 			++ tapCount;
 		}
 		
-		if(Input.GetMouseButtonDown(0)) {
+		if(Input.GetMouseButtonUp(0)) {
 			ValidateTap();
 			if(tapCount >= 2 && OnDoubleTap != null) {
 				OnDoubleTap();
+				tapCount = 0f;
 			}
 		}
 	}

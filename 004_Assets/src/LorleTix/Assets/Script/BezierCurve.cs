@@ -50,7 +50,7 @@ public class BezierCurve : MonoBehaviour
 	}
 	public void CallUpdate(BezierCurveType selectedCurveType)
 	{
-		if (speed > numberOfPoints)
+		if (speed > numberOfPoints - 1)
 		{
 			//Make the object exactly reach the end during there is error somewhere
 			targetTransform.position = BezierCurveFormula(ref j, 1.0f, posList);

@@ -94,6 +94,7 @@ public class AchievementEventManager : MonoBehaviour
 				GameManager.Instance.OnHitBeforeDrop -= AchievementManager.Instance.onHitBeforeDrop;
 				GameManager.Instance.OnLoseTournament -= AchievementManager.Instance.onTournamentLose;
 				GameManager.Instance.OnLoseExhibition -= AchievementManager.Instance.onExhibitionLose;
+				GameManager.Instance.OnDance -= AchievementManager.Instance.onDance;
 				GameManager.Instance.OnNoMove -= AchievementManager.Instance.onNoMove;
 				GameManager.Instance.ballObject.OnReturnAtOutsideArea -= AchievementManager.Instance.onHitAtOutsideArea;
 				GameManager.Instance.ballObject.OnNoReturnAtOutsideArea -= AchievementManager.Instance.onNoReturnAtOutsideArea;

@@ -213,6 +213,15 @@ public class ShopMenu : MonoBehaviour {
 		
 		ShopOption[selected].SelectButton();
 		
+		// The menus of an earlier opening make way for the new ones
+		if(characterSelection != null){
+			characterSelection.GetComponent<CharacterSelection>().CallBackFunctionFlag(false);
+		}
+		foreach(GameObject menu in SelectionList){
+			Destroy(menu);
+		}
+		SelectionList.Clear();
+		
 		CreateCharacterSelection();
 		CreateWardrobeMenu();
 		CreateStadiumMenu();

@@ -73,6 +73,7 @@ public class CharacterSelection : MonoBehaviour
 	{
 		if (enable)
 		{
+			purchaseCharacterScript.cashMenu.OnCashUpdateCallbackFunctions -= UpdateInfo;
 			purchaseCharacterScript.cashMenu.OnCashUpdateCallbackFunctions += UpdateInfo;
 		}
 		else
@@ -152,7 +153,7 @@ public class CharacterSelection : MonoBehaviour
 		{
 			SetUpScrollSystem(computerScrollSystemRef,"ComputerSelectionList", UpdateComputerInfo, DataManager.Instance.computerCharacterID);
 			computerFlagAtlas = computerFlagSpriteRef.atlas;
-			playerScrollSystemRef.SetPlayerIndex(1);
+			computerScrollSystemRef.SetPlayerIndex(1);
 		}
 		
 		foreach (GameObject ob in instructionTextList)
@@ -210,7 +211,7 @@ public class CharacterSelection : MonoBehaviour
 					
 						Debug.Log (tempCharType+"++++++++++++++++++++++++++++++++++++");
 						
-						if (tempCharacterData.useJSMoney)
+						if (tempCharacterData != null && tempCharacterData.useJSMoney)
 						{
 							instructionText.text = "Earn more JS Coins to unlock 5-star players.";
 						}
@@ -321,7 +322,7 @@ public class CharacterSelection : MonoBehaviour
 		if (secondData != null)
 		{
 			secondString = secondData.GetCharacterType().ToString();
-			UpdatePlayerInfo(secondString);
+			UpdateComputerInfo(secondString);
 		}
 	}
 	
@@ -745,7 +746,7 @@ public class CharacterSelection : MonoBehaviour
 		}
 		else
 		{
-			UpdatePlayerInfo(firstString);
+			UpdateComputerInfo(secondString);
 			
 			computerScrollSystemRef.GetObjectInList(secondString).GetComponent<exSprite>().color = unlockedCharacterTintedColor;
 			if (playerCostMenu2 != null)

@@ -1432,7 +1432,7 @@ public class AnimationController : MonoBehaviour
                     clipName = Clips.Overhead_Back_Smash_02;
                 }
 
-                if (!CheckCharacterCanReachInTime(clipName, ballFutureDataAtJumpHeight))
+                if (!CheckCharacterCanReachInTime(clipName, ballFutureDataAtOverheadHighHeight))
                 {
                     clipName = string.Empty;
                 }
@@ -1442,7 +1442,7 @@ public class AnimationController : MonoBehaviour
                     clipName = Clips.OverheadShot_Fast;
                 }
 
-                if (!CheckCharacterCanReachInTime(clipName, ballFutureDataAtJumpHeight))
+                if (!CheckCharacterCanReachInTime(clipName, ballFutureDataAtOverheadHighHeight))
                 {
                     clipName = string.Empty;
                 }
@@ -1874,7 +1874,7 @@ public class AnimationController : MonoBehaviour
                 }
 
                 // Front and Middle
-                if (distanceOnSameHeight < 2.0f)
+                if (clipName == string.Empty && distanceOnSameHeight < 2.0f)
                 {
                     // Middle
                     if (angleOfBall < 60.0f && angleOfBall > -60.0f &&

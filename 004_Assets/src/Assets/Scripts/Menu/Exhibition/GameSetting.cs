@@ -47,6 +47,8 @@ public class GameSetting : MonoBehaviour {
 
     public void Confirm()
     {
+        SaveChanges();
+
         SceneController.Instance.GoBackToPreviousScene();
     }
 

@@ -27,9 +27,15 @@ public class DoubleSwipeDetector : MonoBehaviour
             for (int i = 0; i < Input.touchCount; i++)
             {
                 Touch touch = Input.touches[i];
-                string key = "Touch_" + i;
+                string key = "Touch_" + touch.fingerId;
 
                 SwipeData swipeData = swipeDataList[key] as SwipeData;
+
+                // A finger already down before this started has no start to swipe from
+                if (swipeData == null && touch.phase != TouchPhase.Began)
+                {
+                    continue;
+                }
 
                 switch (touch.phase)
                 {
@@ -112,8 +118,8 @@ public class DoubleSwipeDetector : MonoBehaviour
             {
                 for (int j = i + 1; j < numberOFTouches; j++)
                 {
-                    SwipeData swipeData1 = swipeDataList["Touch_" + i] as SwipeData;
-                    SwipeData swipeData2 = swipeDataList["Touch_" + j] as SwipeData;
+                    SwipeData swipeData1 = swipeDataList["Touch_" + Input.touches[i].fingerId] as SwipeData;
+                    SwipeData swipeData2 = swipeDataList["Touch_" + Input.touches[j].fingerId] as SwipeData;
 
                     if (swipeData1 != null && swipeData2 != null)
                     {
