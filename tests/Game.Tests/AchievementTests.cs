@@ -53,11 +53,7 @@ public class AchievementTests
 	public void ASavedRecordOfAnAchievementTheListNoLongerHoldsIsLeftOut()
 	{
 		// A save from an earlier version: CH_001 achieved, and a record of an achievement the list has since dropped.
-		string prefs = Path.Combine(Path.GetTempPath(), "achieve_" + Guid.NewGuid() + ".json");
-		File.WriteAllText(prefs, "{\"language\":[\"string\",\"english\"],\"AchievementSavedData\":[\"string\",\"CH_001,1,1,0|CH_099,2,0,0|CH_002,0,0,0\"]}");
-		Debug.HostEcho = false;
-		GameHost.Boot(prefs);
-		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.MAINMENU));
+		string prefs = TournamentTests.SavedGame("\"AchievementSavedData\":[\"string\",\"CH_001,1,1,0|CH_099,2,0,0|CH_002,0,0,0\"]");
 		GameHost.Press(MainMenu, "SelectAchievement");
 		Assert.True(GameHost.RunUntil(() => GameHost.CurrentMode == SceneController.GameMode.ACHIEVEMENT));
 		Assert.True(Object.FindObjectOfType<Achievement>().scrollerScriptRef.GetObjectList()[0].transform.FindChild("reward").gameObject.activeSelf);

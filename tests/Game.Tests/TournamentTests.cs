@@ -16,7 +16,7 @@ public class TournamentTests
 
 	static void Reach(GM mode) { Assert.True(GameHost.RunUntil(() => Mode == mode)); }
 
-	static string SavedGame(string prefs)
+	internal static string SavedGame(string prefs)
 	{
 		string file = System.IO.Path.GetTempFileName();
 		System.IO.File.WriteAllText(file, "{\"language\":[\"string\",\"english\"]," + prefs + "}");

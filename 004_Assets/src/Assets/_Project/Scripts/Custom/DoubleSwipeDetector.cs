@@ -118,8 +118,8 @@ public class DoubleSwipeDetector : MonoBehaviour
             {
                 for (int j = i + 1; j < numberOFTouches; j++)
                 {
-                    SwipeData swipeData1 = swipeDataList["Touch_" + Input.touches[i].fingerId] as SwipeData;
-                    SwipeData swipeData2 = swipeDataList["Touch_" + Input.touches[j].fingerId] as SwipeData;
+                    SwipeData swipeData1 = swipeDataList["Touch_" + Input.GetTouch(i).fingerId] as SwipeData;
+                    SwipeData swipeData2 = swipeDataList["Touch_" + Input.GetTouch(j).fingerId] as SwipeData;
 
                     if (swipeData1 != null && swipeData2 != null)
                     {
