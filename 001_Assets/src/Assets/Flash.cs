@@ -18,7 +18,7 @@ public partial class Flash : MonoBehaviour
     {
         if (eFlash)
         {
-            cTime += 1 * Time.deltaTime;
+            cTime += Time.deltaTime;
             if (cTime >= sTime)
                 cTime = Random.Range(-minTime, -maxTime);
         }
