@@ -387,7 +387,7 @@ public class MainMenu : MonoBehaviour
 
         switch (resultStatus)
         {
-            case Galretix.Framework.Network.ServerStatus.OK:
+            case Galretix.Framework.Network.ServerStatus.SUCCESS:
             {
                 //We arrive at here only if the user is not logged in
                 // 0: not login
@@ -431,7 +431,7 @@ public class MainMenu : MonoBehaviour
             }
             break;
 
-            case Galretix.Framework.Network.ServerStatus.FAILED_INVALID:
+            case Galretix.Framework.Network.ServerStatus.FAILED:
             case Galretix.Framework.Network.ServerStatus.FAILED_NETWORK:
             {
                 popUpMessageUiRef.TurnOn("Login", "Network error. Please try again later.", string.Empty, 0, ShowTrainingPopUp);
@@ -457,7 +457,7 @@ public class MainMenu : MonoBehaviour
 
         switch (resultStatus)
         {
-            case Galretix.Framework.Network.ServerStatus.OK:
+            case Galretix.Framework.Network.ServerStatus.SUCCESS:
             {
                 JumpSmashServerManager.Instance.Login(currentUsername, currentPassword,
                                                       resultData["profile_picture_url"].ToString(), isAutoSignedIn);
@@ -492,7 +492,7 @@ public class MainMenu : MonoBehaviour
             }
             break;
 
-            case Galretix.Framework.Network.ServerStatus.FAILED_INVALID:
+            case Galretix.Framework.Network.ServerStatus.FAILED:
             case Galretix.Framework.Network.ServerStatus.FAILED_NETWORK:
             {
                 popUpMessageUiRef.TurnOn("Login", "Network error. Please try again later.", string.Empty, 0, null);
@@ -534,7 +534,7 @@ public class MainMenu : MonoBehaviour
 
         switch (resultStatus)
         {
-            case Galretix.Framework.Network.ServerStatus.OK:
+            case Galretix.Framework.Network.ServerStatus.SUCCESS:
             {
                 string password = string.Empty;
 
@@ -587,7 +587,7 @@ public class MainMenu : MonoBehaviour
             }
             break;
 
-            case Galretix.Framework.Network.ServerStatus.FAILED_INVALID:
+            case Galretix.Framework.Network.ServerStatus.FAILED:
             case Galretix.Framework.Network.ServerStatus.FAILED_NETWORK:
             {
                 popUpMessageUiRef.TurnOn("Login", "Network error. Please try again later.", string.Empty, 0, null);

@@ -120,7 +120,7 @@ public class JumpSmashServerManager : MonoBehaviour
 			yield break;
 		}
 
-		ServerStatus status = ServerStatus.FAILED_INVALID;
+		ServerStatus status = ServerStatus.FAILED;
 		string message = string.Empty;
 		try
 		{

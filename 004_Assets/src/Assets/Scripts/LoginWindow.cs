@@ -45,11 +45,11 @@ public class LoginWindow : MonoBehaviour
 	{
 		Debug.Log("Status = " + resultStatus.ToString());
 		Debug.Log("Message = " + resultMessage);		
-		if(resultStatus == Galretix.Framework.Network.ServerStatus.Success)
+		if(resultStatus == Galretix.Framework.Network.ServerStatus.SUCCESS)
 		{
 			Debug.Log("Result = " + resultData);
 		}
-		else if(resultStatus == Galretix.Framework.Network.ServerStatus.ExistedUsername)
+		else if(resultStatus == Galretix.Framework.Network.ServerStatus.HAS_RECORD)
 		{
 			Debug.Log("This user name has been used.");
 		}
@@ -59,7 +59,7 @@ public class LoginWindow : MonoBehaviour
 	{
 		Debug.Log("Login Status = " + resultStatus.ToString());
 		Debug.Log("Message = " + resultMessage);		
-		if(resultStatus == Galretix.Framework.Network.ServerStatus.Success)
+		if(resultStatus == Galretix.Framework.Network.ServerStatus.SUCCESS)
 		{		
 			string playerCash = resultData["player_cash"].ToString();
 			string unlockIds = resultData["unlocked_character_ids"].ToString();

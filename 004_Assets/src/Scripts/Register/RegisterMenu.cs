@@ -225,18 +225,18 @@ public class RegisterMenu : MonoBehaviour {
 		switch (resultStatus)
 		{
 			// Success
-			case ServerStatus.OK:
+			case ServerStatus.SUCCESS:
 				mainMenuRef.popUpMessageUiRef.TurnOn("Register", "Register successfully.", string.Empty, 0, LoginNewRegisteredUser);
 				break;
 			
 			// Network Error or Server Error
-			case ServerStatus.NETWORK_ERROR:
-			case ServerStatus.ERROR:
+			case ServerStatus.FAILED_NETWORK:
+			case ServerStatus.FAILED:
 				mainMenuRef.popUpMessageUiRef.TurnOn("Register", "Network error. Please try again later.", string.Empty, 0, ShowTrainingPopUp);
 				break;
 				
 			// This email has been registered
-			case ServerStatus.EMAIL_REGISTERED:
+			case ServerStatus.HAS_RECORD:
 				mainMenuRef.popUpMessageUiRef.TurnOn("Register", "This email has already been registered.", string.Empty, 0, TurnOn);
 				break;
 		}

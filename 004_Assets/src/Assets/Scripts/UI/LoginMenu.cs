@@ -191,14 +191,14 @@ public class LoginMenu : MonoBehaviour
 		mainMenuRef.ShowLoadingPage(false);
 		switch(resultStatus)
 		{
-			case Galretix.Framework.Network.ServerStatus.Success:
+			case Galretix.Framework.Network.ServerStatus.SUCCESS:
 				mainMenuRef.popUpMessageUiRef.TurnOn("Reset Password", TranslateManager.Instance.TranslateSelectedTextOnly("New password is sent to:", 1), currentUsername, 0, ShowTrainingPopUp);
 			break;
-			case Galretix.Framework.Network.ServerStatus.NetworkError:
-			case Galretix.Framework.Network.ServerStatus.UnknownError:				
+			case Galretix.Framework.Network.ServerStatus.FAILED_NETWORK:
+			case Galretix.Framework.Network.ServerStatus.FAILED:				
 				mainMenuRef.popUpMessageUiRef.TurnOn("Reset Password", "Network error. Please try again later.", string.Empty, 0, ShowTrainingPopUp);
 			break;
-			case Galretix.Framework.Network.ServerStatus.ErrorCode01:
+			case Galretix.Framework.Network.ServerStatus.NO_RECORD:
 				mainMenuRef.popUpMessageUiRef.TurnOn("Reset Password", "Invalid username.", string.Empty, 0, TurnOn);
 			break;			
 		}

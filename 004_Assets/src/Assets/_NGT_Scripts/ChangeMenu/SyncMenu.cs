@@ -140,9 +140,9 @@ public class SyncMenu : MonoBehaviour
 				loadFileTimeRef.text = lastTimeFormatted.ToString("HH:mm:ss");
 			}
 			break;
-		case ServerStatus.FAILURE:
+		case ServerStatus.FAILED:
 			break;
-		case ServerStatus.LOST_CONNECTION:
+		case ServerStatus.FAILED_NETWORK:
 			break;
 		}
 	}
