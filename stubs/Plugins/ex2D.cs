@@ -97,11 +97,3 @@ public class exAtlas : ScriptableObject
 public class exBitmapFont : ScriptableObject
 {
 }
-
-namespace ex2D.Detail
-{
-	// The game only has `using ex2D.Detail;`; a namespace needs a type to exist.
-	internal class exDetailPlaceholder
-	{
-	}
-}

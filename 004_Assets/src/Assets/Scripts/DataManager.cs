@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ex2D.Detail;
 using System.Text.RegularExpressions;  
 
 public class DataManager : MonoBehaviour {

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using JumpSmash;
-
 public class AdManager : MonoBehaviour
 {
 	private bool isCallLoad = false;
