@@ -275,18 +275,18 @@ public class SoundManager : MonoBehaviour
 			Debug.LogWarning( "Channel " + channel + " does not exist!!" );
 	}
 
-	void AddChannel( int name )
+	void AddChannel( int channel )
 	{
-		if( !channelAudioSource.Contains( name ) )
+		if( !channelAudioSource.Contains( channel ) )
 		{
 			AudioSource a = gameObject.AddComponent<AudioSource>();
 			audioSource.Add( a );
-			channelAudioSource.Add( name, audioSource[ audioSource.Count - 1 ] );
+			channelAudioSource.Add( channel, audioSource[ audioSource.Count - 1 ] );
 			SetIsBackgroundMusicOn( isBackgroundMusicOn );
 			SetIsSoundEffectsOn( isSoundEffectsOn );
 		}
 		else
-			Debug.LogWarning( "Channel " + name + " already exist!!" );
+			Debug.LogWarning( "Channel " + channel + " already exist!!" );
 	}
 
 	public float AudioVolume( int channel, float volumeLevel )
@@ -315,7 +315,7 @@ public class SoundManager : MonoBehaviour
 
 	public void MuteBackgroundMusic()
 	{
-		MuteAudio( 0 );
+		MuteAudio( backgroundMusicChannel );
 	}
 
 	public void MuteSoundEffects()

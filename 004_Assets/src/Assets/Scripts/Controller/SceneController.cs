@@ -75,8 +75,8 @@ public class SceneController : MonoBehaviour
     private AsyncOperation setupAsync;
     private AsyncOperation mainMenuAsync;
     private AsyncOperation subFromMainMenuAsync;
-    private AsyncOperation subFromCharacterSelectionAysnc;
-    private AsyncOperation subFromCourtSelectionAysnc;
+    private AsyncOperation subFromCharacterSelectionAsync;
+    private AsyncOperation subFromCourtSelectionAsync;
     private AsyncOperation subFromSettingAsync;
     private AsyncOperation subFromTournamentAsync;
     private AsyncOperation subFromTournamentSelectionAsync;
@@ -198,7 +198,7 @@ public class SceneController : MonoBehaviour
 
     private IEnumerator RunLoadingMainMenu()
     {
-        SoundManager GetInstance = SoundManager.GetInstance();
+        SoundManager soundManager = SoundManager.GetInstance();
 
         yield return StartCoroutine("ChangingScene", SceneController.GameMode.MAINMENU);
 
@@ -681,7 +681,7 @@ public class SceneController : MonoBehaviour
                 if (SetupManager.Instance.selectedPlatformType == SetupManager.PlatformType.CYNOTOR)
                 {
                     mainMenuAsync = null;
-                    subFromCourtSelectionAysnc = null;
+                    subFromCourtSelectionAsync = null;
 
                     previousSceneMode = GameMode.MAINMENU;
                     PlayBackgroundMusic();
@@ -943,7 +943,7 @@ public class SceneController : MonoBehaviour
         }
     }
 
-    #region Loading manification methods
+    #region Loading manipulation methods
 
     private Vector3 GetVeryFarPosition()
     {
@@ -990,13 +990,13 @@ public class SceneController : MonoBehaviour
 
     public void LoadSubFromCharacterSelection()
     {
-        subFromCharacterSelectionAysnc = Application.LoadLevelAdditiveAsync("SubFromCharacterSelection");
+        subFromCharacterSelectionAsync = Application.LoadLevelAdditiveAsync("SubFromCharacterSelection");
         destroyedSceneNameList.Add(courtSelectionSceneName);
     }
 
     public void LoadSubFromCourtSelection()
     {
-        subFromCourtSelectionAysnc = Application.LoadLevelAdditiveAsync("SubFromCourtSelection");
+        subFromCourtSelectionAsync = Application.LoadLevelAdditiveAsync("SubFromCourtSelection");
         destroyedSceneNameList.Add(startMatchSceneName);
     }
 
@@ -1109,12 +1109,12 @@ public class SceneController : MonoBehaviour
     
     public IEnumerator LoadingSubFromCharacterSelection()
     {
-        if (subFromCharacterSelectionAysnc.isDone == false)
+        if (subFromCharacterSelectionAsync.isDone == false)
         {
             ShowLoadingScreen();
         }
 
-        while (subFromCharacterSelectionAysnc.isDone == false)
+        while (subFromCharacterSelectionAsync.isDone == false)
         {
             yield return null;
         }
@@ -1124,18 +1124,18 @@ public class SceneController : MonoBehaviour
     
     public IEnumerator LoadingSubFromCourtSelection()
     {
-        if (subFromCourtSelectionAysnc == null)
+        if (subFromCourtSelectionAsync == null)
         {
             ShowLoadingScreen();
             destroyedSceneNameList.Clear();
             LoadSubFromCourtSelection();
         }
-        else if (subFromCourtSelectionAysnc.isDone == false)
+        else if (subFromCourtSelectionAsync.isDone == false)
         {
             ShowLoadingScreen();
         }
 
-        while (subFromCourtSelectionAysnc.isDone == false)
+        while (subFromCourtSelectionAsync.isDone == false)
         {
             yield return null;
         }
@@ -1256,11 +1256,11 @@ public class SceneController : MonoBehaviour
         SoundManager soundManager = SoundManager.GetInstance();
         soundManager.StopAudio(soundManager.gameBgSoundChannel);
 
-        if (soundManager.IsAudioPlaying(0) == false)
+        if (soundManager.IsAudioPlaying(soundManager.backgroundMusicChannel) == false)
         {
             soundManager.LoadAudioByPath("BackgroundMusic/_menu_music");
-            soundManager.PlayAudio("_menu_music", 0, true);
-            soundManager.AudioVolume(0, 1);
+            soundManager.PlayAudio("_menu_music", soundManager.backgroundMusicChannel, true);
+            soundManager.AudioVolume(soundManager.backgroundMusicChannel, 1);
         }
     }
 
@@ -1306,8 +1306,8 @@ public class SceneController : MonoBehaviour
         setupAsync = null;
         mainMenuAsync = null;
         subFromMainMenuAsync = null;
-        subFromCharacterSelectionAysnc = null;
-        subFromCourtSelectionAysnc = null;
+        subFromCharacterSelectionAsync = null;
+        subFromCourtSelectionAsync = null;
         subFromSettingAsync = null;
         subFromTournamentAsync = null;
         subFromTournamentSelectionAsync = null;
