@@ -92,9 +92,8 @@ public class AnimationAdjust : MonoBehaviour
         AnimationClipAdjustments animationClipAdjustments;
         foreach (AnimationState clip in animation)
         {
-            AnimationState animS = clip;
             animationClipAdjustments = animationClipsData[clip.name];
-            animS.speed = animationClipAdjustments.clipSpeed;
+            clip.speed = animationClipAdjustments.clipSpeed;
         }
     }
 

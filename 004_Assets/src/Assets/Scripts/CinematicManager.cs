@@ -52,7 +52,7 @@ public class CinematicManager : MonoBehaviour {
     );
     playerCharacterTransform.position = new Vector3(9999, 9999, 9999);
 
-    GameObject inGameObject = GameObject.Find(SceneController.Instance.cinematicSceneName);
+    GameObject cinematicSceneObject = GameObject.Find(SceneController.Instance.cinematicSceneName);
 
     Debug.Log("id = " + DataManager.Instance.SelectedStadiumID);
     DataManager.StadiumInfo stadiumInfo = DataManager.Instance.GetStadiumInfo(DataManager.Instance.SelectedStadiumID);
@@ -60,7 +60,7 @@ public class CinematicManager : MonoBehaviour {
 
     Debug.Log("info = " + stadiumInfo.stadiumPrefabPath);
     Transform stadiumTransform = ((GameObject)Instantiate(Resources.Load(stadiumInfo.stadiumPrefabPath))).transform;
-    stadiumTransform.parent = inGameObject.transform;
+    stadiumTransform.parent = cinematicSceneObject.transform;
     stadiumTransform.localPosition = Vector3.zero;
     stadiumTransform.name = stadiumName;
 
