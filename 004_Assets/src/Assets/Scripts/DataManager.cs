@@ -760,7 +760,7 @@ public class DataManager : MonoBehaviour {
 				int selectedCourtID= int.Parse(tmpArray[1]);				
 				stadiumInfo.SetSelectedCourtID(selectedCourtID);
 				
-				string unlockedCourtIDsString = tmpArray[2].ToString();
+				string unlockedCourtIDsString = tmpArray[2];
 				stadiumInfo.ClearUnlockedCourtIDs();
 				if(unlockedCourtIDsString != string.Empty)
 				{
@@ -1134,7 +1134,7 @@ public class DataManager : MonoBehaviour {
 		
 	}
 	
-	public void GetStaminaDrop(float staminaValue){
+	public void SetDroppedStamina(float staminaValue){
 		dropedStamina = staminaValue;
 	}
 	
@@ -1156,15 +1156,15 @@ public class DataManager : MonoBehaviour {
 	public void UpdateTournamentScore(bool win) {
 		int stage = PlayerPrefs.GetInt("CurrentStage")+1;
 		int scoreType;
-		int currenctScore = 0;
+		int currentScore = 0;
 		if(win) {
 			scoreType = GameCenterWinScore;
 		} else {
 			scoreType = GameCenterLoseScore;
 		}
-		currenctScore = scoreType * stage;
+		currentScore = scoreType * stage;
 		
-		gameCenterPoint += currenctScore;
+		gameCenterPoint += currentScore;
 		PlayerPrefs.SetInt("GameCenterPoint", gameCenterPoint);
 		Debug.Log("Tournament Win Score is : " + gameCenterPoint);
 		
@@ -1300,33 +1300,32 @@ public class DataManager : MonoBehaviour {
 		}
 	}
 
-	public void HighLigthSelectedText(exSpriteFont spiritFont, exSpriteFont highLight,string sentence, string highLightName, int searchType, int multipleLineIndex = 0)
+	public void HighlightSelectedText(exSpriteFont spriteFont, exSpriteFont highLight,string sentence, string highLightName, int searchType, int multipleLineIndex = 0)
 	{
-		exSpriteFont seaSpriteFont = spiritFont as exSpriteFont;
-		exSpriteFont beginHighLight = highLight as exSpriteFont;
+		exSpriteFont beginHighLight = highLight;
 
 		//Transalte the selected text
 		string highLightTranslatedText = TranslateManager.Instance.TranslateSelectedTextOnly(highLightName,searchType);
 
 		string translatedText = TranslateManager.Instance.TranslateSelectedTextOnly(sentence,1);
-		string [] SplitedTranslatedText = translatedText.Split(new string[]{highLightTranslatedText},StringSplitOptions.None);
+		string [] splitTranslatedText = translatedText.Split(new string[]{highLightTranslatedText},StringSplitOptions.None);
 
 		//Prepare for placement
 		highLight.gameObject.SetActive(true);
-		seaSpriteFont.text = translatedText;
-		seaSpriteFont.Commit();
+		spriteFont.text = translatedText;
+		spriteFont.Commit();
 		Debug.Log(translatedText + "++++++++++++++++++++++++++++++++++" + sentence);
 		//Change the font font type
-		TranslateManager.Instance.ChangeBitMapFont(seaSpriteFont);
+		TranslateManager.Instance.ChangeBitMapFont(spriteFont);
 
 
 		//Start placement
-		if(SplitedTranslatedText.Length == 2)
+		if(splitTranslatedText.Length == 2)
 		{
-			beginHighLight.text = SplitedTranslatedText[0];
+			beginHighLight.text = splitTranslatedText[0];
 			TranslateManager.Instance.ChangeBitMapFont(beginHighLight);
 			highLight.text = highLightTranslatedText;
-			Vector3 newBounds = new Vector3(seaSpriteFont.boundingRect.xMin + beginHighLight.boundingRect.width,-seaSpriteFont.boundingRect.yMin-highLight.boundingRect.height/2-highLight.boundingRect.height*multipleLineIndex,-50);
+			Vector3 newBounds = new Vector3(spriteFont.boundingRect.xMin + beginHighLight.boundingRect.width,-spriteFont.boundingRect.yMin-highLight.boundingRect.height/2-highLight.boundingRect.height*multipleLineIndex,-50);
 			highLight.transform.localPosition = newBounds;
 			highLight.Commit();
 		}

@@ -108,7 +108,7 @@ public class Stamina : MonoBehaviour
 			return;
 		}
 
-		DataManager.Instance.GetStaminaDrop(maxStamina - CurrentStamina);
+		DataManager.Instance.SetDroppedStamina(maxStamina - CurrentStamina);
 
 		if (CurrentStamina <= 0f && JsPlusManager.Instance != null)
 		{

@@ -180,13 +180,13 @@ public class CharacterSelection : MonoBehaviour
 						if (instructionTextHighLight1 != null)
 						{
 							instructionTextHighLight1.text = "Aro Venn";
-							DataManager.Instance.HighLigthSelectedText(instructionText,instructionTextHighLight1,instructionText.text,instructionTextHighLight1.text,2,0);
+							DataManager.Instance.HighlightSelectedText(instructionText,instructionTextHighLight1,instructionText.text,instructionTextHighLight1.text,2,0);
 						} 
 						
 						if (instructionTextHighLight2 != null)
 						{
 							instructionTextHighLight2.text = "Pero Mast";
-							DataManager.Instance.HighLigthSelectedText(instructionText,instructionTextHighLight2,instructionText.text, instructionTextHighLight2.text, 2, 0);
+							DataManager.Instance.HighlightSelectedText(instructionText,instructionTextHighLight2,instructionText.text, instructionTextHighLight2.text, 2, 0);
 						}
 						
 					}
@@ -226,7 +226,7 @@ public class CharacterSelection : MonoBehaviour
 						
 						if (instructionTextHighLight1 != null)
 						{ 
-							DataManager.Instance.HighLigthSelectedText(instructionText, instructionTextHighLight1, instructionText.text, tempCharacterName, 2, 0);
+							DataManager.Instance.HighlightSelectedText(instructionText, instructionTextHighLight1, instructionText.text, tempCharacterName, 2, 0);
 						} 
 					}
 					
@@ -251,10 +251,10 @@ public class CharacterSelection : MonoBehaviour
 		ShowFrame(false);
 	}
 	
-	public void SetUpScrollSystem(ScrollSystem ScrollSystemRef, string name, System.Action<string> functionName, int characterID)
+	public void SetUpScrollSystem(ScrollSystem ScrollSystemRef, string name, System.Action<string> onUpdateCallbackFunction, int characterID)
 	{
 		ScrollSystemRef.cam = SceneController.Instance.cameraUI;
-		ScrollSystemRef.OnUpdateCallbackFunctions += functionName;
+		ScrollSystemRef.OnUpdateCallbackFunctions += onUpdateCallbackFunction;
 	
 		List<int> characterIDList = DataManager.Instance.GetFilteredCharacterIdList();
 		
@@ -527,10 +527,7 @@ public class CharacterSelection : MonoBehaviour
 	
 	CharacterData GetProcessedCharacterInfo(string parameterString)
 	{
-		CharacterDatabase.CharacterType tempCharacterType = DataManager.Instance.GetCharacterType(parameterString);
-		CharacterData tempCharacter = CharacterDatabase.Instance.GetCharacterData(tempCharacterType);
-		
-		return tempCharacter;
+		return CharacterDatabase.Instance.GetCharacterData(DataManager.Instance.GetCharacterType(parameterString));
 	}
 	
 	void UpdateConfirmButton()
