@@ -87,8 +87,8 @@ public class InputManager : MonoBehaviour {
 
 		swipeTrailWidth = ((float) Screen.width / 1024 * 15.0f);
 
-		playerCourtSize = GameManager.Instance.playerCourtArea.transform.transform.collider.bounds.size;
-		opponentCourtSize = GameManager.Instance.opponentCourtArea.transform.transform.collider.bounds.size;
+		playerCourtSize = GameManager.Instance.playerCourtArea.transform.collider.bounds.size;
+		opponentCourtSize = GameManager.Instance.opponentCourtArea.transform.collider.bounds.size;
 
 		Vector3 swipeIndicatorNewPosition = swipeIndicator.transform.position;
 		swipeIndicatorNewPosition.y = GameManager.Instance.groundPosY;
@@ -118,7 +118,7 @@ public class InputManager : MonoBehaviour {
 				{
 					Touch currentTouch = Input.touches [i];
 	
-					currentMouseFollower = GetMouseFollowerByTouchIndex (currentTouch.fingerId);
+					currentMouseFollower = GetMouseFollowerByFingerId (currentTouch.fingerId);
 
 					switch (currentTouch.phase)
 					{
@@ -162,7 +162,7 @@ public class InputManager : MonoBehaviour {
 		}
 	}
 
-	private void CreateNewMouseFollower (int touchIndex, Vector3 touchPosition)
+	private void CreateNewMouseFollower (int fingerId, Vector3 touchPosition)
 	{
 		GameObject mouseFollowerObj = Instantiate (mouseFollowerRef.gameObject) as GameObject;
 		TrailRenderer trailRenderer = mouseFollowerObj.GetComponent <TrailRenderer> ();
@@ -173,12 +173,12 @@ public class InputManager : MonoBehaviour {
 		mouseFollowerComponent.UpdatePosition (uiCameraRef, touchPosition);
 		mouseFollowerComponent.OnDestroyCallbackFunctions += OnMouseFollowerDestroyed;
 
-		mouseFollowerScriptList ["Touch_" + touchIndex] = mouseFollowerComponent;
+		mouseFollowerScriptList ["Touch_" + fingerId] = mouseFollowerComponent;
 	}
 
-	private MouseFollower GetMouseFollowerByTouchIndex (int touchIndex)
+	private MouseFollower GetMouseFollowerByFingerId (int fingerId)
 	{
-		return mouseFollowerScriptList ["Touch_" + touchIndex] as MouseFollower;
+		return mouseFollowerScriptList ["Touch_" + fingerId] as MouseFollower;
 	}
 
 	private void OnMouseFollowerDestroyed (MouseFollower mouseFollowerComponent)
@@ -358,7 +358,7 @@ public class InputManager : MonoBehaviour {
 			}
 			else
 			{
-				newBallData.distanceInVertical = (distanceInVertical / maxDistanceInY) * 1.0f;
+				newBallData.distanceInVertical = distanceInVertical / maxDistanceInY;
 			}
 		}
 		

@@ -160,7 +160,6 @@ public class CharacterDatabase : MonoBehaviour
 
     public CharacterData GetCharacterData(CharacterType selectedCharacterType)
     {
-        CharacterData returnValue = null;
         foreach (CharacterData characterData in characterDataList)
         {
             if (characterData.GetCharacterType() == selectedCharacterType)
@@ -168,12 +167,11 @@ public class CharacterDatabase : MonoBehaviour
                 return characterData;
             }
         }
-        return returnValue;
+        return null;
     }
 
     public CharacterData GetCharacterDataByID(int characterID)
     {
-        CharacterData returnValue = null;
         foreach (CharacterData characterData in characterDataList)
         {
             if (characterData.characterID == characterID)
@@ -181,7 +179,7 @@ public class CharacterDatabase : MonoBehaviour
                 return characterData;
             }
         }
-        return returnValue;
+        return null;
     }
 
     public CharacterData GetCharacterDataByIDString(string characterIDString)

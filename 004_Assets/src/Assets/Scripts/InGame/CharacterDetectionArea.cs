@@ -215,7 +215,7 @@ public class CharacterDetectionArea : MonoBehaviour
             newSpeedMultiplier = minSpeedMultiplier;
         }
 
-        moveSpeedMultiplier = 1 * newSpeedMultiplier;
+        moveSpeedMultiplier = newSpeedMultiplier;
         animationSpeed = originalClipSpeed * newSpeedMultiplier;
     }
 

@@ -124,7 +124,7 @@ public class CharacterStatus : MonoBehaviour
 	{
 		if (characterType == CharacterType.PLAYER)
 		{
-			CurrentScore[games] += (1 * JsPlusManager.Instance.UseTriplePoint());
+			CurrentScore[games] += JsPlusManager.Instance.UseTriplePoint();
 		}
 		else
 		{
