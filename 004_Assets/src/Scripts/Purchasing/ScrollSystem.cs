@@ -40,7 +40,7 @@ public class ScrollSystem : MonoBehaviour
 	private Vector3 		 mousePos = new Vector3();
 	private Vector3 		 newPos = new Vector3();
 	private Vector3 		 centerPoint = new Vector3();
-	private Vector3 		 distants = new Vector3();
+	private Vector3 		 distance = new Vector3();
 	
 	private bool 			 click = true;
 	
@@ -162,18 +162,18 @@ public class ScrollSystem : MonoBehaviour
 				GameObject obj = (GameObject)Instantiate(scrollObj);
 				exSprite cloneExSprite = obj.GetComponent<exSprite>();
 
-				string atlasToRear = string.Empty;
+				string spriteName = string.Empty;
 				
 				if (useAtlas)
 				{
-					atlasToRear = ItemList[i];
+					spriteName = ItemList[i];
 				}
 				else
 				{
-					atlasToRear = DataManager.Instance.GetImageString(ItemList[i]);
+					spriteName = DataManager.Instance.GetImageString(ItemList[i]);
 				}
 				
-				cloneExSprite.SetSprite(CheckCurrentDataUsingAtlas(atlasToRear),CheckCurrentDataUsingAtlas(atlasToRear).GetIndexByName(atlasToRear), false);
+				cloneExSprite.SetSprite(CheckCurrentDataUsingAtlas(spriteName),CheckCurrentDataUsingAtlas(spriteName).GetIndexByName(spriteName), false);
 				cloneExSprite.Commit();
 
 
@@ -210,11 +210,11 @@ public class ScrollSystem : MonoBehaviour
 		}
 	}
 
-	private exAtlas CheckCurrentDataUsingAtlas(string datas)
+	private exAtlas CheckCurrentDataUsingAtlas(string spriteName)
 	{
 		for(int i = 0,len = atlas.Length; i < len; i++)
 		{
-			if(atlas[i].GetIndexByName(datas) != -1)
+			if(atlas[i].GetIndexByName(spriteName) != -1)
 			{
 				return atlas[i];
 			}
@@ -249,34 +249,33 @@ public class ScrollSystem : MonoBehaviour
 	
 	/*---------------------------------------------------------------------------------------------*/
 	
-	Vector3 RotatingType(Vector3 obj, int index, int lenght)
+	Vector3 RotatingType(Vector3 obj, int index, int length)
 	{
 		switch (scrollingType)
 		{
 			case ScrollerType.rotateX:
 				obj.x = 0;
-				obj.y = Mathf.Cos((2 * Mathf.PI) * index  / lenght) * circleSize;
-				obj.z = Mathf.Sin((2 * Mathf.PI) * index  / lenght) * circleSize;
+				obj.y = Mathf.Cos((2 * Mathf.PI) * index  / length) * circleSize;
+				obj.z = Mathf.Sin((2 * Mathf.PI) * index  / length) * circleSize;
 				rotatingDirection = Vector3.left;
 				scrollerLoop = true;
 				break;
 			case ScrollerType.rotateY:
-				obj.x = Mathf.Cos((2 * Mathf.PI) * index  / lenght) * ResolutionSolver.GetCorrectScaleX(circleSize);
+				obj.x = Mathf.Cos((2 * Mathf.PI) * index  / length) * ResolutionSolver.GetCorrectScaleX(circleSize);
 				obj.y = 0;
-				obj.z = Mathf.Sin((2 * Mathf.PI) * index  / lenght) * ResolutionSolver.GetCorrectScaleX(circleSize);
+				obj.z = Mathf.Sin((2 * Mathf.PI) * index  / length) * ResolutionSolver.GetCorrectScaleX(circleSize);
 				rotatingDirection = Vector3.up;
 				scrollerLoop = true;
 				break;
 			case ScrollerType.rotateZ:
-				obj.x = Mathf.Cos((2 * Mathf.PI) * index  / lenght) * circleSize;
-				obj.y = Mathf.Sin((2 * Mathf.PI) * index  / lenght) * circleSize;
+				obj.x = Mathf.Cos((2 * Mathf.PI) * index  / length) * circleSize;
+				obj.y = Mathf.Sin((2 * Mathf.PI) * index  / length) * circleSize;
 				obj.z = 0;
 				rotatingDirection = Vector3.back;
 				scrollerLoop = true;
 				break;
 			case ScrollerType.vertical:
 				obj.x = obj.x - 250f;
-				obj.y = obj.y;
 				obj.z = obj.z + (circleSize * 2 * index);
 				rotatingDirection = Vector3.forward * ResolutionSolver.GetCorrectScaleX(circleSize * 2);
 				scrollerLoop = false;
@@ -284,7 +283,6 @@ public class ScrollSystem : MonoBehaviour
 			case ScrollerType.horizontal:
 				obj.x = obj.x - 250f;
 				obj.y = -circleSize * 2 * index;
-				obj.z = obj.z;
 				rotatingDirection = Vector3.up * ResolutionSolver.GetCorrectScaleY(circleSize * 2);
 				scrollerLoop = false;
 				break;
@@ -318,7 +316,7 @@ public class ScrollSystem : MonoBehaviour
 			{
 				string[] arrayOfLayerIndex = hit.transform.name.Split(Char.Parse("-"));
 				
-				layer = int.Parse(arrayOfLayerIndex[1].ToString());
+				layer = int.Parse(arrayOfLayerIndex[1]);
 				limitToSkippingOne = true;
 			}
 			newPos = mousePos;
@@ -329,8 +327,8 @@ public class ScrollSystem : MonoBehaviour
 			if (layer == this.layerIndex && newPos != mousePos)
 			{
 				layer = 0;
-				distants = newPos - mousePos;
-				axisRatio = GetAxisFromVector3 (distants);
+				distance = newPos - mousePos;
+				axisRatio = GetAxisFromVector3 (distance);
 				playerIndex += (int)axisRatio;
 				
 				if (playerIndex < 0)
@@ -369,7 +367,7 @@ public class ScrollSystem : MonoBehaviour
 			}
 			else
 			{
-				distants = Vector3.zero;
+				distance = Vector3.zero;
 			}
 		}
 		
@@ -433,7 +431,7 @@ public class ScrollSystem : MonoBehaviour
 		
 		if (display != null)
 		{
-			display.text = namelist.Length > 1 ? namelist[1].ToString() : name;
+			display.text = namelist.Length > 1 ? namelist[1] : name;
 			display.Commit();
 		}
 	}

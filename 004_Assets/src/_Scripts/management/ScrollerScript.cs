@@ -33,7 +33,7 @@ public class ScrollerScript : MonoBehaviour, IObjectList<ItemDatabase.IItemData>
     Vector3 mousePos, prevMousePos;
     exAtlas atlas;
     int scrollerIndex; //Basically notes which item is selected
-    float distant;
+    float itemDistance;
 	float scrollDistancePerItem;
 	public int minimumScrollingIndex = 1;
 	public Action<int> OnUpdateCallbackFunctions;
@@ -51,7 +51,7 @@ public class ScrollerScript : MonoBehaviour, IObjectList<ItemDatabase.IItemData>
 
     void Awake()
     {
-        distant = this.scrollBarMenu.height + gap;
+        itemDistance = this.scrollBarMenu.height + gap;
         scrollDistancePerItem = scrollingDistancePerItem / ResolutionSolver.STANDARD_SCREEN_HEIGHT * Screen.height;
     }
 
@@ -200,8 +200,8 @@ public class ScrollerScript : MonoBehaviour, IObjectList<ItemDatabase.IItemData>
             for (int i = 0; i < objList.Count; i++)
             {
                 string label = TranslateManager.Instance.TranslateSelectedTextOnly("EQUIP");
-                string equipedLabel = TranslateManager.Instance.TranslateSelectedTextOnly("EQUIPED");
-                SetObjBtn("EquipBarBtn", i, label, label, label, equipedLabel, equipedLabel, null, ItemDatabase.Instance.GetJSItemID(i) + "-" + i.ToString(), true);
+                string equippedLabel = TranslateManager.Instance.TranslateSelectedTextOnly("EQUIPED");
+                SetObjBtn("EquipBarBtn", i, label, label, label, equippedLabel, equippedLabel, null, ItemDatabase.Instance.GetJSItemID(i) + "-" + i.ToString(), true);
             }
         }
 
@@ -327,7 +327,7 @@ public class ScrollerScript : MonoBehaviour, IObjectList<ItemDatabase.IItemData>
     // index --> Where the button wanted to be assigned to (Loop through all available items in the whole list)
     // SetObjBtn arguments:
     // < Text release, Text Click, Text Disabled, Field Selection on Release, Text Selected (on mouse press), Function to be called onclick, parameters that can be added into the function selection,  >
-    public void SetObjBtn(string searchObj, int index, string textRelease, string textClick, string textDisable, string textSelected, string textSelectedClick, string callFunction, string callFunctionMethod, bool showButton)
+    public void SetObjBtn(string searchObj, int index, string textRelease, string textClick, string textDisable, string textSelected, string textSelectedClick, string callFunction, string callFunctionParameter, bool showButton)
     {
         GameObject obj = listOfObject[index].transform.FindChild(searchObj).gameObject;
         ButtonEvent buttonEvent = obj.GetComponent<ButtonEvent>();
@@ -346,8 +346,8 @@ public class ScrollerScript : MonoBehaviour, IObjectList<ItemDatabase.IItemData>
                 buttonEvent.displayTextSelectedDown = textSelectedClick;
             if (callFunction != null)
                 buttonEvent.methodName = callFunction;
-            if (callFunctionMethod != null)
-                buttonEvent.methodParameter = callFunctionMethod;
+            if (callFunctionParameter != null)
+                buttonEvent.methodParameter = callFunctionParameter;
 
             buttonEvent.Reset();
         }
@@ -381,13 +381,13 @@ public class ScrollerScript : MonoBehaviour, IObjectList<ItemDatabase.IItemData>
         }
     }
 
-    public void SetViewImage(GameObject obj, bool showText, string objectName)
+    public void SetViewImage(GameObject obj, bool show, string objectName)
     {
         Transform trans = obj.transform.FindChild(objectName);
 
         if (trans != null)
         {
-            trans.gameObject.SetActive(showText);
+            trans.gameObject.SetActive(show);
         }
     }
 
@@ -584,7 +584,7 @@ public class ScrollerScript : MonoBehaviour, IObjectList<ItemDatabase.IItemData>
     {
 		StopCoroutine("RunFriction");
 
-        float unifyDistantBasedOnResolution = UnityEngine.Screen.height / ResolutionSolver.STANDARD_SCREEN_HEIGHT;
+        float unifyDistanceBasedOnResolution = UnityEngine.Screen.height / ResolutionSolver.STANDARD_SCREEN_HEIGHT;
 
         prevMousePos = Input.mousePosition;
 
