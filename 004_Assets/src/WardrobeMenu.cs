@@ -29,7 +29,7 @@ public class WardrobeMenu : MonoBehaviour
     private int clothCost = 0;
     // NOTE: itemList and refListObjects contains every object in wardrobe
     // NOTE: itemIndexInItemDatabase needs to be consistent to itemList
-    private List<GameObject> catergoryTypeList = new List<GameObject>();
+    private List<GameObject> categoryTypeList = new List<GameObject>();
     private List<ItemDatabase.IItemData> itemList = new List<ItemDatabase.IItemData>();
     private List<GameObject> refListObjects = new List<GameObject>();
     private int itemIndexInItemDatabase = 1;
@@ -125,7 +125,7 @@ public class WardrobeMenu : MonoBehaviour
         DataManager.Instance.CurrentSelectedCategory = ItemDatabase.Instance.GetVisibleCategoryList()[categorySelectedIndex];
         itemList = DataManager.Instance.CurrentSelectedCategory.GetVisibleItemList();
 		
-        RefeshCategoryList();
+        RefreshCategoryList();
 
         displayCharacterPartData = DataManager.Instance.GetCharacterEquippedPartData(DataManager.Instance.CharacterDisplay);
         originalCharacterPartData = displayCharacterPartData.Clone();
@@ -148,69 +148,69 @@ public class WardrobeMenu : MonoBehaviour
 
     void CreateWardrobeCategory()
     {
-        if (catergoryTypeList.Count == 0)
+        if (categoryTypeList.Count == 0)
         {
-            exAtlas catergoryAtlas = categoryObject.GetComponent<exSprite>().atlas;
+            exAtlas categoryAtlas = categoryObject.GetComponent<exSprite>().atlas;
             string buttonAssetPath = "UI/StoreItemSelection/";
-            List<ItemDatabase.CategoryData> catergoryList = ItemDatabase.Instance.categoryList;
+            List<ItemDatabase.CategoryData> categoryList = ItemDatabase.Instance.categoryList;
             categoryContainer = new GameObject();
             categoryContainer.name = "CategoryListContainer";
             categoryContainer.transform.parent = categoryObject.transform.parent;
             categoryContainer.transform.localPosition = Vector3.zero;
             categoryContainer.transform.localScale = Vector3.one;
 
-            for (int i = 0; i < catergoryList.Count; i++)
+            for (int i = 0; i < categoryList.Count; i++)
             {
-                if (catergoryList[i].isVisible)
+                if (categoryList[i].isVisible)
                 {
-                    GameObject catergoryBase = (GameObject)Instantiate(categoryObject);
-                    catergoryBase.transform.parent = categoryContainer.transform;
-                    catergoryBase.transform.localPosition = new Vector3(116 * catergoryTypeList.Count, 175.5f, -90);
-                    catergoryBase.transform.localScale = Vector3.one;
-                    ButtonEvent buttonEvent = catergoryBase.GetComponent<ButtonEvent>();
-                    buttonEvent.ButtonDown = Resources.Load(buttonAssetPath + catergoryList[i].categoryTextureNameDeselect) as Texture;
-                    buttonEvent.ButtonUp = Resources.Load(buttonAssetPath + catergoryList[i].categoryTextureNameDeselect) as Texture;
-                    buttonEvent.ButtonSelected = Resources.Load(buttonAssetPath + catergoryList[i].categoryTextureNameSelect) as Texture;
+                    GameObject categoryBase = (GameObject)Instantiate(categoryObject);
+                    categoryBase.transform.parent = categoryContainer.transform;
+                    categoryBase.transform.localPosition = new Vector3(116 * categoryTypeList.Count, 175.5f, -90);
+                    categoryBase.transform.localScale = Vector3.one;
+                    ButtonEvent buttonEvent = categoryBase.GetComponent<ButtonEvent>();
+                    buttonEvent.ButtonDown = Resources.Load(buttonAssetPath + categoryList[i].categoryTextureNameDeselect) as Texture;
+                    buttonEvent.ButtonUp = Resources.Load(buttonAssetPath + categoryList[i].categoryTextureNameDeselect) as Texture;
+                    buttonEvent.ButtonSelected = Resources.Load(buttonAssetPath + categoryList[i].categoryTextureNameSelect) as Texture;
                     buttonEvent.methodTarget = gameObject;
                     buttonEvent.methodName = "SelectCategory";
-                    buttonEvent.methodParameter = catergoryTypeList.Count.ToString();
+                    buttonEvent.methodParameter = categoryTypeList.Count.ToString();
                     buttonEvent.Reset();
-                    exSprite catergoryText = catergoryBase.GetComponent<exSprite>();
-                    catergoryText.SetSprite(catergoryAtlas, catergoryAtlas.GetIndexByName(catergoryList[i].categoryTextureNameSelect));
-                    catergoryTypeList.Add(catergoryBase);
+                    exSprite categoryText = categoryBase.GetComponent<exSprite>();
+                    categoryText.SetSprite(categoryAtlas, categoryAtlas.GetIndexByName(categoryList[i].categoryTextureNameSelect));
+                    categoryTypeList.Add(categoryBase);
                 }
             }
         }
         categoryObject.SetActive(false);
     }
 
-    void RefeshCategoryList()
+    void RefreshCategoryList()
     {
         displayCount = 0;
-        Debug.Log(catergoryTypeList.Count);
-        for (int i = 0; i < catergoryTypeList.Count; i++)
+        Debug.Log(categoryTypeList.Count);
+        for (int i = 0; i < categoryTypeList.Count; i++)
         {
-            catergoryTypeList[i].GetComponent<ButtonEvent>().DeselectButton();
-            catergoryTypeList[i].SetActive(false);
+            categoryTypeList[i].GetComponent<ButtonEvent>().DeselectButton();
+            categoryTypeList[i].SetActive(false);
             if (displayIndex <= i && maxDisplayCategory > displayCount)
             {
-                catergoryTypeList[i].SetActive(true);
+                categoryTypeList[i].SetActive(true);
                 displayCount++;
             }
         }
         float posZ = categoryContainer.transform.position.z;
         categoryContainer.transform.position = new Vector3(-116 * displayIndex, 0, posZ);
-        catergoryTypeList[categorySelectedIndex].GetComponent<ButtonEvent>().SelectButton();
+        categoryTypeList[categorySelectedIndex].GetComponent<ButtonEvent>().SelectButton();
     }
 
     public void nextCategory()
     {
         displayIndex++;
-        if (displayIndex >= catergoryTypeList.Count - maxDisplayCategory)
+        if (displayIndex >= categoryTypeList.Count - maxDisplayCategory)
         {
-            displayIndex = catergoryTypeList.Count - maxDisplayCategory;
+            displayIndex = categoryTypeList.Count - maxDisplayCategory;
         }
-        RefeshCategoryList();
+        RefreshCategoryList();
     }
 
     public void prevCategory()
@@ -220,7 +220,7 @@ public class WardrobeMenu : MonoBehaviour
         {
             displayIndex = 0;
         }
-        RefeshCategoryList();
+        RefreshCategoryList();
     }
 
     public void BuyItem()
@@ -379,14 +379,14 @@ public class WardrobeMenu : MonoBehaviour
         ShowFrame(false);
     }
 
-    void AddDescription(int ItemCatergory)
+    void AddDescription(int categoryIndex)
     {
         string description = "Action Pack: 5 extra actions\nfor this character.";
 
         displayTextDescription.text = TranslateManager.Instance.TranslateSelectedTextOnly(description, 1);
         TranslateManager.Instance.ChangeBitMapFont(displayTextDescription);
 
-        if (ItemCatergory == 5) // Only item category has action will show description
+        if (categoryIndex == 5) // Only item category has action will show description
         {
             wardrobeDescription.SetActive(true);
             wardrobeDescription.transform.parent = scrollerScript.GetScrollerListContainer().transform;

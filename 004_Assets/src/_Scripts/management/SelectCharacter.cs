@@ -41,8 +41,7 @@ public class SelectCharacter : MonoBehaviour {
 		selectedObjectName = selectedName;
 		int indexNum = characterList.FindIndex(FindItemIndex);
 
-		int imageNum = (indexNum / maxDisplayCategory) * maxDisplayCategory;
-		displayImage = imageNum;
+		displayImage = (indexNum / maxDisplayCategory) * maxDisplayCategory;
 
 		if(purchaseAction)
 		{
@@ -64,16 +63,16 @@ public class SelectCharacter : MonoBehaviour {
         characterScroller.CallToChangeSelection(index);
 	}
 
-	void IndicatorSelectImage (int values)
+	void IndicatorSelectImage (int index)
 	{
 		DataManager.Instance.CharacterDisplay =
-			CharacterDatabase.Instance.GetCharacterData(DataManager.Instance.GetCharacterType(characterList[values])).GetCharacterID();
-		selectedCharacterType = DataManager.Instance.GetCharacterType(characterList[values]);
+			CharacterDatabase.Instance.GetCharacterData(DataManager.Instance.GetCharacterType(characterList[index])).GetCharacterID();
+		selectedCharacterType = DataManager.Instance.GetCharacterType(characterList[index]);
 		
-		CharacterIndex = values;
-		Transform TargetAimEffect = characterListContainer.transform.FindChild("Character" + values.ToString());
-		exSprite IndicatorImage = characterSelectionList[values].transform.FindChild("IndicatorImage").GetComponent<exSprite>();
-		exSprite CharacterImage = characterSelectionList[values].transform.FindChild("CharacterImage").GetComponent<exSprite>();
+		CharacterIndex = index;
+		Transform TargetAimEffect = characterListContainer.transform.FindChild("Character" + index.ToString());
+		exSprite IndicatorImage = characterSelectionList[index].transform.FindChild("IndicatorImage").GetComponent<exSprite>();
+		exSprite CharacterImage = characterSelectionList[index].transform.FindChild("CharacterImage").GetComponent<exSprite>();
 
 		//New
 		if (IndicatorImage.enabled && !purchasebleCharacterIDList.Contains(DataManager.Instance.CharacterDisplay)) //will set to false when the first time player purchase
@@ -123,9 +122,9 @@ public class SelectCharacter : MonoBehaviour {
 		
 		for(int i = 0; i < characterList.Count; i++)
 		{
-			string itemColor = characterList[i];
-			int characterListIndex = characterListAtlas.GetIndexByName(DataManager.Instance.GetAvatarIconString(itemColor));
-			int characterID = CharacterDatabase.Instance.GetCharacterData(DataManager.Instance.GetCharacterType(itemColor)).GetCharacterID();
+			string characterTypeName = characterList[i];
+			int characterListIndex = characterListAtlas.GetIndexByName(DataManager.Instance.GetAvatarIconString(characterTypeName));
+			int characterID = CharacterDatabase.Instance.GetCharacterData(DataManager.Instance.GetCharacterType(characterTypeName)).GetCharacterID();
 
 			GameObject obj = (GameObject)Instantiate(charObject);
 			obj.name = "Character" + i.ToString();
@@ -150,7 +149,7 @@ public class SelectCharacter : MonoBehaviour {
 						indicatorImage.gameObject.SetActive(true);
 
 						string translation = string.Empty;
-						if ((bool)TranslateManager.Instance)
+						if (TranslateManager.Instance)
 						{
 							translation = TranslateManager.Instance.ConvertToShortName(TranslateManager.Instance.translate);
 						}

@@ -8,7 +8,7 @@ public class JsPlusMenu : MonoBehaviour {
 	public GameObject categoryObject;
 	public int maxDisplayCategory = 4;
 	private List<GameObject> storageTypeList = new List<GameObject>();
-	private List<GameObject> catergoryTypeList = new List<GameObject>();
+	private List<GameObject> categoryTypeList = new List<GameObject>();
 	private List<GameObject> refListObjects;
 
 	private List<ItemDatabase.JsPlusItemData> itemList = new List<ItemDatabase.JsPlusItemData>();
@@ -185,7 +185,7 @@ public class JsPlusMenu : MonoBehaviour {
 		Debug.Log(ItemDatabase.Instance.GetVisibleJsPlusCategoryList()[categorySelectedIndex].categoryName);
 		DataManager.Instance.CurrentSelectedJSPlusCategory = ItemDatabase.Instance.GetVisibleJsPlusCategoryList()[categorySelectedIndex];
 		itemList =  DataManager.Instance.CurrentSelectedJSPlusCategory.GetVisibleItemList();
-		RefeshCategoryList();
+		RefreshCategoryList();
 		InitItemList();
 	}
 	
@@ -198,7 +198,7 @@ public class JsPlusMenu : MonoBehaviour {
 	void CreateJsPlusCategory()
 	{
 	
-		if (catergoryTypeList.Count == 0)
+		if (categoryTypeList.Count == 0)
 		{
 			
 			spriteAtlas = categoryObject.GetComponent<exSprite>().atlas;
@@ -233,7 +233,7 @@ public class JsPlusMenu : MonoBehaviour {
 				GameObject tmp = (GameObject)Instantiate(categoryObject);
 				
 					tmp.transform.parent = categoryContainer.transform;
-					tmp.transform.localPosition = new Vector3(116*catergoryTypeList.Count,175.5f,-90);
+					tmp.transform.localPosition = new Vector3(116*categoryTypeList.Count,175.5f,-90);
 					tmp.transform.localScale = Vector3.one;
 					
 					ButtonEvent btnEvent = tmp.GetComponent<ButtonEvent>();
@@ -244,14 +244,14 @@ public class JsPlusMenu : MonoBehaviour {
 					
 					btnEvent.methodTarget = gameObject;
 					btnEvent.methodName = "SelectCategory";
-					btnEvent.methodParameter = catergoryTypeList.Count.ToString();
+					btnEvent.methodParameter = categoryTypeList.Count.ToString();
 					
 					btnEvent.Reset();
 					
 					exSprite spriteBtn = tmp.GetComponent<exSprite>();
 					spriteBtn.SetSprite(spriteAtlas, spriteAtlas.GetIndexByName(categoryList[i].categoryTextureNameSelect), true);
 					
-					catergoryTypeList.Add(tmp);
+					categoryTypeList.Add(tmp);
 
 				}
 			}
@@ -262,24 +262,24 @@ public class JsPlusMenu : MonoBehaviour {
 		
 	}
 	
-	void RefeshCategoryList()
+	void RefreshCategoryList()
 	{
 		
 		displayCount = 0;
 		
-		for(int j = 0; j < catergoryTypeList.Count; j++)
+		for(int j = 0; j < categoryTypeList.Count; j++)
 		{
-			catergoryTypeList[j].GetComponent<ButtonEvent>().DeselectButton();
-			catergoryTypeList[j].SetActive(false);
+			categoryTypeList[j].GetComponent<ButtonEvent>().DeselectButton();
+			categoryTypeList[j].SetActive(false);
 			
 			if(displayIndex <= j && maxDisplayCategory > displayCount)
 			{
-				catergoryTypeList[j].SetActive(true);
+				categoryTypeList[j].SetActive(true);
 				displayCount++;
 			}
 		}
 		
-		catergoryTypeList[categorySelectedIndex].GetComponent<ButtonEvent>().SelectButton();
+		categoryTypeList[categorySelectedIndex].GetComponent<ButtonEvent>().SelectButton();
 		
 	}
 	
@@ -288,12 +288,12 @@ public class JsPlusMenu : MonoBehaviour {
 		
 		displayIndex++;
 		
-		if(displayIndex >= (catergoryTypeList.Count - maxDisplayCategory) )
+		if(displayIndex >= (categoryTypeList.Count - maxDisplayCategory) )
 		{
-			displayIndex = (catergoryTypeList.Count - maxDisplayCategory);
+			displayIndex = (categoryTypeList.Count - maxDisplayCategory);
 		}
 		
-		RefeshCategoryList();
+		RefreshCategoryList();
 		
 	}
 	
@@ -306,7 +306,7 @@ public class JsPlusMenu : MonoBehaviour {
 		{
 			displayIndex = 0;
 		}
-		RefeshCategoryList();
+		RefreshCategoryList();
 	}
 	
 	void UpdateButtons()

@@ -183,7 +183,7 @@ public class InGame : MonoBehaviour {
 	{
 	}
 	
-    public void ScoreHighLigth()
+    public void ScoreHighlight()
     {
         if (playerCharacter.CurrentScore!=null || opponentCharacter.CurrentScore != null)
         {
@@ -238,7 +238,7 @@ public class InGame : MonoBehaviour {
     public void ShowScoreBoardInResultPage()
     {
         scoreBoardInResultPage.SetActive(true);
-        ScoreHighLigth();
+        ScoreHighlight();
 
         playerNameFontRef[1].text = TranslateManager.Instance.TranslateSelectedTextOnly(playerCharacterData.characterShortName, 2);
         TranslateManager.Instance.ChangeBitMapFont(playerNameFontRef[1]);
