@@ -81,9 +81,7 @@ public class CharacterPartController : MonoBehaviour {
 		public Texture GetPartTexture (CharacterPart part) {
 			string path = GetCombinedPath (AllPartsTexturePaths [part]);
 
-			Texture mainTexture = Resources.Load (path) as Texture;
-
-			return mainTexture;
+			return Resources.Load (path) as Texture;
 		}
 
 		public string GetPartTexturePath (CharacterPart part) {
@@ -316,13 +314,11 @@ public class CharacterPartController : MonoBehaviour {
 	}
 
 	public void AddPartRenderer (CharacterPart part, Renderer renderer) {
-		List<Renderer> renderers = allPartsRenderers [part];
-		renderers.Add (renderer);
+		allPartsRenderers [part].Add (renderer);
 	}
 
 	public void ClearPartRenderer (CharacterPart part) {
-		List<Renderer> renderers = allPartsRenderers [part];
-		renderers.Clear ();
+		allPartsRenderers [part].Clear ();
 	}
 
 	public void UpdatePartTexture (CharacterPart part, Texture mainTexture) {

@@ -210,8 +210,7 @@ public class RegisterMenu : MonoBehaviour {
     public void ClickOnTermsOfService()
     {
         Debug.Log("Show Terms of Service");
-        string urlLink = "https://www.gameportal.example/Views/General/TermsOfService.html";
-        EtceteraAndroid.showWebView(urlLink);
+        EtceteraAndroid.showWebView("https://www.gameportal.example/Views/General/TermsOfService.html");
     }
 	/*--------------------------------------------------------------------------------------------*/
 	

@@ -170,7 +170,7 @@ public class BezierCurve : MonoBehaviour
 			return Vector3.zero;
 		}
 		
-		vectorsum = (Mathf.Pow(1.0f - t, n - i)) * (Mathf.Pow(t, (float)i)) * points[i] * MyMath.Binomial(i, n);
+		vectorsum = (Mathf.Pow(1.0f - t, n - i)) * (Mathf.Pow(t, i)) * points[i] * MyMath.Binomial(i, n);
 		i = i + 1;
 		
 		return vectorsum + BezierCurveFormula(ref i, t, points);

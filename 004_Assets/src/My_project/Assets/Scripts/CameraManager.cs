@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class CameraManager : MonoBehaviour 
 {
@@ -85,8 +84,6 @@ public class CameraManager : MonoBehaviour
 		return winPosition;
 		
 	}
-	
-	static Dictionary<string, int> dp;
 	
 	#endregion
 }
