@@ -311,7 +311,7 @@ public class Ball : MonoBehaviour
 
     public void ProcessBallData(CharacterStatus sender)
     {
-        bool noCalculation = true;
+        bool canCalculate = true;
 
         if (GameManager.Instance.GetHasTouchedGround())
         {
@@ -322,19 +322,19 @@ public class Ball : MonoBehaviour
         if (sender.GetHasBallData())
         {
 
-            CharacterStatus.SavedBallData scale = sender.GetCurrentSavedBallData();
+            CharacterStatus.SavedBallData ballData = sender.GetCurrentSavedBallData();
 
             switch (sender.GetCharacterType())
             {
                 case CharacterStatus.CharacterType.PLAYER:
-                    float distanceInX = scale.distanceInHorizontal;
-                    float distanceInY = scale.distanceInVertical;
-                    float playerSelectedSpeed = scale.distanceInForward;
+                    float distanceInX = ballData.distanceInHorizontal;
+                    float distanceInY = ballData.distanceInVertical;
+                    float playerSelectedSpeed = ballData.distanceInForward;
 
                     float maxDistanceInX = InputManager.Instance.GetMaxDistanceInX();
                     float maxDistanceInY = InputManager.Instance.GetMaxDistanceInY();
                     float maxSwipeSpeed = InputManager.Instance.GetMaxSwipeSpeed();
-                    float rateSample = InputManager.Instance.servingBallOffsetRate;
+                    float servingOffsetRate = InputManager.Instance.servingBallOffsetRate;
 
 
                     
@@ -376,7 +376,7 @@ public class Ball : MonoBehaviour
                         }
 
                         float areaCenter = target.transform.position.x;
-                        float areaExtent = target.bounds.extents.x * (1f + rateSample);
+                        float areaExtent = target.bounds.extents.x * (1f + servingOffsetRate);
 
                         float startX = 0f;
                         float distanceInXActually = 0f;
@@ -391,20 +391,20 @@ public class Ball : MonoBehaviour
                             startX = areaCenter - areaExtent;
                         }
 
-                        distanceInXActually = Mathf.Clamp(distanceInX / maxDistanceInX, -1f, 1f) * (1f + rateSample * 2) * target.collider.bounds.size.x;
+                        distanceInXActually = Mathf.Clamp(distanceInX / maxDistanceInX, -1f, 1f) * (1f + servingOffsetRate * 2) * target.collider.bounds.size.x;
                         destinationX = startX + distanceInXActually;
 
                         playerDestinationForward = Mathf.Abs(GameManager.Instance.playerCharacter.transform.position.z) + (target.transform.position.z - target.bounds.extents.z);
                         startingPointForward = 0.3f;
                         timeBonus = 0.0f;
-                        scale.distanceInHorizontal = destinationX - GameManager.Instance.playerCharacter.transform.position.x;
+                        ballData.distanceInHorizontal = destinationX - GameManager.Instance.playerCharacter.transform.position.x;
                     }
                     else
                     {
                         playerDestinationForward = Mathf.Abs(GameManager.Instance.playerCharacter.transform.position.z);
                         startingPointForward = 0.05f;
                         timeBonus = 0.5f;
-                        scale.distanceInHorizontal = playerDistanceRatioInX * InputManager.Instance.maximumPower.x;
+                        ballData.distanceInHorizontal = playerDistanceRatioInX * InputManager.Instance.maximumPower.x;
                     }
 
                     float minimumSpeed = maxSwipeSpeed * startingPointForward;
@@ -425,25 +425,25 @@ public class Ball : MonoBehaviour
                     }
 
 
-                    float startingMesh = Mathf.Clamp(Mathf.Abs(playerDestinationForward) / playerCourtSize.z, 0f, 1f) * 0.2f;
-                    float opposite = (movementSpeedRatio - startingMesh) * (1f - startingPointForward) * (opponentCourtSize.z * (1 + 0.1f));
+                    float courtDepthOffset = Mathf.Clamp(Mathf.Abs(playerDestinationForward) / playerCourtSize.z, 0f, 1f) * 0.2f;
+                    float opposite = (movementSpeedRatio - courtDepthOffset) * (1f - startingPointForward) * (opponentCourtSize.z * (1 + 0.1f));
 
-                    Debug.Log("distance x = " + scale.distanceInHorizontal);
+                    Debug.Log("distance x = " + ballData.distanceInHorizontal);
                     Debug.Log("opposite distance = " + opposite);
                     
-                    scale.distanceInVertical = playerDistanceRatioInY * InputManager.Instance.maximumPower.y;
+                    ballData.distanceInVertical = playerDistanceRatioInY * InputManager.Instance.maximumPower.y;
                     
                     if (opposite < timeBonus)
                     {
-                        scale.distanceInForward = playerMovementForward;
+                        ballData.distanceInForward = playerMovementForward;
 
                     }
                     else
                     {
-                        scale.distanceInForward = playerDestinationForward + opposite;
+                        ballData.distanceInForward = playerDestinationForward + opposite;
                     }
                     
-                    scale.movementSpeed = movementSpeedRatio * 2200f;
+                    ballData.movementSpeed = movementSpeedRatio * 2200f;
 
                     OnOutsideArea();
 
@@ -465,25 +465,25 @@ public class Ball : MonoBehaviour
                     }
                     break;
                 case CharacterStatus.CharacterType.AI:
-                    if (!scale.isSmashingDown)
+                    if (!ballData.isSmashingDown)
                     {
-                        scale = sender.GetComponent<CharacterAI>().CalculateHitBallData(sender == GameManager.Instance.CurrentStarter);
+                        ballData = sender.GetComponent<CharacterAI>().CalculateHitBallData(sender == GameManager.Instance.CurrentStarter);
                     }
                     else
                     {
-                        scale = sender.GetComponent<CharacterAI>().CalculateSmashBallData();
+                        ballData = sender.GetComponent<CharacterAI>().CalculateSmashBallData();
                     }
                     break;
             }
-            float sampleHeight = scale.distanceInVertical;
-            Vector3 testPos = new Vector3();
-            testPos.x = thisTransform.position.x + scale.distanceInHorizontal;
-            testPos.y = 0.01f;
-            testPos.z = thisTransform.position.z + (scale.distanceInForward);
-            float movementSpeed = (scale.movementSpeed * speedRate) - (currentMovementSpeed * 0.1f);
+            float height = ballData.distanceInVertical;
+            Vector3 landingPosition = new Vector3();
+            landingPosition.x = thisTransform.position.x + ballData.distanceInHorizontal;
+            landingPosition.y = 0.01f;
+            landingPosition.z = thisTransform.position.z + (ballData.distanceInForward);
+            float movementSpeed = (ballData.movementSpeed * speedRate) - (currentMovementSpeed * 0.1f);
 
-            noCalculation = !hasRoundEnded && !GameManager.Instance.GetHasTouchedGround();
-            if (scale.isSmashingDown && noCalculation)
+            canCalculate = !hasRoundEnded && !GameManager.Instance.GetHasTouchedGround();
+            if (ballData.isSmashingDown && canCalculate)
             {
                 Smashing smashingScript = sender.GetComponent<Smashing>();
                 
@@ -499,7 +499,7 @@ public class Ball : MonoBehaviour
 
                     GameManager.Instance.isAlreadySmash = true;
                 }
-                smashingScript.TryActivate(scale, this, targetNet, testPos);
+                smashingScript.TryActivate(ballData, this, targetNet, landingPosition);
                 Debug.Log("Time to reach = " + GetBallFutureDataNearY(0).timeToReach);
 
             }
@@ -509,13 +509,13 @@ public class Ball : MonoBehaviour
             }
             sender.ClearBallData();
             
-            if (!scale.isSmashingDown && noCalculation)
+            if (!ballData.isSmashingDown && canCalculate)
             {
-                StartBallMovementInBezier(testPos, sampleHeight, ballSpeed);
+                StartBallMovementInBezier(landingPosition, height, ballSpeed);
             }
         }
 
-        if (noCalculation)
+        if (canCalculate)
         {
             GameManager.Instance.OnBallHit(sender);
         }
@@ -595,21 +595,21 @@ public class Ball : MonoBehaviour
             {
                 if (!firstRun)
                 {
-                    float rateSample = 0.02f;
+                    float zStep = 0.02f;
                     if (pos3.z < pos1.z)
                     {
                         if (pos2.z > 0f)
                         {
-                            pos2.z -= rateSample;
-                            pos3.z -= rateSample * 2;
+                            pos2.z -= zStep;
+                            pos3.z -= zStep * 2;
                         }
                     }
                     else if (pos3.z > pos1.z)
                     {
                         if (pos2.z < 0f)
                         {
-                            pos2.z += rateSample;
-                            pos3.z += rateSample * 2;
+                            pos2.z += zStep;
+                            pos3.z += zStep * 2;
                         }
                     }
                 }
