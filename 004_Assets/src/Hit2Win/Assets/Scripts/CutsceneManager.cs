@@ -325,7 +325,7 @@ public class CutsceneManager : MonoBehaviour {
 
 		rotateAroundCoroutine.Stop();
 		FadingManager.FadeIn ( gameManager.blackScreenForFadingSprite, Color.black, 0.5f );
-		yield return new WaitForSeconds ( fadeDuration * 1 );
+		yield return new WaitForSeconds ( fadeDuration );
 	}
 
 	private IEnumerator PlayInjuryTriggerCutscene() {

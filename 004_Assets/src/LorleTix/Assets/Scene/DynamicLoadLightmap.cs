@@ -20,9 +20,7 @@ public class DynamicLoadLightmap : MonoBehaviour
 		
 		if(lightProbesPath != string.Empty)
 		{
-			LightProbes tempLightProbes = (LightProbes)Resources.Load(lightProbesPath, typeof(LightProbes));
-		
-			LightmapSettings.lightProbes = tempLightProbes;
+			LightmapSettings.lightProbes = (LightProbes)Resources.Load(lightProbesPath, typeof(LightProbes));
 		}
 	}
 	

@@ -111,12 +111,12 @@ public class DoubleSwipeDetector : MonoBehaviour
 
         if (Input.touchCount > 1)
         {
-            int numberOFTouches = Input.touchCount;
+            int numberOfTouches = Input.touchCount;
 
             //first, find mathching pairs
-            for (int i = 0; i < numberOFTouches - 1; i++)
+            for (int i = 0; i < numberOfTouches - 1; i++)
             {
-                for (int j = i + 1; j < numberOFTouches; j++)
+                for (int j = i + 1; j < numberOfTouches; j++)
                 {
                     SwipeData swipeData1 = swipeDataList["Touch_" + Input.GetTouch(i).fingerId] as SwipeData;
                     SwipeData swipeData2 = swipeDataList["Touch_" + Input.GetTouch(j).fingerId] as SwipeData;

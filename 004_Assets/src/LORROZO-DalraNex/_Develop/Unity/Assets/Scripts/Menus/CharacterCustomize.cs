@@ -16,8 +16,8 @@ public class CharacterCustomize : MonoBehaviour {
 	private Vector3 characterPrevEulerAngles = Vector3.zero;
 	private bool isReadyToProcess;
 
-	private float swapDistant;
-	private float dragDistant;
+	private float swipeDistance;
+	private float dragAngle;
 	
 	public void Awake()
 	{
@@ -155,10 +155,10 @@ public class CharacterCustomize : MonoBehaviour {
 			characterPrevEulerAngles = playerCharacterTransform.transform.eulerAngles;
 			click = false;
 		}
-		swapDistant = prevMousePos.x - Input.mousePosition.x;
-		dragDistant = (swapDistant / (Screen.width * rotationAreaRate))*360;
+		swipeDistance = prevMousePos.x - Input.mousePosition.x;
+		dragAngle = (swipeDistance / (Screen.width * rotationAreaRate))*360;
 		Vector3 rotValue = playerCharacterTransform.transform.eulerAngles;
-		rotValue.y = dragDistant + characterPrevEulerAngles.y;
+		rotValue.y = dragAngle + characterPrevEulerAngles.y;
 		playerCharacterTransform.transform.eulerAngles = rotValue;
 		currentRotation = playerCharacterTransform.transform.eulerAngles;
 	}
