@@ -17,13 +17,13 @@ public class TrainManager : GameManager
     public int playerScore;
     public int opponentScore;
     int tutorialRound = 1, ballCount;
-    int fullFilCondition = 6;
+    int fulfilCondition = 6;
     public List<bool> trainingProgress = new List<bool>();
 
     bool startTutorial;
     bool hitOpponentGround;
     bool hitPlayerGround;
-    bool move;
+    bool wasStopped;
     bool triggerCancelAction;
     bool triggerSmashBall;
     bool triggerSupershot;
@@ -66,11 +66,10 @@ public class TrainManager : GameManager
 
         if (PlayerPrefs.HasKey("TrainingProgress"))
         {
-            string[] getPlayerPrefs =  PlayerPrefs.GetString("TrainingProgress").Split("|"[0]);
+            string[] savedProgress =  PlayerPrefs.GetString("TrainingProgress").Split("|"[0]);
             for (int i = 0; i < 8; i++)
             {
-                bool boolState = getPlayerPrefs[i] == "False" ? false : true;
-                trainingProgress.Add(boolState);           
+                trainingProgress.Add(savedProgress[i] != "False");           
             }
         }
         else
@@ -292,13 +291,13 @@ public class TrainManager : GameManager
         
         yield return new WaitForSeconds(1f);
                 
-        if (ballCount >= fullFilCondition)
+        if (ballCount >= fulfilCondition)
         {
             opponentCharacterTransform.gameObject.SetActive(false);
 
-            if (ballCount >= fullFilCondition)
+            if (ballCount >= fulfilCondition)
             {
-                if (opponentScore >= fullFilCondition)
+                if (opponentScore >= fulfilCondition)
                 {
                     playerScore = 0;
                     opponentScore = 0;
@@ -366,7 +365,7 @@ public class TrainManager : GameManager
         {
             case 1:
                 normalMode = false;
-                fullFilCondition = 6;
+                fulfilCondition = 6;
                 character = opponentCharacter;
                 targetArea.SetActive(true);
                 targetScript.hitCount = 0;
@@ -376,7 +375,7 @@ public class TrainManager : GameManager
                 break;
             case 2:
                 normalMode = false;
-                fullFilCondition = 4;
+                fulfilCondition = 4;
                 character = playerCharacter;
                 targetArea.SetActive(true);
                 targetScript.hitCount = 0;
@@ -386,13 +385,13 @@ public class TrainManager : GameManager
                 break;
             case 3:
                 normalMode = false;
-                fullFilCondition = 4;
+                fulfilCondition = 4;
                 character = opponentCharacter;
                 opponentCharacterTransform.gameObject.SetActive(true);  
                 break;
             case 4:
                 normalMode = false;
-                fullFilCondition = 4;
+                fulfilCondition = 4;
                 opponentCP.hittingBallMinimumHeight = 6f;
                 opponentCP.hittingBallMaximumHeight = 8f;
                 opponentCP.ballFixDistanceZMin = -1.1f;
@@ -403,7 +402,7 @@ public class TrainManager : GameManager
                 break;
             case 5:
                 normalMode = true;
-                fullFilCondition = 4;
+                fulfilCondition = 4;
                 superShots.powerRegenRate = 0;
                 opponentCP.hittingBallMinimumSpeed = 800f;
                 opponentCP.hittingBallMaximumSpeed = 800f;
@@ -420,7 +419,7 @@ public class TrainManager : GameManager
                 break;
             case 6:
                 normalMode = false;
-                fullFilCondition = 5;
+                fulfilCondition = 5;
                 opponentCP.ballFixDistanceX = 1f;
                 character = opponentCharacter;
                 opponentCharacterTransform.gameObject.SetActive(true); 
@@ -430,7 +429,7 @@ public class TrainManager : GameManager
             case 7:
                 normalMode = false;
                 superShots.CurrentPower = 10;
-                fullFilCondition = 4;
+                fulfilCondition = 4;
                 character = opponentCharacter;
                 targetArea.SetActive(true);
                 targetScript.hitCount = 0;
@@ -440,7 +439,7 @@ public class TrainManager : GameManager
                 opponentCharacterTransform.gameObject.SetActive(true);
                 break;
             case 8:           
-                fullFilCondition = 5;
+                fulfilCondition = 5;
                 normalMode = true;
                 opponentCharacterTransform.gameObject.SetActive(true);
                 inGameReference.scoreBoardInResultPage.SetActive(true);
@@ -467,9 +466,9 @@ public class TrainManager : GameManager
                 if (ballCount != targetScript.hitCount)
                 {
                     SoundManager.GetInstance().PlayAudio("8.point_Win", SoundManager.GetInstance().npcSoundChannel);
-                    string mesageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly("000 move to targets.", 1);
-                    mesageTranslate = mesageTranslate.Replace("000", (fullFilCondition - targetScript.hitCount).ToString());
-                    ShowGameMessage(mesageTranslate);
+                    string messageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly("000 move to targets.", 1);
+                    messageTranslate = messageTranslate.Replace("000", (fulfilCondition - targetScript.hitCount).ToString());
+                    ShowGameMessage(messageTranslate);
 
                     targetScript.CallNewPositionMove();
                     trainHand.StartIndicator(tutorialRound, false, targetScript.hitCount);
@@ -481,9 +480,9 @@ public class TrainManager : GameManager
                 if (ballCount != targetScript.hitCount)
                 {
                     SoundManager.GetInstance().PlayAudio("8.point_Win", SoundManager.GetInstance().npcSoundChannel);
-                    string mesageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly("000 targets remaining.", 1);
-                    mesageTranslate = mesageTranslate.Replace("000", (fullFilCondition - targetScript.hitCount).ToString());
-                    ShowGameMessage(mesageTranslate);
+                    string messageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly("000 targets remaining.", 1);
+                    messageTranslate = messageTranslate.Replace("000", (fulfilCondition - targetScript.hitCount).ToString());
+                    ShowGameMessage(messageTranslate);
                     targetScript.CallNewPosition();
                     trainHand.StartIndicator(tutorialRound, false, targetScript.hitCount);
                 }
@@ -495,9 +494,9 @@ public class TrainManager : GameManager
                 {
                     ballCount++;
                     SoundManager.GetInstance().PlayAudio("8.point_Win", SoundManager.GetInstance().npcSoundChannel);
-                    string mesageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly("000 more times to hit back.", 1);
-                    mesageTranslate = mesageTranslate.Replace("000", (fullFilCondition - ballCount).ToString());
-                    ShowGameMessage(mesageTranslate);
+                    string messageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly("000 more times to hit back.", 1);
+                    messageTranslate = messageTranslate.Replace("000", (fulfilCondition - ballCount).ToString());
+                    ShowGameMessage(messageTranslate);
                 }
                 break;
 
@@ -506,9 +505,9 @@ public class TrainManager : GameManager
                 {
                     ballCount++;
                     SoundManager.GetInstance().PlayAudio("8.point_Win", SoundManager.GetInstance().npcSoundChannel);
-                    string mesageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly("000 more times to smash the ball back.", 1);
-                    mesageTranslate = mesageTranslate.Replace("000", (fullFilCondition - ballCount).ToString());
-                    ShowGameMessage(mesageTranslate);
+                    string messageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly("000 more times to smash the ball back.", 1);
+                    messageTranslate = messageTranslate.Replace("000", (fulfilCondition - ballCount).ToString());
+                    ShowGameMessage(messageTranslate);
                 }
                 break;
 
@@ -517,9 +516,9 @@ public class TrainManager : GameManager
                 {
                     ballCount++;
                     SoundManager.GetInstance().PlayAudio("8.point_Win", SoundManager.GetInstance().npcSoundChannel);
-                    string mesageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly("000 more times to defend smash ball.", 1);
-                    mesageTranslate = mesageTranslate.Replace("000", (fullFilCondition - ballCount).ToString());
-                    ShowGameMessage(mesageTranslate);
+                    string messageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly("000 more times to defend smash ball.", 1);
+                    messageTranslate = messageTranslate.Replace("000", (fulfilCondition - ballCount).ToString());
+                    ShowGameMessage(messageTranslate);
                 }
                 break;
 
@@ -528,9 +527,9 @@ public class TrainManager : GameManager
                 {
                     ballCount++;
                     SoundManager.GetInstance().PlayAudio("8.point_Win", SoundManager.GetInstance().npcSoundChannel);
-                    string mesageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly("000 more times to cancel action.", 1);
-                    mesageTranslate = mesageTranslate.Replace("000", (fullFilCondition - ballCount).ToString());
-                    ShowGameMessage(mesageTranslate);
+                    string messageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly("000 more times to cancel action.", 1);
+                    messageTranslate = messageTranslate.Replace("000", (fulfilCondition - ballCount).ToString());
+                    ShowGameMessage(messageTranslate);
                 }
                 break;
 
@@ -540,9 +539,9 @@ public class TrainManager : GameManager
                     if (ballCount != targetScript.hitCount)
                     {
                         SoundManager.GetInstance().PlayAudio("8.point_Win", SoundManager.GetInstance().npcSoundChannel);
-                        string mesageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly("000 targets remaining.", 1);
-                        mesageTranslate = mesageTranslate.Replace("000", (fullFilCondition - targetScript.hitCount).ToString());
-                        ShowGameMessage(mesageTranslate);
+                        string messageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly("000 targets remaining.", 1);
+                        messageTranslate = messageTranslate.Replace("000", (fulfilCondition - targetScript.hitCount).ToString());
+                        ShowGameMessage(messageTranslate);
                         targetScript.CallNewPositionSuperShot();
                     }
                     triggerSupershot = false;
@@ -580,7 +579,7 @@ public class TrainManager : GameManager
                 ballCount = playerScore;
             }
 
-            if (ballCount >= fullFilCondition)
+            if (ballCount >= fulfilCondition)
             {
                 if(trainingProgress[tutorialRound - 1])
                 {
@@ -597,9 +596,9 @@ public class TrainManager : GameManager
                     }      
                 }
 
-                string mesageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly("Training 000 completed.", 1);
-                mesageTranslate = mesageTranslate.Replace("000", tutorialRound.ToString());
-                ShowGameMessage(mesageTranslate);
+                string messageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly("Training 000 completed.", 1);
+                messageTranslate = messageTranslate.Replace("000", tutorialRound.ToString());
+                ShowGameMessage(messageTranslate);
                 trainHand.ResetIndicator(true);
             }
         }
@@ -623,60 +622,60 @@ public class TrainManager : GameManager
 
     string TutorialText(int number, int groups)
     {
-        string intruction = string.Empty;
-        string explaination = string.Empty;
+        string instruction = string.Empty;
+        string explanation = string.Empty;
 
         switch (number)
         {
             case 1:
-                intruction = "Move";
-                explaination = "Click to move the character to the 6 targets on the court.";
+                instruction = "Move";
+                explanation = "Click to move the character to the 6 targets on the court.";
                 break;
             case 2:
-                intruction = "Serve";
-                explaination = "Swipe up to hit the ball towards the 4 targets on the court.";
+                instruction = "Serve";
+                explanation = "Swipe up to hit the ball towards the 4 targets on the court.";
                 break;
             case 3:
-                intruction = "Hit";
-                explaination = "Swipe up to hit the ball back after the opponent has started the ball for 4 rounds.";
+                instruction = "Hit";
+                explanation = "Swipe up to hit the ball back after the opponent has started the ball for 4 rounds.";
                 break;
             case 4:
-                intruction = "Smash";
-                explaination = "Swipe down to trigger the jump smash for 4-point match.";
+                instruction = "Smash";
+                explanation = "Swipe down to trigger the jump smash for 4-point match.";
                 break;
             case 5:
-                intruction = "Defend";
-                explaination = "Defend opponent smashing ball for 5 rounds.";
+                instruction = "Defend";
+                explanation = "Defend opponent smashing ball for 5 rounds.";
                 break;
             case 6:
-                intruction = "Cancel Action";
-                explaination = "Cancel action for 5 rounds.";
+                instruction = "Cancel Action";
+                explanation = "Cancel action for 5 rounds.";
                 break;
             case 7:
-                intruction = "Supershot";
-                explaination = "Swipe with two fingers in 4 different directions, to hit the ball into the 4 targets at the corners of the court.";
+                instruction = "Supershot";
+                explanation = "Swipe with two fingers in 4 different directions, to hit the ball into the 4 targets at the corners of the court.";
                 break;
             case 8:
-                intruction = "Versus";
-                explaination = "Win the opponent in a 5-point match.";
+                instruction = "Versus";
+                explanation = "Win the opponent in a 5-point match.";
                 break;
         }
 
-        string mesageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly(explaination, 1);
+        string messageTranslate = TranslateManager.Instance.TranslateSelectedTextOnly(explanation, 1);
 
-        explaination = DataManager.Instance.SetStringIntoSeveralLine(mesageTranslate, 45);
+        explanation = DataManager.Instance.SetStringIntoSeveralLine(messageTranslate, 45);
         
         if (groups == 0)
-            return intruction;
+            return instruction;
         else
-            return explaination;
+            return explanation;
     }
 
     void Update()
     {
         if (tutorialRound == 1 && targetScript != null)
         {
-            CheckPlayerStoped();
+            CheckPlayerStopped();
         }
             
     }
@@ -714,9 +713,9 @@ public class TrainManager : GameManager
         ResumeSystem();
     }
 
-    void CheckPlayerStoped()
+    void CheckPlayerStopped()
     {
-        if (playerCharacter.stopMove && !move)
+        if (playerCharacter.stopMove && !wasStopped)
         {
             int pos = targetScript.hitCount;
 
@@ -734,7 +733,7 @@ public class TrainManager : GameManager
             
         }
 
-        move = playerCharacter.stopMove;
+        wasStopped = playerCharacter.stopMove;
     }
 
     void CheckCharacterSmashBall()
