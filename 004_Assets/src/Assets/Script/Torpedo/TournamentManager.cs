@@ -35,7 +35,7 @@ public class TournamentManager: MonoBehaviour
 
 	public string player = "Lee Chong Wei";//temporary
 	
-	private TournamentPlayers TournamentList;
+	private TournamentPlayers tournamentPlayers;
 	
 	private exAtlas spriteAtlas;
 	
@@ -107,7 +107,7 @@ public class TournamentManager: MonoBehaviour
 		
 		animationStateList = new List<AnimationState>(8);
 		
-		TournamentList = GetComponent<TournamentPlayers>();
+		tournamentPlayers = GetComponent<TournamentPlayers>();
 		
 		this.sprite = this.rank[0].GetComponent<exSprite>();
 		
@@ -147,7 +147,7 @@ public class TournamentManager: MonoBehaviour
 		{
 			this.NumberOfPlayer = new string[this.AmountOfPlayer];
 			
-			this.NumberOfPlayer = this.TournamentList.GetTournamentList(this.NumberOfPlayer, playerCharacterData.GetCharacterID().ToString(),true);
+			this.NumberOfPlayer = this.tournamentPlayers.GetTournamentList(this.NumberOfPlayer, playerCharacterData.GetCharacterID().ToString(),true);
 			
 			int numberofplayer = NumberOfPlayer.Length ;
 			
@@ -201,7 +201,7 @@ public class TournamentManager: MonoBehaviour
 
 				 string[] CurrentAmountOfPlayers = PlayerPrefsX.GetStringArray("CurrentAmountOfPlayers");
 
-				 NumberOfPlayer = TournamentList.GetAdvancedPlayers(CurrentAmountOfPlayers, playerCharacterData.GetCharacterID().ToString());
+				 NumberOfPlayer = tournamentPlayers.GetAdvancedPlayers(CurrentAmountOfPlayers, playerCharacterData.GetCharacterID().ToString());
 				
 				 playAnimation = true;
 				
@@ -720,8 +720,8 @@ public class TournamentManager: MonoBehaviour
 
 			remainingPlayerList = new List<string>();//empty initialize
 			
-			competePlayerList = TournamentList.GetAdvancedPlayers(NumberOfPlayer, playerCharacterData.GetCharacterID().ToString());
-			remainingPlayerList = TournamentList.GetRemainingPlayers(NumberOfPlayer, competePlayerList);
+			competePlayerList = tournamentPlayers.GetAdvancedPlayers(NumberOfPlayer, playerCharacterData.GetCharacterID().ToString());
+			remainingPlayerList = tournamentPlayers.GetRemainingPlayers(NumberOfPlayer, competePlayerList);
 			NumberOfPlayer = competePlayerList;
 			
 		}

@@ -149,25 +149,25 @@ public class TournamentPlayers : MonoBehaviour {
 			int sizeOfLevel =numberOfPlayersInGroup*2;
 			int diffBetweenSelectedAndTop = randomedPlayerIndex%sizeOfLevel;
 
-			int beginingIndex;
+			int beginningIndex;
 
 			if(diffBetweenSelectedAndTop<numberOfPlayersInGroup){
 
-				beginingIndex = randomedPlayerIndex + numberOfPlayersInGroup-diffBetweenSelectedAndTop;
+				beginningIndex = randomedPlayerIndex + numberOfPlayersInGroup-diffBetweenSelectedAndTop;
 			}else{
-				beginingIndex  = randomedPlayerIndex - diffBetweenSelectedAndTop;
+				beginningIndex  = randomedPlayerIndex - diffBetweenSelectedAndTop;
 			}
 
 
 			if(j!=numberOfLevel-1){
 
-				RandomPlayersInGroup(playerList, numberOfPlayersInGroup,beginingIndex);
+				RandomPlayersInGroup(playerList, numberOfPlayersInGroup,beginningIndex);
 			}else{
-				//Check the top 2 players, begining player			
-				RandomPlayersInGroup(playerList, numberOfPlayersInGroup/2,beginingIndex);
+				//Check the top 2 players, beginning player			
+				RandomPlayersInGroup(playerList, numberOfPlayersInGroup/2,beginningIndex);
 				
 
-				RandomPlayersInGroup(playerList, numberOfPlayersInGroup/2,beginingIndex
+				RandomPlayersInGroup(playerList, numberOfPlayersInGroup/2,beginningIndex
 				                     +numberOfPlayersInGroup/2);
 			}
 			
@@ -177,7 +177,7 @@ public class TournamentPlayers : MonoBehaviour {
 		//randoming players for every groups
 
 
-		int currentNumberOfRealPlayer = numberOfPlayers-realPlayerList.Count;
+		int numberOfDummyPlayers = numberOfPlayers-realPlayerList.Count;
 		
 		List<string> randomedPlayerList = new List<string>();
 		
@@ -185,7 +185,7 @@ public class TournamentPlayers : MonoBehaviour {
 
 		shuffledDummyList = ExtRandom<string>.Shuffle(shuffledDummyList);
 		
-		for(int j=0;j<currentNumberOfRealPlayer;j++){
+		for(int j=0;j<numberOfDummyPlayers;j++){
 			
 			randomedPlayerList.Add(shuffledDummyList[j]);
 		}

@@ -29,7 +29,7 @@ public class TournamentPositioning : MonoBehaviour {
 	
 	public exSpriteFont GroupText;
 	
-	private TournamentPlayers TournamentList;
+	private TournamentPlayers tournamentPlayers;
 	
 	private exAtlas spriteAtlas;
 	
@@ -69,14 +69,14 @@ public class TournamentPositioning : MonoBehaviour {
 
 		NumberOfPlayer = new string[AmountOfPlayer];
 		
-		TournamentList = this.GetComponent<TournamentPlayers>();
+		tournamentPlayers = this.GetComponent<TournamentPlayers>();
 		
 		
 		sprite = rank[0].GetComponent<exSprite>();
 		spriteAtlas = sprite.atlas;
 		
 		
-		NumberOfPlayer = TournamentList.GetTournamentList(NumberOfPlayer,player,true);
+		NumberOfPlayer = tournamentPlayers.GetTournamentList(NumberOfPlayer,player,true);
 
 		foreach(GameObject i in rank){
 
@@ -242,14 +242,14 @@ public class TournamentPositioning : MonoBehaviour {
 
 	void FinalRound(){
 
-		 exAtlas spritea = SemiFinalList[0].GetComponent<exSprite>().atlas;
+		 exAtlas atlas = SemiFinalList[0].GetComponent<exSprite>().atlas;
 
-		int boxLose = spritea.GetIndexByName("tagWindow-loser");
-		int boxWin = spritea.GetIndexByName("tagWindow-winner");
+		int boxLose = atlas.GetIndexByName("tagWindow-loser");
+		int boxWin = atlas.GetIndexByName("tagWindow-winner");
 		
 		foreach(GameObject i in SemiFinalList){
 			
-			i.GetComponent<exSprite>().SetSprite(spritea,boxLose,false);
+			i.GetComponent<exSprite>().SetSprite(atlas,boxLose,false);
 			
 		}
 
@@ -260,7 +260,7 @@ public class TournamentPositioning : MonoBehaviour {
 
 				int index = topFour.IndexOf(NumberOfPlayer[i]);
 				
-				SemiFinalList[index].GetComponent<exSprite>().SetSprite(spritea,boxWin,false);
+				SemiFinalList[index].GetComponent<exSprite>().SetSprite(atlas,boxWin,false);
 
 				SemiFinalList[index].GetComponentInChildren<Animation>().Play();
 
@@ -373,28 +373,28 @@ public class TournamentPositioning : MonoBehaviour {
 
 	void ChangeText(int index){
 
-		 string rank = string.Empty;
+		 string groupLetter = string.Empty;
 
 		switch(index){
 
 			case 0:
-				rank = "A";
+				groupLetter = "A";
 			break;
 			case 1:
 
-				rank = "B";
+				groupLetter = "B";
 			break;
 			case 2:
-				rank = "C";
+				groupLetter = "C";
 			break;
 			case 3:
-				rank = "D";
+				groupLetter = "D";
 			break;
 
 		}
 
 
-		GroupText.text = "GROUP " + rank;
+		GroupText.text = "GROUP " + groupLetter;
 
 
 	}
