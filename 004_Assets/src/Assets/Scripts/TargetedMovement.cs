@@ -200,12 +200,12 @@ public class TargetedMovement : MonoBehaviour {
 			//do nothing
 		}else{
 			Vector3 tmp = new Vector3(newTargetPosition.x,-0.2f,newTargetPosition.z);
-			Vector3 tmpqwer = new Vector3(tmp.x, tmp.y,1f * Mathf.Sign(thisTransform.position.z));
-			if(Physics.Raycast(tmp, (tmpqwer - tmp), out hit, float.PositiveInfinity, stayOnLayer)){
+			Vector3 rayTarget = new Vector3(tmp.x, tmp.y,Mathf.Sign(thisTransform.position.z));
+			if(Physics.Raycast(tmp, (rayTarget - tmp), out hit, float.PositiveInfinity, stayOnLayer)){
 
-				Vector3 newtmpqwer = hit.point;
-				newtmpqwer.y += 10f;
-				if(Physics.Raycast (newtmpqwer, Vector3.down, out hit, float.PositiveInfinity, stayOnLayer)){
+				Vector3 pointAboveHit = hit.point;
+				pointAboveHit.y += 10f;
+				if(Physics.Raycast (pointAboveHit, Vector3.down, out hit, float.PositiveInfinity, stayOnLayer)){
 					newTargetPosition = hit.point;
 				}
 			}

@@ -7,7 +7,7 @@ public class PlayerUI : MonoBehaviour
 	public GameObject SuperShotObj;
 	public GameObject SuperShotFullBarObj;
 
-	private bool ShowStatueBar;
+	private bool isStatusBarShown;
 
 	private Stamina stamina;
 	private Supershot supershot;
@@ -94,7 +94,7 @@ public class PlayerUI : MonoBehaviour
 	
 	public void ShowStatusBar(bool show)
 	{
-		ShowStatueBar = show;
+		isStatusBarShown = show;
 	}
 	
 	IEnumerator RunSupershotBlinking()

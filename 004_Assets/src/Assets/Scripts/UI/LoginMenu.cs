@@ -66,7 +66,7 @@ public class LoginMenu : MonoBehaviour
 	void OnGUI() 
 	{
 		style1.normal.background = null;
-		style1.fontSize = (int)Mathf.FloorToInt(ResolutionSolver.GetCorrectScaleY(30.0f));
+		style1.fontSize = Mathf.FloorToInt(ResolutionSolver.GetCorrectScaleY(30.0f));
 		style1.clipping = TextClipping.Clip;
 		style1.alignment = TextAnchor.MiddleLeft;
 		emailText = GUI.TextField(new Rect(emailPosX, emailPosY, emailFieldSize.x , emailFieldSize.y), emailText, style1);				 

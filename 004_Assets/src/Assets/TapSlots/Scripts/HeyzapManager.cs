@@ -14,7 +14,7 @@ public class HeyzapManager : MonoBehaviour
 	private GameObject messageDialog;
 	bool watchAdComplete;
 	DateTime startLoadTime;
-	bool isMuteMusic;
+	bool wasMusicOn;
 	DateTime lastRewardTime;
 	JcashScript jcashDisplay;
 	int fromAmount;
@@ -55,8 +55,8 @@ public class HeyzapManager : MonoBehaviour
 				this.jcashDisplay = jcashDisplay;
 				if(HZIncentivizedAd.isAvailable())
 				{
-					isMuteMusic = SoundManager.GetInstance().GetIsBackgroundMusicOn();
-					if(isMuteMusic == true)
+					wasMusicOn = SoundManager.GetInstance().GetIsBackgroundMusicOn();
+					if(wasMusicOn == true)
 					{
 						SoundManager.GetInstance().SetIsBackgroundMusicOn(false);
 					}
@@ -120,7 +120,7 @@ public class HeyzapManager : MonoBehaviour
 				ShowAddCashAnimation();
 			}
 			
-			if(isMuteMusic == true)
+			if(wasMusicOn == true)
 			{
 				SoundManager.GetInstance().SetIsBackgroundMusicOn(true);
 			}

@@ -49,13 +49,13 @@ public class CourtSelection : MonoBehaviour {
             Debug.Log(selectedStadiumIndex * 3 + currentSelectedCourt + " " + currentSelectedCourt);
             int actualIndex = ((stadiumSelectionRef.GetSelectedStadiumIndex()) * 3) + currentSelectedCourt;
             costMenuText.text = "-" + DataManager.Instance.listOfStadiumCourt[actualIndex].price.ToString();
-            costMenu.gameObject.SetActive(true);
+            costMenu.SetActive(true);
             lockImage.gameObject.SetActive(true);
             confirmButtonEvent.DisableButton();
         }
         else
         {
-            costMenu.gameObject.SetActive(false);
+            costMenu.SetActive(false);
             lockImage.gameObject.SetActive(false);
             confirmButtonEvent.EnableButton();
         }

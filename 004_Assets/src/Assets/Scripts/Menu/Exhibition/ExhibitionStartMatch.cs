@@ -78,7 +78,7 @@ public class ExhibitionStartMatch : MonoBehaviour {
         if (DataManager.Instance.GetCurrentGameMode() == DataManager.GameMode.EXHIBITION)
         {
             settingString = DataManager.Instance.GetStadiumInfo(DataManager.Instance.SelectedStadiumID).stadiumName;
-            settingString = TranslateManager.Instance.TranslateSelectedTextOnly(settingString, 3);
+            settingString = TranslateManager.Instance.TranslateSelectedTextOnly(settingString, (int)TranslateManager.TextType.STADIUM_NAME);
         }
         else if (DataManager.Instance.GetCurrentGameMode() == DataManager.GameMode.TOURNAMENT)
         {
