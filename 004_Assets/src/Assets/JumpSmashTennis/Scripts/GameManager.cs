@@ -1716,9 +1716,8 @@ public class GameManager : MonoBehaviour
 
 		for (var game = 1; game < DataManager.Instance.ItemCarryed.Count; ++game)
 		{
-			var itemHoldValue = JsPlusManager.Instance.GetItemHoldValue();
 			jsPlusItemString = jsPlusItemString + "," + ItemDatabase.Instance.GetJsPlusItemTypeID(DataManager.Instance.ItemCarryed[game]) + ":" +
-			                       itemHoldValue;
+			                       JsPlusManager.Instance.GetItemHoldValue();
 		}
 		PlayerPrefs.SetString("TournamentGameProgress", characterIDListString + "|" + serverTurnIndicator + "|" + gameScoreString + "|" + jsPlusItemString);
 	}
