@@ -245,12 +245,12 @@ public class AchievementDataList : MonoBehaviour {
 		
 		//format -> CH_001,0,0,0|CH_002,0,0,0|...
 		foreach (AchievementData achievementItem in this.achievementDataList) {
-			string item1 = achievementItem.achievementID;
-			int item2 = achievementItem.GetCurrentScore();
-			string item3 = achievementItem.GetIsAchieved() == true ? "1" : "0";
-			string item4 = achievementItem.GetIsCollected() == true ? "1" : "0";
+			string achievementID = achievementItem.achievementID;
+			int currentScore = achievementItem.GetCurrentScore();
+			string isAchieved = achievementItem.GetIsAchieved() == true ? "1" : "0";
+			string isCollected = achievementItem.GetIsCollected() == true ? "1" : "0";
 
-			string saveAchievementData = item1 + "," + item2.ToString() + "," + item3 + "," + item4;
+			string saveAchievementData = achievementID + "," + currentScore.ToString() + "," + isAchieved + "," + isCollected;
 			
 			if (count > 0) {
 				save = save + "|";
@@ -284,20 +284,20 @@ public class AchievementDataList : MonoBehaviour {
 				char[] sep2 = {','};
 				string[] dataItem = achievementRecordItem.Split(sep2);
 				
-				string item1 = dataItem[0];
-				int item2 = int.Parse(dataItem[1]);
-				bool item3 = dataItem[2] == "1" ? true : false;
-				bool item4 = dataItem[3] == "1" ? true : false;
+				string achievementID = dataItem[0];
+				int currentScore = int.Parse(dataItem[1]);
+				bool isAchieved = dataItem[2] == "1" ? true : false;
+				bool isCollected = dataItem[3] == "1" ? true : false;
 				
-				AchievementData dataReference = GetAchievementDefaultDataById(item1);
+				AchievementData dataReference = GetAchievementDefaultDataById(achievementID);
 				if (dataReference == null) {
 					continue;
 				}
 				AchievementData tempData = new AchievementData(dataReference);
 				
-				tempData.SetCurrentScore(item2);
-				tempData.SetIsAchieved(item3);
-				tempData.SetIsCollected(item4);
+				tempData.SetCurrentScore(currentScore);
+				tempData.SetIsAchieved(isAchieved);
+				tempData.SetIsCollected(isCollected);
 				
 				this.achievementDataList.Add(tempData);
 			}
