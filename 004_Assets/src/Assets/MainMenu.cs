@@ -341,8 +341,7 @@ public class MainMenu : MonoBehaviour
             }
             else
             {
-                var _fb_profilepicture = DataManager.Instance.GetPlayerProfilePicture() as Texture2D;
-                OnGettingFacebookProfilePictureComplete(_fb_profilepicture);
+                OnGettingFacebookProfilePictureComplete(DataManager.Instance.GetPlayerProfilePicture() as Texture2D);
             }
         }
         else if(_url == DataManager.Instance.GetProfilePictureUrl())
@@ -646,8 +645,7 @@ public class MainMenu : MonoBehaviour
 
     public void ShowTrainingPopUp()
     {
-        TrainPopUp _trainPopUp = this.gameObject.GetComponent<TrainPopUp>();
-        _trainPopUp.Init();
+        this.gameObject.GetComponent<TrainPopUp>().Init();
     }
 
     public void ShowSyncMenu()

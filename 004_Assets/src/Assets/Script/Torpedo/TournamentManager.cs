@@ -161,7 +161,7 @@ public class TournamentManager: MonoBehaviour
 				{
 					if(index < numberofplayer)
 					{
-						string[] players = NumberOfPlayer[index].ToString().Split("|"[0]);
+						string[] players = NumberOfPlayer[index].Split("|"[0]);
 
 						if(players[0] == playerCharacterData.GetCharacterID().ToString())
 						{
@@ -469,7 +469,7 @@ public class TournamentManager: MonoBehaviour
 		
 		exAtlas playerFlagAtlas = playerFlagSprite.atlas;
 		
-		string[] players = dataString.ToString().Split("|"[0]);
+		string[] players = dataString.Split("|"[0]);
 		
 		if(characterData == null)
 		{
@@ -557,7 +557,7 @@ public class TournamentManager: MonoBehaviour
 			{
 				if(NumberOfPlayer[countOfList].Equals(listOfPlayer[groupIndex][counter]))
 				{
-					animationStateList[counter].time = (float)startAnimation;
+					animationStateList[counter].time = startAnimation;
 					index = this.spriteAtlas.GetIndexByName("tag-player");
 					number = (counter+1).ToString() + stage.ToString();
 					if(playAnimation)
@@ -566,7 +566,7 @@ public class TournamentManager: MonoBehaviour
 					}
 					else
 					{
-						animationStateList[counter].time = (float)animationFrameLength;
+						animationStateList[counter].time = animationFrameLength;
 					}
 				}
 			}
@@ -582,7 +582,7 @@ public class TournamentManager: MonoBehaviour
 		
 	}
 	
-	#region GroupNavigatio UI
+	#region GroupNavigation UI
 	public void NextGroup()
 	{		
 		groupIndex++;
@@ -655,11 +655,7 @@ public class TournamentManager: MonoBehaviour
 		
 		Debug.Log(opponent + " " + NumberOfPlayer.Length);
 		
-		string characterDataID = NumberOfPlayer[opponent];
-		
-		CharacterData character = CharacterDatabase.Instance.GetCharacterDataByIDString(characterDataID);
-		
-		return character;
+		return CharacterDatabase.Instance.GetCharacterDataByIDString(NumberOfPlayer[opponent]);
 	}
 	#endregion
 	#region Semi/Final Round UI Method
