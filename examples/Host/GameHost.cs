@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 
 public static partial class GameHost
 {
-	public static string DataFolder { get { return Path.Combine(RepositoryRoot, "004_Assets/src/Assets/Resources/Data"); } }
+	public static string DataFolder { get { return Path.Combine(RepositoryRoot, "src/Assets/Resources/Data"); } }
 
 	// The checkout this host was built from (its data ships beside the scripts).
 	static string RepositoryRoot { get { return Path.GetFullPath(Path.Combine(SourceFolder(), "..", "..")); } }
